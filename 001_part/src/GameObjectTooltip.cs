@@ -1,0 +1,63 @@
+using UnityEngine;
+
+public class GameObjectTooltip : MonoBehaviour
+{
+ 
+
+	public string text;
+	
+	private Texture tooltopTexture;
+	private GUIStyle style;
+	private MapNavigation map;
+	
+	private bool showTooltip = false;
+		
+	/// <summary>
+	/// Needs a HUDScript and a MapNavigation in the scene; Start throws if either is missing.
+	/// </summary>
+	private void Start()
+	{
+		HUDScript hud = (HUDScript)FindObjectOfType(typeof(HUDScript));
+		tooltopTexture = hud.tooltipTexture;
+		style = hud.style;
+		
+		map = (MapNavigation)FindObjectOfType(typeof(MapNavigation));
+	}
+	
+	private void OnMouseEnter()
+	{
+		// No tooltip while the cursor is over the map viewport.
+		if (!map.InMapViewport (Input.mousePosition))
+		{
+			showTooltip = true;
+		}
+	}
+	
+	private void OnMouseExit()
+	{
+		showTooltip = false;
+	}
+	
+	private void OnGUI()
+	{
+		Vector3 translation = Vector3.zero;
+		Quaternion rotation = Quaternion.identity;
+		// Scales a 1024x768 layout to the real screen, so GUI coordinates stay in reference units.
+		Vector3 scale = new Vector3(Screen.width /1024f, Screen.height /768f, 1f);
+		GUI.matrix = Matrix4x4.TRS(translation, rotation, scale); 
+		
+		if (showTooltip)
+		{
+			// Puts the tooltip to the left of the cursor and flips mouse y, because
+			// Input.mousePosition starts at the bottom and GUI coordinates start at the top.
+			Rect iconRect = new Rect(Input.mousePosition.x - tooltopTexture.width, 768 - Input.mousePosition.y, tooltopTexture.width, tooltopTexture.height);
+			GUI.Label(iconRect, tooltopTexture, style);
+			
+			GUI.contentColor = Color.black;
+			style.alignment = TextAnchor.MiddleCenter;
+			GUI.Label(iconRect, text, style);
+		}
+
+	}
+
+}

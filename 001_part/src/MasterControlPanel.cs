@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using UnityEngine;
+using Game;
+
+public class MasterControlPanel : MonoBehaviour
+{
+	private Transform activeCabinetLocation;	
+	private CabinetFactory factory;
+	
+	private Transform currentActiveCabinet;
+	private List<Transform> currentActiveBusinessServices = new List<Transform>();
+	private string catalogueText = "";
+	private string serviceText = "";
+	
+	private List<GameObject> mountedCabinets = new List<GameObject>();
+	
+	public Rect catalogueRect;
+	public Rect serviceRect;
+	public Rect decomissionRect;
+	
+	public Transform businessService;
+	
+	public string CatalogueText {		
+		set { catalogueText = value; }
+	}
+	
+	public string ServiceText {		
+		set { serviceText = value; }
+	}
+	
+	/// <summary>
+	/// Callers get a read-only wrapper, so changes go through AddMountedCabinet only.
+	/// </summary>
+	public ReadOnlyCollection<GameObject> MountedCabinets {
+		get {
+			return new ReadOnlyCollection<GameObject>(mountedCabinets);
+		}
+	}
+	
+	//For Server Room Missions.  Adds a server that was mounted in a previous round
+	public void AddMountedCabinet (GameObject mountedCabinet) {
+		if (!mountedCabinets.Contains(mountedCabinet)) {			
+			mountedCabinets.Add(mountedCabinet);
+			mountedCabinet.SetActiveRecursively(false);
+		}					
+	}
+
+	//Sets the active server
+	public void SetActiveCabinet(global::Game.ICabinet c) {
+		DestroyActiveCabinet();		
+		currentActiveCabinet = factory.InstantiateCabinet(c, 
+												null, 
+												activeCabinetLocation, 
+												this.transform);
+		//Analysis trigger needed for cabinet on scale
+		Destroy(currentActiveCabinet.GetComponentInChildren<AnalysisTrigger>().gameObject);
+	}
+	
+	public void CatalogueWindow(int winId) {		
+		// Inset 5 on each side, with 20 at the top and 10 at the bottom, clears the window title
+		// bar; a 200x100 window gives a 190x70 area.
+		Rect catalogueArea = new Rect(5,20,catalogueRect.width - 10, catalogueRect.height - 30);		
+		GUILayout.BeginArea(catalogueArea);
+		GUILayout.Label(catalogueText);    
+		GUILayout.EndArea();	
+	}
+	
+	public void ServiceWindow(int winId) {		
+		Rect serviceArea = new Rect(5,20,serviceRect.width - 10, serviceRect.height - 30);		
+		GUILayout.BeginArea(serviceArea);		
+		GUILayout.Label(serviceText);    
+		GUILayout.EndArea();			
+	}
+	
+	public void DecomissionWindow(int windId) {
+		Rect decommConstraints = new Rect(5,20,decomissionRect.width - 10, decomissionRect.height - 30);		
+		GUILayout.BeginArea(decommConstraints);
+		// Reports the decommission to the mission before the panel's copy is destroyed, while
+		// currentActiveCabinet still refers to it.
+		if (GUIManager.Instance.LayoutButton("Decomission")) {
+			((ServerRoomMissionStatus)MissionStatus.Instance).DecomissionCabinet(currentActiveCabinet.gameObject);
+			DestroyActiveCabinet();		
+		}
+		GUILayout.EndArea();
+	}
+	
+	/// <summary>
+	/// Does nothing when no cabinet is active; business service entries already destroyed elsewhere
+	/// are skipped.
+	/// </summary>
+	void DestroyActiveCabinet() {
+		//Destroy only if there is a server mounted
+		if (currentActiveCabinet) {
+			Destroy(currentActiveCabinet.gameObject);
+			foreach(Transform bs in currentActiveBusinessServices) {
+				if (bs) {
+					Debug.Log("Destroying " + bs.name);
+					Destroy(bs.gameObject);
+				}				
+			}
+			currentActiveBusinessServices.Clear();
+		}
+	}
+	
+	//Instead of creating a whole new cabinet, just loop through list
+	//and make the cabinet active that has a matching ItemId
+	public void ShowCabinet(string id) {
+		foreach (GameObject g in mountedCabinets) {
+			if (g.GetComponent<CabinetInfo>().Cabinet.Id == id) {				
+				g.SetActiveRecursively(true);			
+				break;
+			}
+		}
+	}
+}
