@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+namespace Host
+{
+	/// <summary>
+	/// Starts the game at a scene and plays it by commands, one a line; after each command it
+	/// prints the screen (the controls drawn in the last frame, numbered) and the new log lines.
+	/// </summary>
+	public class Session
+	{
+		private int logShown;
+
+		public Session(string scene = "splash")
+		{
+			Engine.Reset();
+			Engine.Scenes.Clear();
+			Application.dataPath = Scenes.DataFolder;
+			Scenes.Register();
+			Engine.Start(scene);
+			Run(1);
+		}
+
+		/// <summary>Runs frames; a frame that loaded a scene is followed by one more, so the new scene shows.</summary>
+		public void Run(int frames)
+		{
+			for (int i = 0; i < frames && !Engine.HasQuit; i++)
+				for (int n = 0; Engine.Frame() && n < 5 && !Engine.HasQuit; n++) { }
+		}
+
+		public List<string> Screen { get { return GUI.Screen.Select((c, i) => "#" + i + " " + c).ToList(); } }
+
+		/// <summary>The log lines not yet shown.</summary>
+		public List<string> NewLog()
+		{
+			List<string> lines = Engine.Log.Skip(logShown).ToList();
+			logShown = Engine.Log.Count;
+			return lines;
+		}
+
+		public static GameObject Find(string name)
+		{
+			return GameObject.Find(name) ?? throw new ArgumentException("No object named " + name);
+		}
+
+		private int Control(string which)
+		{
+			if (which.StartsWith("#") && int.TryParse(which.Substring(1), out int n) && n < GUI.Screen.Count) return n;
+			int index = GUI.Screen.FindIndex(c => c.Text == which && !c.Disabled);
+			if (index < 0) index = GUI.Screen.FindIndex(c => c.Text == which);
+			if (index < 0) index = GUI.Screen.FindIndex(c => c.Text != null && c.Text.StartsWith(which));
+			if (index < 0) throw new ArgumentException("No control " + which + " on the screen");
+			return index;
+		}
+
+		/// <summary>Carries out one command; returns what it prints.</summary>
+		public string Execute(string line)
+		{
+			string[] words = line.Trim().Split(new[] { ' ' }, 2);
+			string command = words[0], rest = words.Length > 1 ? words[1] : "";
+			var output = new List<string>();
+			try
+			{
+				switch (command)
+				{
+					case "press": GUI.Press(Control(rest)); Run(1); break;
+					case "type":
+						string[] parts = rest.Split(new[] { ' ' }, 2);
+						GUI.TypeInto(Control(parts[0]), parts.Length > 1 ? parts[1] : "");
+						Run(1);
+						break;
+					case "click":
+					case "point":
+						if (rest.StartsWith("#")) GUI.Point(Control(rest));
+						else
+						{
+							Input.mousePosition = new Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0);
+							Physics.Pointed = Find(rest);
+						}
+						if (command == "click") Input.PressMouse(0);
+						Run(1);
+						break;
+					case "key":
+						if (rest.Length == 1) Input.Type(rest);
+						if (Enum.TryParse(rest, true, out KeyCode key)) Input.PressKey(key);
+						Run(1);
+						break;
+					case "wait": Run((int)Math.Round(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture) / Engine.FrameTime)); break;
+					case "show": output.AddRange(Show(Find(rest))); break;
+					case "objects": output.AddRange(Engine.Objects().Select(o => o.name).Distinct()); break;
+					case "quit": Application.Quit(); Run(1); break;
+					case "": break;
+					default: output.Add("Unknown command: " + command); break;
+				}
+			}
+			catch (ArgumentException e) { output.Add(e.Message); }
+			if (command != "show" && command != "objects") output.AddRange(Screen);
+			output.AddRange(NewLog().Select(l => "log: " + l));
+			return string.Join(Environment.NewLine, output);
+		}
+
+		private static IEnumerable<string> Show(GameObject go)
+		{
+			yield return go.name + (go.activeInHierarchy ? " active" : " inactive") + " at " + go.transform.position + " tag " + go.tag;
+			foreach (Component c in go.GetComponents<Component>())
+			{
+				string state = c is Behaviour b && !b.enabled ? " (disabled)" : "";
+				if (c is Renderer r) state += " colour " + r.sharedMaterial.color + (r.enabled ? "" : " (off)");
+				if (c is TextMesh t) state += " text \"" + t.text + "\"";
+				yield return "  " + c.GetType().Name + state;
+			}
+		}
+
+		public static void Main(string[] args)
+		{
+			var session = new Session(args.Length > 0 ? args[0] : "splash");
+			Console.WriteLine(string.Join(Environment.NewLine, session.Screen.Concat(session.NewLog().Select(l => "log: " + l))));
+			string line;
+			while (!Engine.HasQuit && (line = Console.ReadLine()) != null)
+			{
+				Console.WriteLine("> " + line);
+				Console.WriteLine(session.Execute(line));
+			}
+			if (!Engine.HasQuit) Console.WriteLine(session.Execute("quit"));
+		}
+	}
+}

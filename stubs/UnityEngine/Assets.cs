@@ -1,0 +1,267 @@
+// Stands in for the Unity engine: art and sound as blank placeholders with a name and a size,
+// cameras, renderers and lines that keep their values and draw nothing, text assets, resources,
+// WWW and asset bundles.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public class Texture : Object
+	{
+		public virtual int width { get; set; } = 64;
+		public virtual int height { get; set; } = 64;
+	}
+	public class Texture2D : Texture
+	{
+		public Texture2D(int width, int height) { this.width = width; this.height = height; name = ""; }
+		/// <summary>A blank placeholder of that name and size.</summary>
+		public Texture2D(string name, int width = 64, int height = 64) { this.name = name; this.width = width; this.height = height; }
+	}
+	public class RenderTexture : Texture
+	{
+		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+		public bool Create() { return true; }
+	}
+	public class MovieTexture : Texture
+	{
+		public bool isPlaying { get; private set; }
+		public AudioClip audioClip;
+		public void Play() { isPlaying = true; }
+		public void Stop() { isPlaying = false; }
+		public void Pause() { isPlaying = false; }
+	}
+	public class Font : Object { }
+	public class AudioClip : Object { public float length = 1f; }
+
+	public class Shader : Object
+	{
+		public static Shader Find(string name) { return new Shader { name = name }; }
+	}
+	public class Material : Object
+	{
+		public Shader shader;
+		public Color color = Color.white;
+		public Texture mainTexture;
+		private readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+		public Material(Shader shader) { this.shader = shader; name = shader == null ? "" : shader.name; }
+		public Material(string contents) { name = contents; }
+		public Material(Material source)
+		{
+			name = source.name; shader = source.shader; color = source.color; mainTexture = source.mainTexture;
+			textures = new Dictionary<string, Texture>(source.textures);
+		}
+		public void SetTexture(string propertyName, Texture texture)
+		{
+			if (propertyName == "_MainTex") mainTexture = texture; else textures[propertyName] = texture;
+		}
+		public void SetPass(int pass) { }
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+		public Material sharedMaterial = new Material((Shader)null);
+		private bool ownMaterial;
+		/// <summary>As in the engine, the first use makes the renderer its own copy of the shared material.</summary>
+		public Material material
+		{
+			get
+			{
+				if (!ownMaterial && sharedMaterial != null) { sharedMaterial = new Material(sharedMaterial); ownMaterial = true; }
+				return sharedMaterial;
+			}
+			set { sharedMaterial = value; ownMaterial = true; }
+		}
+		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+	}
+	public class MeshRenderer : Renderer { }
+	public class LineRenderer : Renderer
+	{
+		public readonly List<Vector3> positions = new List<Vector3>();
+		public float startWidth, endWidth;
+		public bool useWorldSpace = true;
+		public void SetVertexCount(int count)
+		{
+			while (positions.Count < count) positions.Add(Vector3.zero);
+			if (positions.Count > count) positions.RemoveRange(count, positions.Count - count);
+		}
+		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
+		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+		public void SetColors(Color start, Color end) { }
+	}
+
+	public class TextMesh : Component
+	{
+		public string text = "";
+		public Font font;
+		public TextAnchor anchor;
+		public float characterSize = 1;
+		public int fontSize;
+	}
+
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1f, pitch = 1f;
+		public bool loop;
+		public bool isPlaying { get; private set; }
+		public void Play() { isPlaying = clip != null; }
+		public void Stop() { isPlaying = false; }
+		public void Pause() { isPlaying = false; }
+		public void PlayOneShot(AudioClip clip) { }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { }
+	}
+	public static class AudioListener
+	{
+		public static float volume = 1f;
+	}
+
+	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+	public class Camera : Behaviour
+	{
+		public float depth, fieldOfView = 60, orthographicSize = 5, nearClipPlane = 0.3f, farClipPlane = 1000;
+		public bool orthographic;
+		public int cullingMask = -1;
+		public Color backgroundColor = Color.black;
+		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
+		public RenderTexture targetTexture;
+		/// <summary>The viewport, as fractions of the screen.</summary>
+		public Rect rect = new Rect(0, 0, 1, 1);
+		public Rect pixelRect
+		{
+			get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
+			set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
+		}
+		public static Camera main { get { return allCameras.FirstOrDefault(c => c.tag == "MainCamera") ?? allCameras.FirstOrDefault(); } }
+		public static Camera[] allCameras
+		{
+			get { return Object.FindObjectsOfType(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).OrderBy(c => c.depth).ToArray(); }
+		}
+		/// <summary>A ray from the camera through a screen point: it hits what the host points at.</summary>
+		public Ray ScreenPointToRay(Vector3 position) { return new Ray(transform.position, transform.forward) { fromMouse = true }; }
+		public Vector3 ScreenToViewportPoint(Vector3 position)
+		{
+			Rect p = pixelRect;
+			return new Vector3((position.x - p.x) / p.width, (position.y - p.y) / p.height, position.z);
+		}
+	}
+
+	public class Light : Behaviour
+	{
+		public Color color = Color.white;
+		public float intensity = 1;
+	}
+
+	public static class GL
+	{
+		public const int LINES = 1, QUADS = 7;
+		public static void Begin(int mode) { }
+		public static void End() { }
+		public static void Vertex(Vector3 v) { }
+		public static void Vertex3(float x, float y, float z) { }
+		public static void Color(Color c) { }
+		public static void PushMatrix() { }
+		public static void PopMatrix() { }
+		public static void LoadOrtho() { }
+	}
+
+	public static class Gizmos
+	{
+		public static Color color;
+		public static void DrawLine(Vector3 from, Vector3 to) { }
+		public static void DrawWireCube(Vector3 center, Vector3 size) { }
+		public static void DrawWireSphere(Vector3 center, float radius) { }
+	}
+
+	public static class QualitySettings
+	{
+		public static int currentLevel = 3;
+		public static void IncreaseLevel() { if (currentLevel < 5) currentLevel++; }
+		public static void DecreaseLevel() { if (currentLevel > 0) currentLevel--; }
+	}
+
+	public class TextAsset : Object
+	{
+		public string text { get; private set; }
+		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
+		/// <summary>A text asset holding the given text, as the host hands it to a scene.</summary>
+		public TextAsset(string name, string text) { this.name = name; this.text = text; }
+	}
+
+	public static class Resources
+	{
+		/// <summary>Reads a text asset under the data folder's Resources folder.</summary>
+		public static Object Load(string path)
+		{
+			string file = Directory.Exists(Folder) ? Directory.GetFiles(Folder, "*", SearchOption.AllDirectories)
+				.FirstOrDefault(f => f.Substring(Folder.Length + 1).Replace('\\', '/').Split('.')[0] == path) : null;
+			return file == null ? null : new TextAsset(path, File.ReadAllText(file));
+		}
+		private static string Folder { get { return Path.Combine(Application.dataPath, "Resources"); } }
+	}
+
+	/// <summary>
+	/// A plain text file that lists its asset names, one a line; the first is the main asset. Each
+	/// asset loads as a blank Texture2D of that name.
+	/// </summary>
+	public class AssetBundle : Object
+	{
+		private readonly List<string> names;
+		internal AssetBundle(string text)
+		{
+			names = text.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0).ToList();
+		}
+		public Object mainAsset { get { return names.Count == 0 ? null : Load(names[0]); } }
+		public bool Contains(string name) { return names.Contains(name); }
+		public Object Load(string name) { return names.Contains(name) ? new Texture2D(name, 1024, 1448) : null; }
+		public Object Load(string name, Type type) { return Load(name); }
+		public void Unload(bool unloadAllLoadedObjects) { }
+	}
+
+	/// <summary>Reads file:// URLs from disk and http:// URLs with a real request, at once.</summary>
+	public class WWW
+	{
+		public string url { get; private set; }
+		public string error { get; private set; }
+		public byte[] bytes { get; private set; } = new byte[0];
+		public bool isDone { get { return true; } }
+		public float progress { get { return 1f; } }
+		public string data { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
+		public string text { get { return data; } }
+
+		public WWW(string url) : this(url, (byte[])null) { }
+		public WWW(string url, WWWForm form) : this(url, form.Body) { }
+		private WWW(string url, byte[] post)
+		{
+			this.url = url;
+			try
+			{
+				if (url.StartsWith("file://")) bytes = File.ReadAllBytes(url.Substring("file://".Length));
+				else
+					using (var client = new System.Net.WebClient())
+					{
+						if (post == null) bytes = client.DownloadData(url);
+						else
+						{
+							client.Headers.Add("Content-Type", "application/x-www-form-urlencoded");
+							bytes = client.UploadData(url, post);
+						}
+					}
+			}
+			catch (Exception e) { error = e.Message; Debug.Log("WWW error: " + url + ": " + e.Message); }
+		}
+		public Texture2D texture { get { return new Texture2D(Path.GetFileNameWithoutExtension(url)); } }
+		public AssetBundle assetBundle { get { return error == null ? new AssetBundle(data) : null; } }
+		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
+	}
+
+	public class WWWForm
+	{
+		private readonly List<string> fields = new List<string>();
+		public void AddField(string fieldName, string value) { fields.Add(Uri.EscapeDataString(fieldName) + "=" + Uri.EscapeDataString(value)); }
+		internal byte[] Body { get { return System.Text.Encoding.UTF8.GetBytes(string.Join("&", fields)); } }
+	}
+}
