@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-public enum GlowType { Off, Hot, Cold, Average, Custom }
 
 public class AnimatedGlow : MonoBehaviour 
 {

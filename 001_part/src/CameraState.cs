@@ -46,4 +46,14 @@ public struct CameraState
 		camera.orthographic = orthographic;
 		camera.orthographicSize = orthographicSize;
 	}
+
+	/// <summary>
+	/// The state a fraction t of the way from a to b.
+	/// </summary>
+	public static CameraState Interpolate(CameraState a, CameraState b, float t)
+	{
+		CameraState result;
+		Interpolation.Interpolate(out result, a, b, t);
+		return result;
+	}
 }

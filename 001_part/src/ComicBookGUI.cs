@@ -105,7 +105,7 @@ public class ComicBookGUI : MonoBehaviour
 					style = GetStyle(txt);
 					
 					switch(txt.Type) {
-					case global::Comic.TextType.Display:						
+					case global::Comic.TextType.Text:						
 						Rect textRect = new Rect(txt.X, txt.Y, txt.Width, txt.Height);
 						GUI.Label(textRect, txt.Text, style);
 						break;
@@ -140,7 +140,7 @@ public class ComicBookGUI : MonoBehaviour
 					style = GetStyle(txt);
 					
 					switch(txt.Type) {
-					case global::Comic.TextType.Display:						
+					case global::Comic.TextType.Text:						
 						Rect textRect = new Rect(txt.X+transitionPosition, txt.Y, txt.Width, txt.Height);
 						GUI.Label(textRect, txt.Text, style);
 						break;

@@ -218,13 +218,13 @@ public class DemandProfiles : MonoBehaviour {
             GUILayout.Label("Security: " + this.selectedService.Service.RequiredSecurity, myStyle);
             GUILayout.Space(5);
             switch (this.selectedService.Service.LastResult) {
-                case UpgradeResult.InappropriateResponse:
+                case UpgradeResult.PartialSuccess:
                     result = this.nonOptimumMsg;
                     break;
-                case UpgradeResult.InvalidRequest:
+                case UpgradeResult.FailureNoUpgradeApplied:
                     result = "No Solution Deployed";
                     break;
-                case UpgradeResult.HighRisk:
+                case UpgradeResult.FailureNeedSecure:
                     result = this.highRiskMsg;
                     break;
                 default:

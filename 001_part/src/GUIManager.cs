@@ -551,4 +551,66 @@ public abstract class GUIManager : MonoBehaviour {
   }  
  
   
+  /// <summary>
+  /// Draws what the manager's own state shows: the laptop, chat, who's-online, cabinet-analysis,
+  /// overview-analysis and twitter views, the progress message, the loading view and the error
+  /// dialog.
+  /// </summary>
+  protected virtual void OnGUI()
+  {
+    GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(Screen.width / 1024.0f, Screen.height / 768.0f, 1));
+    winId = 0;
+
+    if (laptop)
+    {
+      laptop.windowOpen = showLaptop;
+    }
+    if (chat)
+    {
+      chat.windowOpen = showChat;
+    }
+    if (showLaptop && laptop)
+    {
+      GUI.Window(winId++, laptop.windowRect, laptop.LaptopWindow, "");
+    }
+    if (showServerAnalysis && cabinetAnalysis)
+    {
+      GUI.Window(winId++, cabinetAnalysis.analysisWindowRect, cabinetAnalysis.AnalysisWindow, "");
+    }
+    if (showOverviewAnalysis && overviewAnalysis)
+    {
+      GUI.Window(winId++, overviewAnalysis.windowRectangle, overviewAnalysis.windowFunction, "");
+    }
+    if (showChat && chat)
+    {
+      GUI.Window(winId++, chat.windowRect, chat.ChatWindow, "");
+    }
+    if (showWhosOnline && whosOnline)
+    {
+      GUI.Window(winId++, whosOnline.windowRect, whosOnline.WhosOnlineWindow, "");
+    }
+
+    GUIStyle style = new GUIStyle();
+    style.font = messageFont;
+    style.normal.textColor = Color.white;
+    style.alignment = TextAnchor.MiddleCenter;
+    style.wordWrap = true;
+
+    if (showLoading)
+    {
+      GUI.Label(new Rect(0, 0, 1024, 768), "Loading...", style);
+    }
+    else if (progressMessage != null)
+    {
+      Rect messageRect = new Rect((1024 - progressMessageBackground.width) / 2, 768 - progressMessageBackground.height - 120, progressMessageBackground.width, progressMessageBackground.height);
+      GUI.Label(messageRect, progressMessageBackground);
+      GUI.Label(messageRect, progressMessage, style);
+    }
+
+    if (ErrorDialogActive())
+    {
+      errorDialogRect = new Rect(312, 284, 400, 200);
+      GUI.Window(winId++, errorDialogRect, ErrorDialogWindowFunction, "");
+    }
+  }
 }

@@ -158,6 +158,16 @@ public class HUDScript : MonoBehaviour {
         return Lozenge(location, texture, tooltip, toolTipLocation, legend, false, arguments);
     }
 
+    protected bool Lozenge(Rect location, Texture texture, string tooltip)
+    {
+        return Lozenge(location, texture, tooltip, TooltipLocation.Above);
+    }
+
+    protected bool Lozenge(Rect location, Texture texture, string tooltip, TooltipLocation toolTipLocation)
+    {
+        return Lozenge(location, texture, tooltip, toolTipLocation, "");
+    }
+
     /// <summary>
     /// Draws only a legend, with no button and no tooltip entry, so it does not advance
     /// controlIndex. The texture parameter is not used.

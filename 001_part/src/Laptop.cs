@@ -1,6 +1,6 @@
 using UnityEngine;
 using Game;
-using Game.NetworkModel;
+using static Game.NetworkModel;
 
 /// <summary>
 /// Draws the laptop frame and close button, and fills the laptop window with either the cabinet
@@ -200,10 +200,10 @@ public class Laptop : MonoBehaviour {
 							switch (consolidationResult) {
 							case ConsolidationResult.Success:
 								break;
-							case ConsolidationResult.CabinetOverloaded:
+							case ConsolidationResult.FailedBecauseSourcesExceedAvailableCapacity:
 								GUIManager.Instance.DisplayError ("The selected cabinets are too heavily-loaded to consolidate them into one new cabinet.");
 								break;
-							case ConsolidationResult.NotEnoughMoney:
+							case ConsolidationResult.FailedBecauseInsufficientBudgetToBuyCabinet:
 								GUIManager.Instance.DisplayError ("There is not enough budget left to buy a new cabinet.");
 								break;
 							default:

@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Utils;
 using Game;
-using Adobe.Printing;
+using AdobePrinting;
 using InteractiveNotebook;
 
 /// <summary>

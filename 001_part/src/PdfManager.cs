@@ -7,7 +7,7 @@ using System.Xml;
 using System.IO;
 using System.Text.RegularExpressions;
 using Utils;
-using Storage.StateBehaviour;
+using StateBehaviour;
 using AdobePrinting;
 
 /// <summary>

@@ -7,7 +7,7 @@ public class PitchRandomiser : MonoBehaviour
 	IEnumerator Start () 
 	{
 		// Waits while the round is still in its new-round phase so the sound starts with play.
-		while(MissionStatus.Instance.RoundPhase == RoundPhase.NewRound) {
+		while(MissionStatus.Instance.RoundPhase == RoundPhase.Setup) {
 			yield return 0;
 		}
 		if (audio) {

@@ -33,7 +33,7 @@ public class PlayerClick : MonoBehaviour
 		switch (((ServerRoomMissionStatus)MissionStatus.Instance).round) {
 		case ServerRoomLevel.Consolidation:
 			//ignore clicks if dialog is active, or when inside map or hud
-			if (GUIManager.Instance.CurrentView == GameView.GameView && !GUIManager.Instance.ErrorDialogActive () && GUIManager.Instance.GetMouseButtonClicked (0) && !map.InMapViewport (Input.mousePosition) && !hud.InIgnoreRect (Input.mousePosition)) {
+			if (GUIManager.Instance.CurrentView == GameView.ExploreView && !GUIManager.Instance.ErrorDialogActive () && GUIManager.Instance.GetMouseButtonClicked (0) && !map.InMapViewport (Input.mousePosition) && !hud.InIgnoreRect (Input.mousePosition)) {
 				RaycastHit hit;
 				// Starting from all bits set, clearing layers 14 and 15 lets the ray pass through
 				// those surfaces to the cabinets.
@@ -65,7 +65,7 @@ public class PlayerClick : MonoBehaviour
 			}
 			break;
 		case ServerRoomLevel.Virtualization:
-			if (GUIManager.Instance.GetMouseButtonClicked(0) && GUIManager.Instance.CurrentView == GameView.GameView) {
+			if (GUIManager.Instance.GetMouseButtonClicked(0) && GUIManager.Instance.CurrentView == GameView.ExploreView) {
 				RaycastHit hit;
 				// Only layer 16 is hit in this round, so cabinets and scenery cannot block piece
 				// dragging.

@@ -89,8 +89,8 @@ public class ScreenSwitcher : MonoBehaviour
 		if (GetNextState(dir, out nextState))
 		{
 			CameraState currentCamState = new CameraState();
-			currentCamState.position = transform.localPosition;
-			currentCamState.rotation = transform.localRotation;
+			currentCamState.location = transform.localPosition;
+			currentCamState.orientation = transform.localRotation;
 			
 			// moving is set only for a real move, so Update and Move ignore input until it
 			// finishes.
@@ -101,8 +101,8 @@ public class ScreenSwitcher : MonoBehaviour
 				// t runs from 0 to at most 1 over moveTime.
 				float t = (Time.time - startTime) / moveTime;
 				
-				transform.localPosition = Vector3.Slerp(currentCamState.position, nextState.position, t);
-				transform.localRotation = Quaternion.Slerp(currentCamState.rotation, nextState.rotation, t);
+				transform.localPosition = Vector3.Slerp(currentCamState.location, nextState.location, t);
+				transform.localRotation = Quaternion.Slerp(currentCamState.orientation, nextState.orientation, t);
 				
 				yield return new WaitForEndOfFrame();
 			}
@@ -110,8 +110,8 @@ public class ScreenSwitcher : MonoBehaviour
 			
 			// Snaps to the exact target because the last frame of the loop may stop short of t =
 			// 1.
-			transform.localPosition = nextState.position;
-			transform.localRotation = nextState.rotation;
+			transform.localPosition = nextState.location;
+			transform.localRotation = nextState.orientation;
 		}
 		
 		yield return 0f;

@@ -413,7 +413,7 @@ public class ServerRoomMissionStatus : MissionStatus
             /* cost is now covered by the employee median cost */ 0d); 
         if (newCabinet == null)
         {
-            return Game.NetworkModel.ConsolidationResult.NeedMoreBudget;
+            return Game.NetworkModel.ConsolidationResult.FailedBecauseInsufficientBudgetToBuyCabinet;
         }
         // first consolidate the cabinets in the model
         Game.NetworkModel.ConsolidationResult result = gameState.Network.ConsolidateCabinets(newCabinet, collectedCabinets);

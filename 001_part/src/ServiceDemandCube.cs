@@ -46,10 +46,10 @@ public class ServiceDemandCube : MonoBehaviour {
     private void UpgradeResultToColor(Game.UpgradeResult result) {
         Color c;
         switch (result) {
-            case UpgradeResult.Cool:
+            case UpgradeResult.Success:
                 c = this.bestOutcomeColor;
                 break;
-            case UpgradeResult.InappropriateResponse:
+            case UpgradeResult.PartialSuccess:
                 c = this.otherOutcomeColor;
                 break;
             default:

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using GameModel = Game.GameModel;
 
 /// <summary>
 /// Draws the SmarterBuilding control bar each IMGUI pass, laid out on a fixed 1024x768 canvas that

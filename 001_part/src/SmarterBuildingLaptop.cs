@@ -1,8 +1,5 @@
 using UnityEngine;
 
-using GameModel = Game.GameModel;
-using CatalogueException = Game.CatalogueException;
-using Catalogue = Game.Catalogue;
 using Service = Game.Service;
 using NetworkModel = Game.NetworkModel;
 

@@ -6,11 +6,9 @@ using System.Xml;
 using UnityEngine;
 
 using GameState = Game.GameState;
-using XmlSchemaException = Game.XmlSchemaException;
 using Building = Game.Building;
 using BuildingAsset = Game.BuildingAsset;
 using NetworkModel = Game.NetworkModel;
-using CatalogueException = Game.CatalogueException;
 using ServicePortfolio = Game.ServicePortfolio;
 using Service = Game.Service;
 using ICabinet = Game.ICabinet;

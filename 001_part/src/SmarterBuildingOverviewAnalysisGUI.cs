@@ -2,9 +2,7 @@ using System.Collections;
 
 using UnityEngine;
 
-using GlowType = Utils.GlowType;
 
-using GameModel = Game.GameModel;
 using Service = Game.Service;
 using ICabinet = Game.ICabinet;
 

@@ -65,7 +65,7 @@ public class StorageManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Archive capacity uses secondaryGrowthAdjustment; Secondary storage always uses the base
+    /// Secondary capacity uses secondaryGrowthAdjustment; without an adjustment a type uses the base
     /// prediction.
     /// </summary>
     public int GetCapacityForYear(StorageType type, int year)
@@ -74,7 +74,7 @@ public class StorageManager : MonoBehaviour {
         {
             return (int)business.GetPredictedCapacityForYear(type, year, primaryGrowthAdjustment);
         }
-        else if (type == StorageType.Archive && secondaryGrowthAdjustment != 0.0)
+        else if (type == StorageType.Secondary && secondaryGrowthAdjustment != 0.0)
         {
             return (int)business.GetPredictedCapacityForYear(type, year, secondaryGrowthAdjustment);
         }

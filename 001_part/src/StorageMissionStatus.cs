@@ -22,5 +22,21 @@ public class StorageMissionStatus : MissionStatus {
     protected override void SaveGameData()
     {
     }
-    
+
+    public override void LoadSavedGame()
+    {
+    }
+
+    public override void LoadNextLevel()
+    {
+    }
+
+    public override string Instructions()
+    {
+        return "";
+    }
+
+    public override void TweetLevelComplete()
+    {
+    }
 }

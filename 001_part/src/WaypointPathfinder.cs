@@ -71,8 +71,8 @@ public class WaypointPathfinder : MonoBehaviour {
 		Clear();
 
 		Waypoint startWaypoint = new Waypoint();
-		startWaypoint.H = Vector3.Distance(start, dest);
-		startWaypoint.F = startWaypoint.H;
+		startWaypoint.hScore = Vector3.Distance(start, dest);
+		startWaypoint.fScore = startWaypoint.hScore;
 		startWaypoint.position = start;
 
 		opendList.Add(startWaypoint);
@@ -90,11 +90,11 @@ public class WaypointPathfinder : MonoBehaviour {
 		if(!pathFound) {
 			while(opendList.Count != 0) {
 				// Linear scan for the lowest F, so each step costs one pass over the open list.
-				float lowestCost = opendList[0].F;
+				float lowestCost = opendList[0].fScore;
 				int lowestIndex = 0;
 				for(int i=0; i<opendList.Count; i++) {
-					if(opendList[i].F < lowestCost) {
-						lowestCost = opendList[i].F;
+					if(opendList[i].fScore < lowestCost) {
+						lowestCost = opendList[i].fScore;
 						lowestIndex = i;
 					}
 				}
@@ -123,11 +123,11 @@ public class WaypointPathfinder : MonoBehaviour {
 							if(child.id == w.id) {
 								childIsInClosedList = true;
 								float distance = Vector3.Distance(closedList[closedList.Count - 1].position, child.position);
-								if(closedList[closedList.Count - 1].G + distance < child.G) {
+								if(closedList[closedList.Count - 1].gScore + distance < child.gScore) {
 									child.parent = closedList[closedList.Count - 1]; //new parent becomes current node
-									child.G = closedList[closedList.Count - 1].G + distance;
-									child.H = Vector3.Distance(child.position, dest);
-									child.F = child.G + child.H;
+									child.gScore = closedList[closedList.Count - 1].gScore + distance;
+									child.hScore = Vector3.Distance(child.position, dest);
+									child.fScore = child.gScore + child.hScore;
 								}
 							}
 						}
@@ -136,9 +136,9 @@ public class WaypointPathfinder : MonoBehaviour {
 						// waypoints are added here.
 						if(!childIsInClosedList) {
 							child.parent = closedList[closedList.Count - 1]; //parent is the closed node
-							child.G = closedList[closedList.Count - 1].G + Vector3.Distance(closedList[closedList.Count - 1].position, child.position);
-							child.H = Vector3.Distance(child.position, dest);
-							child.F = child.G + child.H;
+							child.gScore = closedList[closedList.Count - 1].gScore + Vector3.Distance(closedList[closedList.Count - 1].position, child.position);
+							child.hScore = Vector3.Distance(child.position, dest);
+							child.fScore = child.gScore + child.hScore;
 
 							opendList.Add(child);
 						}
@@ -152,7 +152,7 @@ public class WaypointPathfinder : MonoBehaviour {
 						if(!Physics.Raycast(child.position, direction, out hit, Vector3.Distance(child.position, dest), layerMask)) {
 							if(lastWaypoint == null)
 								lastWaypoint = child;
-							else if(child.F < lastWaypoint.F)
+							else if(child.fScore < lastWaypoint.fScore)
 								lastWaypoint = child;
 						}
 					}

@@ -18,6 +18,37 @@ namespace UnityEngine
 		public Texture2D(int width, int height) { this.width = width; this.height = height; name = ""; }
 		/// <summary>A blank placeholder of that name and size.</summary>
 		public Texture2D(string name, int width = 64, int height = 64) { this.name = name; this.width = width; this.height = height; }
+
+		/// <summary>The texture as a PNG file: a blank white image of its size.</summary>
+		public byte[] EncodeToPNG()
+		{
+			var raw = new MemoryStream();
+			for (int y = 0; y < height; y++) { raw.WriteByte(0); raw.Write(Enumerable.Repeat((byte)255, width * 3).ToArray(), 0, width * 3); }
+			var png = new MemoryStream();
+			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
+			Chunk(png, "IHDR", Be(width).Concat(Be(height)).Concat(new byte[] { 8, 2, 0, 0, 0 }).ToArray());
+			var z = new MemoryStream();
+			z.WriteByte(0x78); z.WriteByte(0x9C);
+			using (var d = new System.IO.Compression.DeflateStream(z, System.IO.Compression.CompressionMode.Compress, true)) raw.WriteTo(d);
+			z.Write(Be((int)Adler(raw.ToArray())), 0, 4);
+			Chunk(png, "IDAT", z.ToArray());
+			Chunk(png, "IEND", new byte[0]);
+			return png.ToArray();
+		}
+		private static byte[] Be(int v) { return new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v }; }
+		private static uint Adler(byte[] data)
+		{
+			uint a = 1, b = 0;
+			foreach (byte x in data) { a = (a + x) % 65521; b = (b + a) % 65521; }
+			return b << 16 | a;
+		}
+		private static void Chunk(Stream s, string type, byte[] data)
+		{
+			byte[] td = System.Text.Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
+			uint crc = 0xFFFFFFFF;
+			foreach (byte x in td) { crc ^= x; for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1; }
+			s.Write(Be(data.Length), 0, 4); s.Write(td, 0, td.Length); s.Write(Be((int)~crc), 0, 4);
+		}
 	}
 	public class RenderTexture : Texture
 	{
@@ -51,11 +82,15 @@ namespace UnityEngine
 		{
 			name = source.name; shader = source.shader; color = source.color; mainTexture = source.mainTexture;
 			textures = new Dictionary<string, Texture>(source.textures);
+			floats = new Dictionary<string, float>(source.floats);
 		}
 		public void SetTexture(string propertyName, Texture texture)
 		{
 			if (propertyName == "_MainTex") mainTexture = texture; else textures[propertyName] = texture;
 		}
+		private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+		public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
+		public bool HasProperty(string propertyName) { return propertyName == "_Color" || propertyName == "_MainTex" || textures.ContainsKey(propertyName) || floats.ContainsKey(propertyName); }
 		public void SetPass(int pass) { }
 	}
 
@@ -77,6 +112,37 @@ namespace UnityEngine
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 	}
 	public class MeshRenderer : Renderer { }
+	public class Mesh : Object
+	{
+		public Vector2[] uv = { new Vector2(0, 0), new Vector2(1, 0), new Vector2(0, 1), new Vector2(1, 1) };
+	}
+	public class MeshFilter : Component
+	{
+		public Mesh mesh = new Mesh();
+	}
+
+	/// <summary>Keeps its clips and which one plays; nothing moves.</summary>
+	public class Animation : Behaviour
+	{
+		public AnimationClip clip;
+		private readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		public AnimationState this[string name]
+		{
+			get
+			{
+				if (!states.ContainsKey(name)) states[name] = new AnimationState { name = name, clip = new AnimationClip { name = name } };
+				return states[name];
+			}
+		}
+		public void CrossFade(string name, float fadeLength) { clip = this[name].clip; }
+	}
+	public class AnimationClip : Object { public float length = 1f; }
+	public class AnimationState
+	{
+		public string name;
+		public AnimationClip clip;
+		public float length { get { return clip.length; } }
+	}
 	public class LineRenderer : Renderer
 	{
 		public readonly List<Vector3> positions = new List<Vector3>();
@@ -104,7 +170,7 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f;
+		public float volume = 1f, pitch = 1f, maxVolume = 1f;
 		public bool loop;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = clip != null; }
@@ -122,6 +188,8 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
+		public float aspect = 4f / 3f;
+		public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
 		public float depth, fieldOfView = 60, orthographicSize = 5, nearClipPlane = 0.3f, farClipPlane = 1000;
 		public bool orthographic;
 		public int cullingMask = -1;
@@ -142,6 +210,13 @@ namespace UnityEngine
 		}
 		/// <summary>A ray from the camera through a screen point: it hits what the host points at.</summary>
 		public Ray ScreenPointToRay(Vector3 position) { return new Ray(transform.position, transform.forward) { fromMouse = true }; }
+		/// <summary>A viewport point (0..1 across the view, z the distance) in the world, for a perspective camera.</summary>
+		public Vector3 ViewportToWorldPoint(Vector3 position)
+		{
+			float h = 2f * position.z * (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2f), w = h * aspect;
+			var local = new Vector3((position.x - 0.5f) * w, (position.y - 0.5f) * h, position.z);
+			return transform.position + transform.rotation * local;
+		}
 		public Vector3 ScreenToViewportPoint(Vector3 position)
 		{
 			Rect p = pixelRect;
@@ -194,6 +269,7 @@ namespace UnityEngine
 	public static class Resources
 	{
 		/// <summary>Reads a text asset under the data folder's Resources folder.</summary>
+		public static Object Load(string path, Type type) { return type.IsInstanceOfType(Load(path)) ? Load(path) : null; }
 		public static Object Load(string path)
 		{
 			string file = Directory.Exists(Folder) ? Directory.GetFiles(Folder, "*", SearchOption.AllDirectories)

@@ -45,8 +45,11 @@ namespace UnityEngine
 		public static bool GetButtonDown(string name) { return name == "Fire1" && buttons.Contains(0); }
 	}
 
-	public static class LayerMask
+	public struct LayerMask
 	{
+		public int value;
+		public static implicit operator int(LayerMask mask) { return mask.value; }
+		public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
 		public static int NameToLayer(string name) { return name == "Ignore Raycast" ? 2 : name == "Default" ? 0 : -1; }
 	}
 
@@ -68,7 +71,15 @@ namespace UnityEngine
 		}
 	}
 	public class BoxCollider : Collider { }
-	public class CharacterController : Collider { }
+	public class CharacterController : Collider
+	{
+		/// <summary>Moves by speed times the frame time along the ground.</summary>
+		public bool SimpleMove(Vector3 speed)
+		{
+			transform.position += new Vector3(speed.x, 0, speed.z) * Time.deltaTime;
+			return true;
+		}
+	}
 
 	public struct Bounds
 	{

@@ -36,6 +36,7 @@ namespace UnityEngine
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, position, rotation); }
 		public static void Destroy(Object obj) { Engine.Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
+		public static void DestroyObject(Object obj) { Engine.Destroy(obj, 0f); }
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -52,7 +53,10 @@ namespace UnityEngine
 				if (type.IsInstanceOfType(go)) found.Add(go);
 				found.AddRange(go.components.Where(c => !c.destroyed && type.IsInstanceOfType(c)));
 			}
-			return found.ToArray();
+			// As in the engine, the array's element type is the type asked for.
+			var array = Array.CreateInstance(type, found.Count);
+			Array.Copy(found.ToArray(), array, found.Count);
+			return (Object[])array;
 		}
 	}
 
@@ -182,6 +186,11 @@ namespace UnityEngine
 		public Collider collider { get { return gameObjectValue.collider; } }
 		public Camera camera { get { return gameObjectValue.camera; } }
 		public AudioSource audio { get { return gameObjectValue.audio; } }
+		public Animation animation { get { return gameObjectValue.GetComponent<Animation>(); } }
+		public void SendMessageUpwards(string methodName, object value)
+		{
+			for (Transform t = transform; t != null; t = t.parent) t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
+		}
 		public Component GetComponent(Type type) { return gameObjectValue.GetComponent(type); }
 		public Component GetComponent(string type) { return gameObjectValue.GetComponent(type); }
 		public T GetComponent<T>() where T : class { return gameObjectValue.GetComponent<T>(); }
