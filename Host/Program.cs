@@ -52,8 +52,25 @@ namespace Host
 			int index = GUI.Screen.FindIndex(c => c.Text == which && !c.Disabled);
 			if (index < 0) index = GUI.Screen.FindIndex(c => c.Text == which);
 			if (index < 0) index = GUI.Screen.FindIndex(c => c.Text != null && c.Text.StartsWith(which));
+			if (index < 0) index = HoverFor(which);
 			if (index < 0) throw new ArgumentException("No control " + which + " on the screen");
 			return index;
+		}
+
+		/// <summary>
+		/// Finds an unlabelled control by its tooltip, as a player does: hovers each control that has
+		/// one until the tooltip shown reads the label.
+		/// </summary>
+		private int HoverFor(string label)
+		{
+			List<int> candidates = GUI.Screen.Select((c, i) => i).Where(i => !string.IsNullOrEmpty(GUI.Screen[i].Tooltip) && GUI.Screen[i].ScreenRect.HasValue).ToList();
+			foreach (int i in candidates)
+			{
+				GUI.Point(i);
+				Run(1);
+				if (GUI.Screen.Any(c => c.Text == label)) return i;
+			}
+			return -1;
 		}
 
 		/// <summary>Carries out one command; returns what it prints.</summary>
