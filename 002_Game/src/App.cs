@@ -112,6 +112,7 @@ namespace Game
 		public XmlElement InsertAsXml(XmlElement root)
 		{
 			XmlElement app = Utils.Xml.CreateElement(root, "application");
+            Utils.Xml.AddAttribute(app, "id", this.id);
             Utils.Xml.AddAttribute(app, "shape", this.shape);
             Utils.Xml.AddAttribute(app, "x", this.x);
             Utils.Xml.AddAttribute(app, "y", this.y);

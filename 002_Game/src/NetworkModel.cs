@@ -86,6 +86,7 @@ namespace Game
 		
 		public XmlElement InsertAsXml(XmlElement root)
 		{
+			Utils.Xml.AddAttribute(root, "capacity_cabinets", maxCabinets);
 			foreach (ICabinet cabinet in cabinets)
 			{
 				((IXmlSerialisable) cabinet).InsertAsXml(root);

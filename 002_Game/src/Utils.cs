@@ -95,9 +95,15 @@ namespace Utils
 			return element;
 		}
 
+		/// <summary>
+		/// A null value writes no attribute, so reading the element back gives null again.
+		/// </summary>
 		public static void AddAttribute(XmlElement element, string name, string value)
 		{
-			element.SetAttribute(name, value);
+			if (value != null)
+			{
+				element.SetAttribute(name, value);
+			}
 		}
 
 		public static void AddAttribute(XmlElement element, string name, int value)
