@@ -29,9 +29,9 @@ namespace Host
 				string set = Environment.GetEnvironmentVariable("GAME_DATA");
 				if (!string.IsNullOrEmpty(set)) return set;
 				for (string dir = AppDomain.CurrentDomain.BaseDirectory; dir != null; dir = Path.GetDirectoryName(dir))
-					if (Directory.Exists(Path.Combine(dir, "Assets")) && File.Exists(Path.Combine(dir, "Assembly-CSharp.csproj")))
+					if (File.Exists(Path.Combine(dir, "Assembly-CSharp.csproj")))
 						return Path.Combine(dir, "Assets");
-				throw new DirectoryNotFoundException("No Assets folder above " + AppDomain.CurrentDomain.BaseDirectory);
+				throw new DirectoryNotFoundException("No checkout above " + AppDomain.CurrentDomain.BaseDirectory);
 			}
 		}
 
