@@ -33,6 +33,8 @@ namespace UnityEngine
 		/// <summary>Resets the whole engine, as a fresh start of the player.</summary>
 		public static void Reset()
 		{
+			// The old run's objects are gone, so singletons kept in static fields compare equal to null.
+			foreach (GameObject go in objects) { go.destroyed = true; go.components.ForEach(c => c.destroyed = true); }
 			objects.Clear(); pendingAwake.Clear(); pendingDestroy.Clear(); invocations.Clear();
 			Log.Clear(); GUI.Reset(); Input.Reset(); Physics.Reset();
 			Time.time = 0; Time.levelLoadTime = 0; Time.frameCount = 0;
@@ -235,13 +237,10 @@ namespace UnityEngine
 			RunInvocations();
 			RunCoroutines(false);
 			Broadcast("LateUpdate");
-			GUI.BeginFrame();
-			foreach (MonoBehaviour b in Live())
-				if (b.enabledValue && !b.destroyed && FindMethod(b.GetType(), "OnGUI") != null)
-				{
-					GUI.BeginScript(b);
-					Message(b, "OnGUI", null);
-				}
+			// A control the host answers is handled in an input pass, then the frame is drawn again, as
+			// the engine repaints after an input event.
+			if (GUI.HasInput) { DrawGUI(); GUI.EndInput(); }
+			DrawGUI();
 			GUI.EndFrame();
 			RunCoroutines(true);
 			Input.EndFrame();
@@ -256,6 +255,17 @@ namespace UnityEngine
 				Debug.Log("Application quit");
 			}
 			return load;
+		}
+
+		private static void DrawGUI()
+		{
+			GUI.BeginFrame();
+			foreach (MonoBehaviour b in Live())
+				if (b.enabledValue && !b.destroyed && FindMethod(b.GetType(), "OnGUI") != null)
+				{
+					GUI.BeginScript(b);
+					Message(b, "OnGUI", null);
+				}
 		}
 
 		internal static void LoadLevel(string name)

@@ -133,6 +133,8 @@ namespace UnityEngine
 			tooltip = "";
 			windowOffset = Vector2.zero;
 		}
+		internal static bool HasInput { get { return pressed != null; } }
+		internal static void EndInput() { pressed = null; typed = null; }
 		internal static void EndFrame()
 		{
 			Screen = frame;
