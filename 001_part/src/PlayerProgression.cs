@@ -27,11 +27,23 @@ public class PlayerProgression
 		return names.Count > 0 ? names : null;
 	}
 
+	/// <summary>
+	/// The game's progress as saved, one line each; nothing records or reads it yet.
+	/// </summary>
+	private string[] progress = new string[0];
+
+	/// <summary>
+	/// A new game has no progress: its file is saved empty, making the save folder when needed.
+	/// </summary>
 	public void StartNewGame(string fileName)
 	{
+		Directory.CreateDirectory(SaveFolder);
+		File.WriteAllText(SaveFolder + fileName, "");
+		progress = new string[0];
 	}
 
 	public void LoadGame(string fileName)
 	{
+		progress = File.ReadAllLines(SaveFolder + fileName);
 	}
 }
