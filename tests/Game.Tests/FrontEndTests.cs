@@ -98,6 +98,7 @@ namespace Game.Tests
 			Assert.True(CameraDistance("GardenRingCamera") < 0.01f);
 			session.Execute("press Start Mission");
 			Assert.Equal("garden", Application.loadedLevelName);
+			Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error"));
 		}
 
 		[Fact]
