@@ -17,6 +17,7 @@ namespace Host
 		public Session(string scene = "splash")
 		{
 			Engine.Reset();
+			SmartFoxClientAPI.Server.Reset(Path.Combine(Scenes.DataFolder, "Multiplayer", "UserTips.xml"));
 			Engine.Scenes.Clear();
 			Application.dataPath = Scenes.DataFolder;
 			Scenes.Register();

@@ -100,6 +100,11 @@ public class ChatGUI : MonoBehaviour {
 		SmartFoxClientAPI.SFSEvent.onPrivateMessage -= OnPrivateMessage;
 	}
 	
+	// The handlers are static events, so a scene change must take them off with this object.
+	void OnDestroy() {
+		UnregisterSFSSceneCallbacks();
+	}
+	
     void OnAdminMessage(String message) {
         Message msg = new Message();
         msg.text = message;

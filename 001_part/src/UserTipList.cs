@@ -108,4 +108,9 @@ public class UserTipList : MonoBehaviour {
     {
         SFSEvent.onExtensionResponse -= OnUserTipsResponse;
     }
+
+    void OnDestroy()
+    {
+        UnregisterSFSSceneCallbacks();
+    }
 }

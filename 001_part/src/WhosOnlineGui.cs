@@ -55,6 +55,10 @@ public class WhosOnlineGUI : MonoBehaviour {
         SmartFoxClientAPI.SFSEvent.onUserLeaveRoom -= OnUserLeaveRoom;
     }
 
+    void OnDestroy() {
+        UnregisterSFSSceneCallbacks();
+    }
+
     /// <summary>
     /// Replaces the cached user table wholesale on each count change for the current room; guarded
     /// against no instance or no room yet.

@@ -1,10 +1,12 @@
 // Stands in for the SmartFox client API and chat server, written from its callers: a plain
 // in-process chat server with one zone, its rooms and users, public and private messages, and
-// the "userTips" extension kept in memory. Tests reach it through Reset, AddUser, RemoveUser and
-// Send.
+// the "userTips" extension kept in memory (its store read from a file at Reset). Tests reach it
+// through Reset, AddUser, RemoveUser and Send.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using System.Xml;
 using SmartFoxClientAPI.Data;
 
 namespace SmartFoxClientAPI
@@ -24,8 +26,11 @@ namespace SmartFoxClientAPI
 			Reset();
 		}
 
-		/// <summary>Forgets every room, user, tip and event handler.</summary>
-		public static void Reset()
+		/// <summary>
+		/// Forgets every room, user, tip and event handler; the tips stored are then those of the
+		/// file, when given and there: &lt;tips&gt;&lt;tip name="…" category="…"&gt;text&lt;/tip&gt;…&lt;/tips&gt;, oldest first.
+		/// </summary>
+		public static void Reset(string tipsFile = null)
 		{
 			rooms.Clear();
 			users.Clear();
@@ -37,6 +42,20 @@ namespace SmartFoxClientAPI
 				RoomNamed(name);
 			}
 			SFSEvent.Clear();
+			if (tipsFile == null || !File.Exists(tipsFile))
+			{
+				return;
+			}
+			XmlDocument doc = new XmlDocument();
+			doc.Load(tipsFile);
+			foreach (XmlElement tip in doc.DocumentElement.ChildNodes)
+			{
+				Hashtable parameters = new Hashtable();
+				parameters["name"] = tip.GetAttribute("name");
+				parameters["tip"] = tip.InnerText;
+				parameters["category"] = tip.GetAttribute("category");
+				Extension(null, "userTips", "addTip", parameters);
+			}
 		}
 
 		/// <summary>Logs in another user (without a client) and puts them in the room; returns their id.</summary>

@@ -109,7 +109,19 @@ namespace UnityEngine
 			}
 			set { sharedMaterial = value; ownMaterial = true; }
 		}
-		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+		/// <summary>The box of the transform; a text's box is as wide as its longest line and as high as its lines, turned with it.</summary>
+		public Bounds bounds
+		{
+			get
+			{
+				TextMesh t = GetComponent<TextMesh>();
+				if (t == null) return new Bounds(transform.position, transform.lossyScale);
+				string[] lines = t.text.Split('\n');
+				Vector3 s = transform.lossyScale * t.characterSize;
+				Vector3 x = transform.rotation * new Vector3(lines.Max(l => l.Length) * 0.5f * s.x, 0, 0), y = transform.rotation * new Vector3(0, lines.Length * s.y, 0);
+				return new Bounds(transform.position, new Vector3(Math.Abs(x.x) + Math.Abs(y.x), Math.Abs(x.y) + Math.Abs(y.y), Math.Abs(x.z) + Math.Abs(y.z)));
+			}
+		}
 	}
 	public class MeshRenderer : Renderer { }
 	public class Mesh : Object
