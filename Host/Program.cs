@@ -49,10 +49,12 @@ namespace Host
 		private int Control(string which)
 		{
 			if (which.StartsWith("#") && int.TryParse(which.Substring(1), out int n) && n < GUI.Screen.Count) return n;
-			int index = GUI.Screen.FindIndex(c => c.Text == which && !c.Disabled);
-			if (index < 0) index = GUI.Screen.FindIndex(c => c.Text == which);
-			if (index < 0) index = GUI.Screen.FindIndex(c => c.Text != null && c.Text.StartsWith(which));
+			// A label takes no click (a tooltip reads like the control it names): labels come last.
+			int index = GUI.Screen.FindIndex(c => c.Text == which && !c.Disabled && c.Kind != "Label");
+			if (index < 0) index = GUI.Screen.FindIndex(c => c.Text == which && c.Kind != "Label");
+			if (index < 0) index = GUI.Screen.FindIndex(c => c.Text != null && c.Text.StartsWith(which) && c.Kind != "Label");
 			if (index < 0) index = HoverFor(which);
+			if (index < 0) index = GUI.Screen.FindIndex(c => c.Text != null && c.Text.StartsWith(which));
 			if (index < 0) throw new ArgumentException("No control " + which + " on the screen");
 			return index;
 		}
@@ -63,12 +65,13 @@ namespace Host
 		/// </summary>
 		private int HoverFor(string label)
 		{
-			List<int> candidates = GUI.Screen.Select((c, i) => i).Where(i => !string.IsNullOrEmpty(GUI.Screen[i].Tooltip) && GUI.Screen[i].ScreenRect.HasValue).ToList();
-			foreach (int i in candidates)
+			// By tooltip, not by place, and the tooltip is a label: the screen may change while hovering.
+			List<string> candidates = GUI.Screen.Where(c => !string.IsNullOrEmpty(c.Tooltip) && c.ScreenRect.HasValue).Select(c => c.Tooltip).ToList();
+			foreach (string tip in candidates)
 			{
-				GUI.Point(i);
+				GUI.Point(GUI.Screen.FindIndex(c => c.Tooltip == tip));
 				Run(1);
-				if (GUI.Screen.Any(c => c.Text == label)) return i;
+				if (GUI.Screen.Any(c => c.Text == label && c.Kind == "Label")) return GUI.Screen.FindIndex(c => c.Tooltip == tip);
 			}
 			return -1;
 		}
