@@ -208,6 +208,15 @@ public class SmarterBuildingGUIManager : GUIManager
     }
   }
 
+  protected override void OnGUI ()
+  {
+    base.OnGUI ();
+    if (showBuildingAnalysis && buildingAnalysis)
+    {
+      GUI.Window(winId++, buildingAnalysis.analysisWindowRect, buildingAnalysis.AnalysisWindow, "");
+    }
+  }
+
   protected override void Start ()
   {
     base.Start ();

@@ -37,9 +37,6 @@ public class SmarterBuildingMissionStatus : MissionStatus {
 			XmlDocument services = new XmlDocument();
 			services.LoadXml(servicesXml.text);
 			this.servicePortfolio = new ServicePortfolio(services.DocumentElement);
-			// powerUsage is still 0 here because UpdatePowerUsage runs only after a frame delay,
-			// so InitialPower starts at 0.
-			this.initialPower = this.powerUsage;
 			XmlDocument building = new XmlDocument();
 			building.LoadXml(buildingXml.text);
 			this.building = new Building(building.DocumentElement);
@@ -107,6 +104,7 @@ public class SmarterBuildingMissionStatus : MissionStatus {
 		// Waits one frame so scene objects exist before power is summed and the round view opens.
 		yield return new WaitForEndOfFrame();
 		UpdatePowerUsage();
+		this.initialPower = this.powerUsage;
 		GUIManager.Instance.ChangeView(GameView.BeginRound);
 	}
 

@@ -17,7 +17,17 @@ public class SmarterBuildingOverviewAnalysisGUI : OverviewAnalysisGUI {
 		// Waits a frame so cabinet GameObjects exist before GameObject.Find looks them up by id.
 		yield return new WaitForEndOfFrame();
 		OverviewAnalysisGUI.instance = this;
+		analysisMode = AnalysisMode.Services;
 		UpdateHighlights();
+	}
+
+	public override void windowFunction(int id) {
+		foreach (Service service in ((SmarterBuildingMissionStatus) MissionStatus.Instance).ServicePortfolio.Services) {
+			if (GUIManager.Instance.LayoutButton(string.Format("Service {0}", service.Id))) {
+				this.selectedService = service;
+				UpdateHighlights();
+			}
+		}
 	}
 
 	public override void UpdateHighlights() {
