@@ -22,10 +22,7 @@ namespace Game.Tests
 
 		private static bool Shown(string text) { return GUI.Screen.Any(c => c.Text == text); }
 
-		private void Collect(params string[] cabinets)
-		{
-			foreach (string cabinet in cabinets) Do("wait 0.1", "click " + cabinet, "press Collect", "press Laptop", "wait 0.1");
-		}
+		private void Collect(string cabinet) { Do("wait 0.1", "click " + cabinet, "press Collect", "press Laptop", "wait 0.1"); }
 
 		[Fact]
 		public void StartSumsThePowerAndPlayRunsPausesAndResumesTheRound()
