@@ -125,7 +125,7 @@ namespace Host
 			foreach (Component c in go.GetComponents<Component>())
 			{
 				string state = c is Behaviour b && !b.enabled ? " (disabled)" : "";
-				if (c is Renderer r) state += " colour " + r.sharedMaterial.color + (r.enabled ? "" : " (off)");
+				if (c is Renderer r) state += " colour " + r.sharedMaterial.color + (r.sharedMaterial.HasProperty("_Progress") ? " progress " + r.sharedMaterial.GetFloat("_Progress") : "") + (r.enabled ? "" : " (off)");
 				if (c is TextMesh t) state += " text \"" + t.text + "\"";
 				yield return "  " + c.GetType().Name + state;
 			}

@@ -14,6 +14,16 @@ public class Graph: MonoBehaviour {
     protected float xMax = 0.9f;
     protected float yMax = 0.9f;
 
+    void Awake() {
+        CreateLineMaterial();
+        // One point a year over five years, spread evenly from the origin to the end of the x axis.
+        points = new Vector2[5];
+        for(int i = 0; i < points.Length; i++) {
+            points[i].x = xOrigin + i * (xMax - xOrigin) / (points.Length - 1);
+        }
+        AlterGraphPoints();
+    }
+
     protected virtual void CreateLineMaterial() {
 
         // Unlit vertex-coloured material with alpha blending and no depth writes, used for GL line

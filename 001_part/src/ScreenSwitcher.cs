@@ -24,6 +24,13 @@ public class ScreenSwitcher : MonoBehaviour
 	
 	public enum MoveDirection { Left = -1, None = 0, Right = 1 }
 	
+	void Awake ()
+	{
+		centerCamState = new CameraState(centerScreenCam);
+		leftCamState = new CameraState(leftScreenCam);
+		rightCamState = new CameraState(rightScreenCam);
+	}
+	
 	void Update ()
 	{
 		if (!moving)
@@ -53,7 +60,10 @@ public class ScreenSwitcher : MonoBehaviour
 		nextState = new CameraState();
 		if (nextPosition != currentPosition)
 		{
-			// The screen manager is told about the new screen before the camera starts moving.
+			// The new position and moving are recorded first, so the screen manager's call back
+			// into Move is ignored; it is told about the new screen before the camera starts moving.
+			currentPosition = nextPosition;
+			moving = true;
 			switch (nextPosition)
 			{
 				case 1:
@@ -69,7 +79,6 @@ public class ScreenSwitcher : MonoBehaviour
                     StorageScreenManager.Instance.ChangeScreen(StorageScreen.LeftScreen);
 					break;
 			}
-			currentPosition = nextPosition;
 			return true;
 		}
 		return false;
@@ -92,9 +101,6 @@ public class ScreenSwitcher : MonoBehaviour
 			currentCamState.location = transform.localPosition;
 			currentCamState.orientation = transform.localRotation;
 			
-			// moving is set only for a real move, so Update and Move ignore input until it
-			// finishes.
-			moving = true;
 			float startTime = Time.time;
 			while (Time.time - startTime <= moveTime)
 			{

@@ -13,7 +13,7 @@ public class ServiceAnalysis : MonoBehaviour {
 
     public OptionButton[] optionButtons;
 
-    private ServiceStorageOptions[] serviceOptions;
+    public ServiceStorageOptions[] serviceOptions;
     public GameObject serviceSelectText;
 
     public Texture2D[] graphOverlays;

@@ -3,6 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Storage policy options for one service and the policy currently chosen for it.
 /// </summary>
+[System.Serializable]
 public class ServiceStorageOptions{
 
     public string id;
@@ -34,6 +35,7 @@ public class ServiceStorageOptions{
 /// Storage levels for primary, secondary and archive under one policy, plus overlay texture names
 /// and compliance.
 /// </summary>
+[System.Serializable]
 public struct ServiceOption
 {
     public PolicyNumber policyNumber;

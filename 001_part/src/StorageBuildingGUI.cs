@@ -17,14 +17,14 @@ public class StorageBuildingGUI : MonoBehaviour {
     private float offsetY = 0;
     
     private bool floorMoving = false;
-    private float floorEndY;
-    private float floorEndX;
-    private float x;
-    private float speed;
+    public float floorEndY;
+    public float floorEndX;
+    public float x;
+    public float speed;
     private int numFloors= 8;
     private bool [] drawFloors;
 
-    private float startY;
+    public float startY;
 
     private Rect buildingRect;
 
@@ -138,7 +138,7 @@ public class StorageBuildingGUI : MonoBehaviour {
         
         yield return 0;
 
-        while ((x+offsetX < floorEndX || (startY - floor * buildingFloorHeight) < floorEndY) && drawFloors[floor] == false) {
+        while ((x+offsetX < floorEndX || (startY - floor * buildingFloorHeight) + offsetY < floorEndY) && drawFloors[floor] == false) {
 
             offsetX += speed * Time.deltaTime;
             offsetY +=  speed * Time.deltaTime;

@@ -61,6 +61,7 @@ public class StorageManager : MonoBehaviour {
         storageDocument.LoadXml(storageXml.text);
 
         business = new Business(storageDocument.DocumentElement);
+        ((BusinessServiceSelector)FindObjectOfType(typeof(BusinessServiceSelector))).Business = business;
 
     }
 

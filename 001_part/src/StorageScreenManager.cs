@@ -254,10 +254,11 @@ public class StorageScreenManager : MonoBehaviour
 			// if next screen is not blank
 			if(nextScreen != StorageScreen.None)
 			{
-				// if first move
+				// if first move, from the centre screen the camera starts at
 				if(currentScreen == StorageScreen.None)
 				{
 					screenSwitcher.enabled = true; 
+					screenSwitcher.Move((ScreenSwitcher.MoveDirection)(nextScreen - StorageScreen.CenterScreen));
 				}
 				// if previous screen is to the left
 				else if(currentScreen < nextScreen)

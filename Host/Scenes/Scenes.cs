@@ -68,7 +68,10 @@ namespace Host
 
 		public static Texture2D Blank(string name) { return new Texture2D(name); }
 
-		/// <summary>Every art field of the scene's scripts left empty gets a blank placeholder named after the field.</summary>
+		/// <summary>
+		/// Every art field of the scene's scripts left empty gets a blank placeholder named after the field;
+		/// an array left empty is an empty array, as the engine's serializer leaves it.
+		/// </summary>
 		private static void FillArt()
 		{
 			foreach (GameObject go in Engine.Objects())
@@ -81,6 +84,7 @@ namespace Host
 							else if (f.FieldType == typeof(Font)) f.SetValue(b, new Font { name = f.Name });
 							else if (f.FieldType == typeof(AudioClip)) f.SetValue(b, new AudioClip { name = f.Name });
 							else if (f.FieldType == typeof(Material)) f.SetValue(b, new Material((Shader)null) { name = f.Name });
+							else if (f.FieldType.IsArray) f.SetValue(b, Array.CreateInstance(f.FieldType.GetElementType(), 0));
 						}
 		}
 	}

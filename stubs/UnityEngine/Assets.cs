@@ -77,7 +77,7 @@ namespace UnityEngine
 		public Texture mainTexture;
 		private readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 		public Material(Shader shader) { this.shader = shader; name = shader == null ? "" : shader.name; }
-		public Material(string contents) { name = contents; }
+		public Material(string contents) { name = contents; shader = new Shader { name = contents }; }
 		public Material(Material source)
 		{
 			name = source.name; shader = source.shader; color = source.color; mainTexture = source.mainTexture;
@@ -90,6 +90,7 @@ namespace UnityEngine
 		}
 		private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
+		public float GetFloat(string propertyName) { return floats.TryGetValue(propertyName, out float value) ? value : 0f; }
 		public bool HasProperty(string propertyName) { return propertyName == "_Color" || propertyName == "_MainTex" || textures.ContainsKey(propertyName) || floats.ContainsKey(propertyName); }
 		public void SetPass(int pass) { }
 	}

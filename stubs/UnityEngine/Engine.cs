@@ -235,6 +235,8 @@ namespace UnityEngine
 			RunInvocations();
 			RunCoroutines(false);
 			Broadcast("LateUpdate");
+			foreach (MonoBehaviour b in Live())
+				if (b.enabledValue && !b.destroyed && b.GetComponent<Camera>() is Camera cam && cam.enabled) Message(b, "OnPostRender", null);
 			GUI.BeginFrame();
 			foreach (MonoBehaviour b in Live())
 				if (b.enabledValue && !b.destroyed && FindMethod(b.GetType(), "OnGUI") != null)
