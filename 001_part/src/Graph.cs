@@ -16,7 +16,7 @@ public class Graph: MonoBehaviour {
 
     void Awake() {
         CreateLineMaterial();
-        // One point a year over five years, spread evenly from the origin to the end of the x axis.
+        // Five points spread evenly from the origin to the end of the x axis, at random heights.
         points = new Vector2[5];
         for(int i = 0; i < points.Length; i++) {
             points[i].x = xOrigin + i * (xMax - xOrigin) / (points.Length - 1);
