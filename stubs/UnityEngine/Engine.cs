@@ -237,6 +237,8 @@ namespace UnityEngine
 			RunInvocations();
 			RunCoroutines(false);
 			Broadcast("LateUpdate");
+			foreach (MonoBehaviour b in Live())
+				if (b.enabledValue && !b.destroyed && b.GetComponent<Camera>() is Camera cam && cam.enabled) Message(b, "OnPostRender", null);
 			// A control the host answers is handled in an input pass, then the frame is drawn again, as
 			// the engine repaints after an input event.
 			if (GUI.HasInput) { DrawGUI(); GUI.EndInput(); }
