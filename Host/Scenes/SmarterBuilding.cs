@@ -53,7 +53,7 @@ namespace Host
 			var factory = Make("CabinetFactory", typeof(CabinetFactory)).GetComponent<CabinetFactory>();
 			factory.dellCabinet = factory.hpCabinet = factory.ibmCabinet = prefab;
 
-			Make("SmartFox", typeof(SmartFox));
+			MakeSmartFox();
 			Make("Chat", typeof(ChatGUI), typeof(WhosOnlineGUI));
 		}
 	}

@@ -24,7 +24,7 @@ namespace Host
 			Make("GUIManager", typeof(StorageGUIManager));
 			Make("HUD", typeof(StorageHUD));
 			Make("StorageManager", typeof(StorageManager)).GetComponent<StorageManager>().storageXml = Text("Storage/Storage.xml");
-			Make("SmartFoxClient", Make("SmartFox").transform, typeof(SmartFox));
+			MakeSmartFox();
 			Make("Loss", typeof(Loss));
 
 			// The player's chair turns between the three screens; each screen camera marks a view.
