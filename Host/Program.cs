@@ -49,9 +49,10 @@ namespace Host
 		private int Control(string which)
 		{
 			if (which.StartsWith("#") && int.TryParse(which.Substring(1), out int n) && n < GUI.Screen.Count) return n;
-			int index = GUI.Screen.FindIndex(c => c.Text == which && !c.Disabled);
-			if (index < 0) index = GUI.Screen.FindIndex(c => c.Text == which);
-			if (index < 0) index = GUI.Screen.FindIndex(c => c.Text != null && c.Text.StartsWith(which));
+			// A label, such as the tooltip of the button under the mouse, is not a control to press.
+			int index = GUI.Screen.FindIndex(c => c.Kind != "Label" && c.Text == which && !c.Disabled);
+			if (index < 0) index = GUI.Screen.FindIndex(c => c.Kind != "Label" && c.Text == which);
+			if (index < 0) index = GUI.Screen.FindIndex(c => c.Kind != "Label" && c.Text != null && c.Text.StartsWith(which));
 			if (index < 0) index = HoverFor(which);
 			if (index < 0) throw new ArgumentException("No control " + which + " on the screen");
 			return index;
@@ -94,8 +95,14 @@ namespace Host
 						if (rest.StartsWith("#")) GUI.Point(Control(rest));
 						else
 						{
-							Input.mousePosition = new Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0);
-							Physics.Pointed = Find(rest);
+							// An optional X Y after the name puts the mouse there (screen pixels from the bottom left).
+							string[] at = rest.Split(' ');
+							float x = 0, y = 0;
+							var inv = System.Globalization.CultureInfo.InvariantCulture;
+							bool placed = at.Length > 2 && float.TryParse(at[at.Length - 2], System.Globalization.NumberStyles.Float, inv, out x)
+								&& float.TryParse(at[at.Length - 1], System.Globalization.NumberStyles.Float, inv, out y);
+							Input.mousePosition = placed ? new Vector3(x, y, 0) : new Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0);
+							Physics.Pointed = Find(placed ? string.Join(" ", at.Take(at.Length - 2)) : rest);
 						}
 						if (command == "click") Input.PressMouse(0);
 						Run(1);

@@ -33,6 +33,12 @@ namespace UnityEngine
 		/// <summary>Resets the whole engine, as a fresh start of the player.</summary>
 		public static void Reset()
 		{
+			// The last run's objects are gone, so singletons that still hold one see null.
+			foreach (GameObject go in objects)
+			{
+				go.components.ForEach(c => c.destroyed = true);
+				go.destroyed = true;
+			}
 			objects.Clear(); pendingAwake.Clear(); pendingDestroy.Clear(); invocations.Clear();
 			Log.Clear(); GUI.Reset(); Input.Reset(); Physics.Reset();
 			Time.time = 0; Time.levelLoadTime = 0; Time.frameCount = 0;
