@@ -1,0 +1,127 @@
+using UnityEngine;
+
+namespace Host
+{
+	public static partial class Scenes
+	{
+		/// <summary>What both data centre scenes hold: the mission status with its data, kept across the mission's scenes, the chat connection and the music.</summary>
+		static void DataCentreMission(ServerRoomLevel round)
+		{
+			var status = Make("ServerRoomMissionStatus", typeof(DontDestroy)).AddComponent<ServerRoomMissionStatus>();
+			status.round = round;
+			status.networkXml = Text("DataCentre/Network.xml");
+			status.catalogueXml = Text("DataCentre/CabinetCatalogue.xml");
+			status.virtualizeTemplateId = "V";
+			status.consolidationBriefing = Text("DataCentre/ConsolidationBriefing.txt");
+			status.consolidationInstructions = Text("DataCentre/ConsolidationInstructions.txt");
+			status.virtualizationInstructions = Text("DataCentre/VirtualizationInstructions.txt");
+			status.cloudInstructions = Text("DataCentre/CloudInstructions.txt");
+			Make("SmartFoxClient", Make("SmartFox", typeof(DontDestroy)).transform, typeof(SmartFox));
+			Make("Music", typeof(AudioSource), typeof(GameMusic), typeof(DontDestroy));
+			GameObject levelMusic = Make("LevelMusic", typeof(AudioSource));
+			levelMusic.tag = "LevelMusic";
+			levelMusic.audio.clip = new AudioClip { name = "levelMusic" };
+		}
+
+		[Scene("ConsolidationBriefing")]
+		static void ConsolidationBriefing()
+		{
+			DataCentreMission(ServerRoomLevel.MissionBriefing);
+			var comic = Make("Comic", typeof(ComicBookGUI)).GetComponent<ComicBookGUI>();
+			comic.comicXml = Text("DataCentre/BriefingComic.xml");
+			comic.comicBackgrounds = new Texture[] { Blank("frame1"), Blank("frame2"), Blank("frame3") };
+			Make("GUIAudio", typeof(AudioSource), typeof(GUIAudio));
+			// The briefing note shows when the mission status plays it.
+			Make("BriefingNote", typeof(MissionBriefingGUI)).GetComponent<MissionBriefingGUI>().enabled = false;
+			Make("MissionBriefingScreen", typeof(MeshRenderer));
+			Make("DatacenterCamera", typeof(Camera));
+			Make("StartPointCamera", typeof(Camera));
+			Make("PopupCamera", typeof(Camera), typeof(PopupCamera));
+			GameObject player = Make("Player");
+			player.tag = "Player";
+			Make("PlayerCamera", player.transform, typeof(Camera));
+		}
+
+		/// <summary>
+		/// Ten rows of ten cabinets (x 0 to 9, z 0 to 54) on mount points mp001 to mp100, two free
+		/// mount points beyond them, aisles before the rows (floor strips Aisle0 to Aisle10 on the
+		/// map's layer 13) with a waypoint at each end, and the player outside the front aisle.
+		/// </summary>
+		[Scene("ServerRoom")]
+		static void ServerRoom()
+		{
+			DataCentreMission(ServerRoomLevel.Consolidation);
+			Make("TheServerRoom");
+			for (int i = 0; i < 102; i++)
+			{
+				GameObject mountPoint = Make(string.Format("mp{0:000}", i + 1), typeof(MeshRenderer));
+				mountPoint.tag = "MountPoint";
+				mountPoint.transform.position = i < 100 ? new Vector3(i % 10, 0, 6 * (i / 10)) : new Vector3(i - 100, 0, 60);
+			}
+			for (int k = 0; k < 11; k++)
+			{
+				GameObject aisle = Make("Aisle" + k, typeof(BoxCollider));
+				aisle.layer = 13;
+				aisle.transform.position = new Vector3(4.5f, 0, 6 * k - 3);
+				aisle.transform.localScale = new Vector3(10, 0.1f, 4);
+				foreach (float x in new[] { -2f, 11.5f })
+				{
+					GameObject waypoint = Make("Waypoint");
+					waypoint.tag = "Waypoint";
+					waypoint.transform.position = new Vector3(x, 0.5f, 6 * k - 3);
+				}
+			}
+
+			var factory = Make("CabinetFactory", typeof(CabinetFactory)).GetComponent<CabinetFactory>();
+			factory.dellCabinet = CabinetPrefab("DellCabinetPE1800");
+			factory.hpCabinet = CabinetPrefab("HPCabinetProliant");
+			factory.ibmCabinet = CabinetPrefab("IBMCabinetX3950");
+
+			GameObject player = Make("Player", typeof(BoxCollider), typeof(AutoMover), typeof(PlayerClick));
+			player.tag = "Player";
+			player.layer = 2;
+			player.transform.position = new Vector3(4.5f, 0.5f, -8);
+			Camera playerCamera = Make("PlayerCamera", player.transform, typeof(Camera)).camera;
+			GameObject trigger = Make("TimerStartTrigger", typeof(BoxCollider), typeof(TimerStartTrigger));
+			trigger.layer = 2;
+			trigger.collider.isTrigger = true;
+			trigger.transform.position = new Vector3(4.5f, 0.5f, -5.5f);
+			trigger.transform.localScale = new Vector3(16, 2, 1);
+			Make("StartHereBlock", typeof(MeshRenderer), typeof(BoxCollider), typeof(StartHereBlock)).transform.position = new Vector3(4.5f, 0.5f, -10);
+			Make("MissionTimer", typeof(MissionTimer));
+			Make("WaypointPathfinder", typeof(WaypointPathfinder)).GetComponent<WaypointPathfinder>().layerToIgnore = 1 << 2;
+
+			// The map in the HUD's bottom right corner, and the cameras the views switch to.
+			Camera map = Make("IsometricView5", typeof(Camera)).camera;
+			map.rect = new Rect(712 / 1024f, 4 / 768f, 307 / 1024f, 153.5f / 768f);
+			Camera overview = Make("OverviewCamera", typeof(Camera)).camera;
+			overview.transform.position = new Vector3(4.5f, 60, 27);
+			overview.transform.rotation = Quaternion.Euler(90, 0, 0);
+			overview.enabled = false;
+			Make("LaptopCamera", typeof(Camera));
+			Make("AnalysisCamera", typeof(Camera));
+			Make("StartViewCam", typeof(Camera)).camera.enabled = false;
+
+			GameObject gui = Make("GUI", typeof(DatacenterGUIManager), typeof(HUDScript), typeof(Laptop), typeof(CabinetAnalysisGUI),
+				typeof(OverviewAnalysisGUI), typeof(ChatGUI), typeof(WhosOnlineGUI), typeof(AudioSource), typeof(GUIAudio), typeof(MapNavigation), typeof(CameraSwitcher));
+			gui.GetComponent<HUDScript>().style = new GUIStyle();
+			gui.GetComponent<Laptop>().windowRect = new Rect(262, 80, 500, 480);
+			gui.GetComponent<Laptop>().closeButtonRectangle = new Rect(712, 60, 40, 40);
+			gui.GetComponent<CabinetAnalysisGUI>().analysisWindowRect = new Rect(262, 80, 500, 480);
+			gui.GetComponent<OverviewAnalysisGUI>().windowRectangle = new Rect(780, 20, 220, 260);
+			gui.GetComponent<MapNavigation>().mapCamera = map;
+			var switcher = gui.GetComponent<CameraSwitcher>();
+			switcher.movableCamera = playerCamera;
+			switcher.overviewCamera = map;
+			switcher.fullScreenOverviewCamera = overview;
+		}
+
+		/// <summary>A cabinet model as CabinetFactory instantiates it: its data, a box to click, and a glow.</summary>
+		static Transform CabinetPrefab(string model)
+		{
+			GameObject cabinet = Make(model, typeof(MeshRenderer), typeof(BoxCollider), typeof(CabinetInfo), typeof(AnimatedGlow));
+			cabinet.tag = "Cabinet";
+			return Engine.MakePrefab(cabinet).transform;
+		}
+	}
+}
