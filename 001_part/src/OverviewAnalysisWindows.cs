@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public partial class OverviewAnalysisGUI : MonoBehaviour
 {
@@ -7,6 +8,16 @@ public partial class OverviewAnalysisGUI : MonoBehaviour
 	/// </summary>
 	private void ConsolidationAnalysis(int id)
 	{
+		GUILayout.BeginArea(new Rect(10, 30, windowRectangle.width - 20, windowRectangle.height - 40));
+		GUILayout.Label(loadsTexture);
+		foreach (KeyValuePair<LoadType, string> item in loadTypesAndNamesForMenu) {
+			if (GUIManager.Instance.LayoutButton(item.Value)) {
+				analysisMode = AnalysisMode.CabinetLoads;
+				selectedLoad = item.Key;
+				UpdateHighlights();
+			}
+		}
+		GUILayout.EndArea();
 	}
 
 	/// <summary>

@@ -440,6 +440,11 @@ public class ServerRoomMissionStatus : MissionStatus
             CabinetFactory.Instance.InstantiateCabinetOnMount(newCabinet, spawnObj, serverRoom);
             gameState.Network.AddCabinet(newCabinet);
         }
+        else
+        {
+            // the new cabinet is not kept, so its price goes back to the budget
+            gameState.BusinessState.BudgetLeft += newCabinet.Cost;
+        }
 
         // The round ends once 50 or fewer cabinets remain. This check runs after every attempt,
         // including failed ones.
@@ -1057,6 +1062,13 @@ public class ServerRoomMissionStatus : MissionStatus
                 {
                     GUIManager.Instance.ChangeView(GameView.BeginRound);
                 }
+            }
+            else
+            {
+                // the briefing note types the round's briefing, first offering any saved game
+                briefingGUI = (MissionBriefingGUI)FindObjectOfType(typeof(MissionBriefingGUI));
+                briefingGUI.BriefingText = consolidationBriefing.text;
+                briefingGUI.PlayBriefing(HaveSaveData());
             }
         }
     }

@@ -4,12 +4,13 @@ using System.Collections;
 public partial class StartHereBlock : MonoBehaviour
 {
     /// <summary>
-    /// Starts the round from the glowing block: the setup phase ends, and the block goes.
+    /// Enters the data centre from the glowing block: the round's instructions show with the Play
+    /// button flashing, and the block goes, so the next Play ends the setup phase.
     /// </summary>
     public IEnumerator StartLevel()
     {
         yield return null;
-        MissionStatus.Instance.EndPhase(true);
+        GUIManager.Instance.ChangeView(GameView.BeginRound);
         Destroy(gameObject);
     }
 }

@@ -74,6 +74,8 @@ public class WaypointPathfinder : MonoBehaviour {
 		startWaypoint.hScore = Vector3.Distance(start, dest);
 		startWaypoint.fScore = startWaypoint.hScore;
 		startWaypoint.position = start;
+		// an id no placed waypoint has, so the first waypoint is not taken for the start node
+		startWaypoint.id = -1;
 
 		opendList.Add(startWaypoint);
 
