@@ -1063,9 +1063,9 @@ public class ServerRoomMissionStatus : MissionStatus
                     GUIManager.Instance.ChangeView(GameView.BeginRound);
                 }
             }
-            else
+            else if (!briefingGUI)
             {
-                // the briefing note types the round's briefing, first offering any saved game
+                // the briefing note types the round's briefing once, first offering any saved game
                 briefingGUI = (MissionBriefingGUI)FindObjectOfType(typeof(MissionBriefingGUI));
                 briefingGUI.BriefingText = consolidationBriefing.text;
                 briefingGUI.PlayBriefing(HaveSaveData());

@@ -266,6 +266,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WithoutASaveTheBriefingNoteTypesTheBriefingOnce()
+		{
+			var s = new Session("ConsolidationBriefing");
+			s.Execute("wait 9");
+			Assert.False(Shows("Load Saved Game?"));
+			Assert.True(Shows("Mrs Manager:"));
+			Assert.True(Shows("Our data centre has grown to 100 cabinets and the bills keep rising."));
+		}
+
+		[Fact]
 		public void MapClickWalksThePlayerAlongTheWaypointsToFaceACabinet()
 		{
 			Session s = Round();
