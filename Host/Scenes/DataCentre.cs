@@ -16,7 +16,7 @@ namespace Host
 			status.consolidationInstructions = Text("DataCentre/ConsolidationInstructions.txt");
 			status.virtualizationInstructions = Text("DataCentre/VirtualizationInstructions.txt");
 			status.cloudInstructions = Text("DataCentre/CloudInstructions.txt");
-			Make("SmartFoxClient", Make("SmartFox", typeof(DontDestroy)).transform, typeof(SmartFox));
+			MakeSmartFox();
 			Make("Music", typeof(AudioSource), typeof(GameMusic), typeof(DontDestroy));
 			GameObject levelMusic = Make("LevelMusic", typeof(AudioSource));
 			levelMusic.tag = "LevelMusic";
