@@ -17,6 +17,7 @@ namespace Host
 		public Session(string scene = "splash")
 		{
 			Engine.Reset();
+			SmartFoxClientAPI.Server.Reset();
 			Engine.Scenes.Clear();
 			Application.dataPath = Scenes.DataFolder;
 			Scenes.Register();
@@ -49,9 +50,10 @@ namespace Host
 		private int Control(string which)
 		{
 			if (which.StartsWith("#") && int.TryParse(which.Substring(1), out int n) && n < GUI.Screen.Count) return n;
-			int index = GUI.Screen.FindIndex(c => c.Text == which && !c.Disabled);
-			if (index < 0) index = GUI.Screen.FindIndex(c => c.Text == which);
-			if (index < 0) index = GUI.Screen.FindIndex(c => c.Text != null && c.Text.StartsWith(which));
+			// A label takes no clicks (a tooltip may read like the button under it).
+			int index = GUI.Screen.FindIndex(c => c.Text == which && !c.Disabled && c.Kind != "Label");
+			if (index < 0) index = GUI.Screen.FindIndex(c => c.Text == which && c.Kind != "Label");
+			if (index < 0) index = GUI.Screen.FindIndex(c => c.Text != null && c.Text.StartsWith(which) && c.Kind != "Label");
 			if (index < 0) index = HoverFor(which);
 			if (index < 0) throw new ArgumentException("No control " + which + " on the screen");
 			return index;
@@ -63,12 +65,15 @@ namespace Host
 		/// </summary>
 		private int HoverFor(string label)
 		{
-			List<int> candidates = GUI.Screen.Select((c, i) => i).Where(i => !string.IsNullOrEmpty(GUI.Screen[i].Tooltip) && GUI.Screen[i].ScreenRect.HasValue).ToList();
-			foreach (int i in candidates)
+			// A control is known by its tooltip: the screen may change between the frames run here.
+			List<string> candidates = GUI.Screen.Where(c => !string.IsNullOrEmpty(c.Tooltip) && c.ScreenRect.HasValue).Select(c => c.Tooltip).ToList();
+			foreach (string tip in candidates)
 			{
+				int i = GUI.Screen.FindIndex(c => c.Tooltip == tip && c.ScreenRect.HasValue);
+				if (i < 0) continue;
 				GUI.Point(i);
 				Run(1);
-				if (GUI.Screen.Any(c => c.Text == label)) return i;
+				if (GUI.Screen.Any(c => c.Text == label)) return GUI.Screen.FindIndex(c => c.Tooltip == tip && c.ScreenRect.HasValue);
 			}
 			return -1;
 		}

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -12,8 +13,20 @@ public class ContentTrail
 	private Color color;
 	private List<ContentViewPoint> viewPoints = new List<ContentViewPoint>();
 
+	/// <summary>
+	/// Reads a "trail" element: its name, the level of the garden it leads to and its colour as six
+	/// hex digits ("3366FF"); each child element is a view point, in trail order.
+	/// </summary>
 	public ContentTrail(XmlElement root)
 	{
+		trailName = root.GetAttribute("name");
+		targetGardenLevel = root.GetAttribute("level");
+		int rgb = int.Parse(root.GetAttribute("color"), NumberStyles.HexNumber);
+		color = new Color((rgb >> 16 & 255) / 255f, (rgb >> 8 & 255) / 255f, (rgb & 255) / 255f);
+		foreach (XmlElement viewPoint in root.ChildNodes)
+		{
+			viewPoints.Add(new ContentViewPoint(viewPoint, this));
+		}
 	}
 
 	public string TrailName { get { return trailName; } }

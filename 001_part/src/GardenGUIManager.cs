@@ -42,6 +42,7 @@ public class GardenGUIManager : GUIManager {
 		case GameView.Overview:
 			showOverviewAnalysis = true;
 			showInstructions = true;
+			trailMap.DrawMapsWithPrimitives();
 			break;
 		case GameView.TrailsView:
 			showTrails = true;
@@ -91,6 +92,44 @@ public class GardenGUIManager : GUIManager {
 		playerCam = player.GetComponentInChildren<Camera>();
 	}
 	
+	/// <summary>
+	/// Adds to the base views the instructions, and the popup of the selected tip with its form
+	/// for adding a tip.
+	/// </summary>
+	protected override void OnGUI() {
+		base.OnGUI();
+		if (showInstructions) {
+			GUI.Label(new Rect(112, 20, 800, 120), MissionStatus.Instance.Instructions(), overviewLabelStyle);
+		}
+		if (showPopup) {
+			GUILayout.BeginArea(new Rect(312, 234, 400, 300));
+			if (showAddTip) {
+				GUILayout.Label("Your name:");
+				enteredName = GUILayout.TextField(enteredName);
+				GUILayout.Label("Your tip:");
+				enteredTip = GUILayout.TextField(enteredTip);
+				if (LayoutButton("Post Tip")) {
+					tipsList.PostNewTip(enteredName, enteredTip);
+					ClosePopup();
+				}
+			} else {
+				GUILayout.Label("From: " + selectedTip.fromName);
+				GUILayout.Label(selectedTip.text);
+				if (LayoutButton("Add a Tip")) {
+					showAddTip = true;
+				}
+			}
+			if (LayoutButton("Close")) {
+				ClosePopup();
+			}
+			GUILayout.EndArea();
+		}
+		if (playClick) {
+			playClick = false;
+			GUIAudio.Instance.PlayButtonClick();
+		}
+	}
+
 	private void ClosePopup() {
 		showAddTip = false;
 		enteredName = "";

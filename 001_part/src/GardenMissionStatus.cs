@@ -149,6 +149,7 @@ public class GardenMissionStatus : MissionStatus
 		if(MissionStatus.instance && MissionStatus.instance == this)
 		{
 			Initialize();
+			GUIManager.Instance.ChangeView(GameView.ExploreView);
 		}
 
 	}

@@ -77,7 +77,7 @@ public class GardenTrigger : MonoBehaviour
 				}
 				else
 				{					
-					((GardenMissionStatus)GardenMissionStatus.Instance).EnterDoor(levelToLoad + "Door", levelToLoad);
+					((GardenMissionStatus)GardenMissionStatus.Instance).EnterDoor(Application.loadedLevelName + levelToLoad, levelToLoad);
 				}
 			}
 			if(GUILayout.Button("No"))

@@ -77,7 +77,7 @@ public class MapNavigation : MonoBehaviour
                 if (GUIManager.Instance.CurrentView != GameView.Overview)
                     return;
 
-                if (overview.windowRectangle.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y)))
+                if (overview && overview.windowRectangle.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y)))
                     return;
             }
 

@@ -15,6 +15,10 @@ public class WhatToDo : MonoBehaviour {
 		player = GameObject.FindWithTag("Player");
 	}
 	
+	void Start() {
+		ShowInstructions();
+	}
+	
 	public void ShowInstructions() {
 		player.SendMessage("DisableMovement");
 		showInstructions = true;

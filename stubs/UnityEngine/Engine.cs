@@ -33,6 +33,8 @@ namespace UnityEngine
 		/// <summary>Resets the whole engine, as a fresh start of the player.</summary>
 		public static void Reset()
 		{
+			// The old objects count as destroyed, so singletons kept in static fields compare equal to null.
+			foreach (GameObject go in objects) { go.destroyed = true; go.components.ForEach(c => c.destroyed = true); }
 			objects.Clear(); pendingAwake.Clear(); pendingDestroy.Clear(); invocations.Clear();
 			Log.Clear(); GUI.Reset(); Input.Reset(); Physics.Reset();
 			Time.time = 0; Time.levelLoadTime = 0; Time.frameCount = 0;
@@ -175,6 +177,7 @@ namespace UnityEngine
 				if (!more) { c.stack.Pop(); continue; }
 				object y = c.stack.Peek().Current;
 				if (y is IEnumerator nested) { c.stack.Push(nested); continue; }
+				c.frame = Time.frameCount;
 				if (y is WaitForSeconds w) c.waiting = Time.time + w.seconds;
 				else c.waiting = y;
 				return;
@@ -189,8 +192,9 @@ namespace UnityEngine
 			if (endOfFrame) return false;
 			if (c.waiting is float until) return Time.time >= until - 1e-4f;
 			if (c.waiting is Coroutine inner) return inner.done;
-			if (c.waiting is WWW www) return www.isDone;
-			return true;
+			// As in the engine, a yield (null, a number or a download) resumes on a later frame than the one it was made in.
+			if (c.waiting is WWW www) return www.isDone && c.frame < Time.frameCount;
+			return c.frame < Time.frameCount;
 		}
 
 		private static void RunCoroutines(bool endOfFrame)

@@ -222,6 +222,7 @@ namespace UnityEngine
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal readonly string methodName;
 		internal object waiting;
+		internal int frame;
 		internal bool done;
 		internal Coroutine(IEnumerator routine, string methodName) { stack.Push(routine); this.methodName = methodName; }
 	}
