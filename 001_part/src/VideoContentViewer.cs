@@ -66,7 +66,6 @@ public class VideoContentViewer : IContentViewer
 			Debug.Log("Unloading Content for " + name);
 			movie.Stop();
 			audio.Stop();
-			renderer.material.mainTexture = null;
 			movie = null;
 		}
 		viewingContent = false;

@@ -246,5 +246,86 @@ namespace Game.Tests
 			Assert.Contains(GUI.Screen, c => c.Text.StartsWith("Walk the garden"));
 			NoErrors();
 		}
+
+		[Fact]
+		public void DoorsAndSignsIgnoreThePlayerForTwoSecondsAfterALoad()
+		{
+			var s = new Session("garden");
+			s.Execute("press Info");
+			Walk(s, "DoorToStorageGarden");
+			Assert.False(On("Enter Storage Garden"));
+			Walk(s, "SignPost");
+			Assert.Null(GameObject.Find("Pointer(Clone)"));
+
+			s.Execute("wait 2");
+			Walk(s, "DoorToStorageGarden");
+			Assert.True(On("Enter Storage Garden"));
+			Walk(s, "Lawn");
+			Assert.False(On("Enter Storage Garden"));
+		}
+
+		[Fact]
+		public void GoingThroughTheOverviewAlsoBringsThePlayerBackWhereItLeft()
+		{
+			var s = Explore();
+			Session.Find("Player").transform.position = new Vector3(5, 1, -12);
+			s.Execute("press Info");
+			s.Execute("click storageGarden");
+			s.Execute("press Yes");
+			s.Execute("wait 1");
+			Assert.Equal("Storage_Efficiency_Guide-0", Session.Find("PdfDisplay1").renderer.material.mainTexture.name);
+
+			s.Execute("press Info");
+			Assert.Equal(2, Session.Find("Trail Maps Primatives").transform.childCount);
+			s.Execute("click garden");
+			s.Execute("press Yes");
+			Assert.Equal("garden", Application.loadedLevelName);
+			Assert.Equal(new Vector3(5, 1, -12), Session.Find("Player").transform.position);
+			NoErrors();
+		}
+
+		[Fact]
+		public void ThePdfOpenerPagesThroughABundleAndMissesQuietly()
+		{
+			var s = Explore();
+			var opener = (PDFOpener)Object.FindObjectOfType(typeof(PDFOpener));
+			opener.Display("http://pdfs.example/library/Green Data Centres.pdf");
+			s.Execute("wait 0.1");
+			Assert.True(On("Green_Data_Centres-0") && On("[Next >>]"));
+			s.Execute("press [Download]");
+			Assert.Contains("OpenURL: Green_Data_Centres", Engine.Log);
+			s.Execute("press [Next >>]");
+			s.Execute("wait 0.02");
+			s.Execute("press [Next >>]");
+			s.Execute("wait 0.02");
+			s.Execute("press [Close]");
+			s.Execute("wait 0.02");
+			Assert.False(On("Green_Data_Centres-2"));
+			Assert.True(Free(Session.Find("Player")));
+
+			opener.Display("Missing.pdf");
+			s.Execute("wait 0.1");
+			Assert.Null(opener.Pages);
+			Assert.Equal(GameView.ExploreView, View);
+			NoErrors();
+		}
+
+		[Fact]
+		public void ATipBoardOpensItsPopupWhereAPlayerAddsATip()
+		{
+			var s = Explore();
+			s.Execute("click TipBoard1");
+			Assert.Equal(GameView.PopupView, View);
+			s.Execute("press Add a Tip");
+			s.Execute("wait 0.02");
+			s.Execute("type #" + GUI.Screen.FindIndex(c => c.Kind == "TextField") + " Ann");
+			s.Execute("wait 0.02");
+			s.Execute("type #" + GUI.Screen.FindLastIndex(c => c.Kind == "TextField") + " Search the laptop by tag");
+			s.Execute("press Post Tip");
+			s.Execute("wait 0.5");
+			Assert.Equal(GameView.ExploreView, View);
+			Assert.Equal("From: Ann\nSearch the laptop by tag", Session.Find("TipText").GetComponent<TextMesh>().text);
+			NoErrors();
+		}
 	}
 }
