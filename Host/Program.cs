@@ -66,13 +66,15 @@ namespace Host
 		/// </summary>
 		private int HoverFor(string label)
 		{
-			// By tooltip, not by place, and the tooltip is a label: the screen may change while hovering.
+			// A control is known by its tooltip: the screen may change between the frames run here.
 			List<string> candidates = GUI.Screen.Where(c => !string.IsNullOrEmpty(c.Tooltip) && c.ScreenRect.HasValue).Select(c => c.Tooltip).ToList();
 			foreach (string tip in candidates)
 			{
-				GUI.Point(GUI.Screen.FindIndex(c => c.Tooltip == tip));
+				int i = GUI.Screen.FindIndex(c => c.Tooltip == tip && c.ScreenRect.HasValue);
+				if (i < 0) continue;
+				GUI.Point(i);
 				Run(1);
-				if (GUI.Screen.Any(c => c.Text == label && c.Kind == "Label")) return GUI.Screen.FindIndex(c => c.Tooltip == tip);
+				if (GUI.Screen.Any(c => c.Text == label && c.Kind == "Label")) return GUI.Screen.FindIndex(c => c.Tooltip == tip && c.ScreenRect.HasValue);
 			}
 			return -1;
 		}

@@ -177,6 +177,7 @@ namespace UnityEngine
 				if (!more) { c.stack.Pop(); continue; }
 				object y = c.stack.Peek().Current;
 				if (y is IEnumerator nested) { c.stack.Push(nested); continue; }
+				c.frame = Time.frameCount;
 				if (y is WaitForSeconds w) c.waiting = Time.time + w.seconds;
 				else c.waiting = y;
 				return;
@@ -191,8 +192,9 @@ namespace UnityEngine
 			if (endOfFrame) return false;
 			if (c.waiting is float until) return Time.time >= until - 1e-4f;
 			if (c.waiting is Coroutine inner) return inner.done;
-			if (c.waiting is WWW www) return www.isDone;
-			return true;
+			// As in the engine, a yield (null, a number or a download) resumes on a later frame than the one it was made in.
+			if (c.waiting is WWW www) return www.isDone && c.frame < Time.frameCount;
+			return c.frame < Time.frameCount;
 		}
 
 		private static void RunCoroutines(bool endOfFrame)
