@@ -10,11 +10,12 @@ public class NotebookEntry: MonoBehaviour
 	
 	void Awake()
 	{
-		
+		notebookGUI = (NotebookGUI)FindObjectOfType(typeof(NotebookGUI));
 	}
 				
 	public void OnMouseDown() 
 	{
-		
+		GUIManager.Instance.ChangeView(GameView.NotebookView);
+		notebookGUI.DisplayChapter(notebookEntryId);
 	}	
 }
