@@ -71,6 +71,7 @@ public class PdfPrinter
 	static void LocalPNGSave (byte[] bytes, string pngName)
 	{
 		string path = DataPath () + pngName;
+		Directory.CreateDirectory (DataPath ());
 		File.WriteAllBytes (path, bytes);
 	}
 	

@@ -8,9 +8,12 @@ namespace Print
 {
 	public static class Program
 	{
+		/// <summary>This program's folder; it may have been started by a Windows path, with backslashes.</summary>
+		static string Folder { get { return Path.GetDirectoryName(typeof(Program).Assembly.Location.Replace('\\', Path.DirectorySeparatorChar)); } }
+
 		public static void Main(string[] args)
 		{
-			File.AppendAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "printed.txt"), args);
+			File.AppendAllLines(Path.Combine(Folder, "printed.txt"), args);
 		}
 	}
 }

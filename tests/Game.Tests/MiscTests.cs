@@ -1,13 +1,61 @@
+using System;
+using System.Collections;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
+using AdobePrinting;
 using Host;
+using Microsoft.Win32;
 using InteractiveNotebook;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-	public class MiscTests
+	public class MiscTests : IDisposable
 	{
+		private readonly string temp = Path.Combine(Path.GetTempPath(), "misc-" + Guid.NewGuid().ToString("N"));
+
+		public MiscTests() { Directory.CreateDirectory(temp); }
+
+		public void Dispose()
+		{
+			UseRegistry(null);
+			Directory.Delete(temp, true);
+		}
+
+		/// <summary>
+		/// Points Mono's registry (keys kept as files, the current user's under ~/.mono/registry) at a
+		/// folder, or back home with null, and forgets the reader AdobePrinter found before.
+		/// </summary>
+		static void UseRegistry(string folder)
+		{
+			Type handler = typeof(RegistryKey).Assembly.GetType("Microsoft.Win32.KeyHandler");
+			BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
+			handler.GetField("user_store", flags).SetValue(null, folder);
+			((Hashtable)handler.GetField("key_to_handler", flags).GetValue(null)).Clear();
+			((Hashtable)handler.GetField("dir_to_handler", flags).GetValue(null)).Clear();
+			typeof(AdobePrinter).GetField("adobeReaderInstallPath", flags).SetValue(null, null);
+		}
+
+		/// <summary>The lines a stand-in printer recorded, once it has run.</summary>
+		static string[] Printed(string folder)
+		{
+			string file = Path.Combine(folder, "printed.txt");
+			for (int i = 0; i < 200 && !File.Exists(file); i++) Thread.Sleep(50);
+			Thread.Sleep(100);
+			return File.Exists(file) ? File.ReadAllLines(file) : new string[0];
+		}
+
+		/// <summary>A stand-in program copied into a folder of its own.</summary>
+		string Install(string program, string folder)
+		{
+			Directory.CreateDirectory(Path.Combine(temp, folder));
+			string path = Path.Combine(temp, folder, program);
+			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, program), path);
+			return Path.GetDirectoryName(path);
+		}
 		static bool Shows(string text) { return GUI.Screen.Any(c => c.Text == text); }
 
 		/// <summary>Presses a control and runs one more frame, for a GUI that acts on a press after drawing.</summary>
@@ -46,6 +94,64 @@ namespace Game.Tests
 			Assert.Equal(GameView.ExploreView, GUIManager.Instance.CurrentView);
 			Assert.Empty(GUI.Screen);
 			Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error"));
+		}
+	
+		[Fact]
+		public void PrintWithAdobeStartsTheReaderTheRegistryNames()
+		{
+			new Session("expired");
+			UseRegistry(Path.Combine(temp, "registry"));
+			string reader = Install("AcroRd32.exe", "Reader");
+			using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Adobe\Acrobat Reader\11.0\InstallPath"))
+				key.SetValue("", reader);
+
+			Assert.True(PdfPrinter.AdobeInstalled());
+			PdfPrinter.PrintWithAdobe("/docs/Cloud Guide.pdf");
+			Assert.Equal(new[] { "print /docs/Cloud Guide.pdf" }, Printed(reader));
+			Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error"));
+		}
+
+		[Fact]
+		public void WithNoReaderInTheRegistryNothingIsPrinted()
+		{
+			new Session("expired");
+			UseRegistry(Path.Combine(temp, "registry"));
+			Registry.CurrentUser.CreateSubKey("Software").Close();
+			Assert.False(PdfPrinter.AdobeInstalled());
+
+			// A reader key whose folder holds no AcroRd32.exe is no reader either.
+			using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Adobe\Acrobat Reader\9.0\InstallPath"))
+				key.SetValue("", temp);
+			Assert.False(PdfPrinter.AdobeInstalled());
+			PdfPrinter.PrintWithAdobe("/docs/guide.pdf");
+			Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error"));
+		}
+
+		[Fact]
+		public void PrintSavesEachPageAsPngAndHandsThemToPrintExe()
+		{
+			new Session("expired");
+			Application.dataPath = temp;
+			string printer = Install("Print.exe", "Print");
+
+			PdfPrinter.Print("Guide", new Texture2D("page one"), new Texture2D("page two"));
+			Assert.Equal(new[] { "Guide-0.png", "Guide-1.png" }, Directory.GetFiles(Path.Combine(temp, "PNG")).Select(Path.GetFileName).OrderBy(f => f));
+			Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(Path.Combine(temp, "PNG", "Guide-1.png")).Take(4));
+			string[] printed = Printed(printer);
+			Assert.Equal(2, printed.Length);
+			Assert.EndsWith(@"PNG\Guide-0.png", printed[0]);
+			Assert.EndsWith(@"PNG\Guide-1.png", printed[1]);
+			Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error"));
+		}
+
+		[Fact]
+		public void PrintWithoutPrintExeSavesThePagesAndSaysSo()
+		{
+			new Session("expired");
+			Application.dataPath = temp;
+			PdfPrinter.Print("Guide", new Texture2D("page one"));
+			Assert.True(File.Exists(Path.Combine(temp, "PNG", "Guide-0.png")));
+			Assert.Equal("Error: No Print.exe Found", Engine.Log.Last());
 		}
 	}
 }
