@@ -607,6 +607,17 @@ public abstract class GUIManager : MonoBehaviour {
       GUI.Label(messageRect, progressMessage, style);
     }
 
+    if (showTwitterView)
+    {
+      GUILayout.BeginArea(new Rect((1024 - twitterBackground.width) / 2, (768 - twitterBackground.height) / 2, twitterBackground.width, twitterBackground.height), twitterBackground);
+      GUILayout.Label("Twitter name:");
+      twitterName = GUILayout.TextField(twitterName);
+      GUILayout.Label("Password:");
+      ApplicationSettings.TwitterPassword = GUILayout.TextField(ApplicationSettings.TwitterPassword);
+      GUILayout.EndArea();
+      ApplicationSettings.TwitterUserName = twitterName;
+    }
+
     if (ErrorDialogActive())
     {
       errorDialogRect = new Rect(312, 284, 400, 200);

@@ -7,6 +7,7 @@ using System.Threading;
 using AdobePrinting;
 using Host;
 using Microsoft.Win32;
+using TwitterStatus;
 using InteractiveNotebook;
 using UnityEngine;
 using Xunit;
@@ -22,6 +23,7 @@ namespace Game.Tests
 		public void Dispose()
 		{
 			UseRegistry(null);
+			ApplicationSettings.TwitterUserName = ApplicationSettings.TwitterPassword = "";
 			Directory.Delete(temp, true);
 		}
 
@@ -57,6 +59,15 @@ namespace Game.Tests
 			return Path.GetDirectoryName(path);
 		}
 		static bool Shows(string text) { return GUI.Screen.Any(c => c.Text == text); }
+
+		/// <summary>Types into the text field after a label, then runs a frame so the field shows the text.</summary>
+		static void Type(Session session, string label, string text)
+		{
+			session.Execute("type #" + (GUI.Screen.FindIndex(c => c.Text == label) + 1) + " " + text);
+			session.Execute("wait 0.02");
+		}
+
+		static string StatusUrl { get { return ((Twitter)UnityEngine.Object.FindObjectOfType(typeof(Twitter))).statusUrl; } }
 
 		/// <summary>Presses a control and runs one more frame, for a GUI that acts on a press after drawing.</summary>
 		static void Press(Session session, string label) { session.Execute("press " + label); session.Execute("wait 0.02"); }
@@ -152,6 +163,48 @@ namespace Game.Tests
 			PdfPrinter.Print("Guide", new Texture2D("page one"));
 			Assert.True(File.Exists(Path.Combine(temp, "PNG", "Guide-0.png")));
 			Assert.Equal("Error: No Print.exe Found", Engine.Log.Last());
+		}
+
+		[Fact]
+		public void TwitterViewKeepsTheCredentialsAndTheFormTweetsToTheStatusService()
+		{
+			var session = new Session("TwitterTest");
+			using (var service = new StatusService(StatusUrl))
+			{
+				Press(session, "Twitter");
+				Assert.Equal(GameView.TwitterView, GUIManager.Instance.CurrentView);
+				Type(session, "Twitter name:", "ada");
+				Type(session, "Password:", "secret");
+				Assert.Equal(new[] { "ada", "secret" }, new[] { ApplicationSettings.TwitterUserName, ApplicationSettings.TwitterPassword });
+
+				Type(session, "Message: ", "Cabinets consolidated");
+				session.Execute("press Tweet");
+				Assert.Equal("demo_user: Cabinets consolidated", string.Join(";", service.Statuses.Select(s => s.Key + ": " + s.Value)));
+				Assert.Contains("Tweet posted: <status><text>Cabinets consolidated</text><user><screen_name>demo_user</screen_name></user></status>", Engine.Log);
+			}
+		}
+
+		[Fact]
+		public void LevelCompleteTweetsOnlyWithNameAndPasswordAndAFailedPostIsLogged()
+		{
+			new Session("TwitterTest");
+			var holder = new GameObject("Mission");
+			holder.SetActive(false);
+			var mission = holder.AddComponent<ServerRoomMissionStatus>();
+			mission.round = ServerRoomLevel.Virtualization;
+			using (var service = new StatusService(StatusUrl))
+			{
+				mission.TweetLevelComplete();
+				ApplicationSettings.TwitterUserName = "ada";
+				mission.TweetLevelComplete();
+				Assert.Empty(service.Statuses);
+				ApplicationSettings.TwitterPassword = "secret";
+				mission.TweetLevelComplete();
+				Assert.Equal("ada: #ActionableHeroes ada has completed Level 2 (Server Virtualization) of the Cloud Computing Mission",
+					string.Join(";", service.Statuses.Select(s => s.Key + ": " + s.Value)));
+			}
+			mission.TweetLevelComplete();
+			Assert.StartsWith("Error: Tweet failed: ", Engine.Log.Last());
 		}
 	}
 }
