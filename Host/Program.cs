@@ -127,6 +127,9 @@ namespace Host
 				string state = c is Behaviour b && !b.enabled ? " (disabled)" : "";
 				if (c is Renderer r) state += " colour " + r.sharedMaterial.color + (r.enabled ? "" : " (off)");
 				if (c is TextMesh t) state += " text \"" + t.text + "\"";
+				if (c is Transform tr) state += " rotation " + tr.eulerAngles;
+				if (c is Animation a && a.clip != null) state += " clip " + a.clip.name;
+				if (c is Camera cam) state += " view " + cam.rect + " fov " + cam.fov;
 				yield return "  " + c.GetType().Name + state;
 			}
 		}

@@ -57,6 +57,7 @@ public class AnimatedGlow : MonoBehaviour
 	void Start()
 	{
 		SetColor( maxAlpha );
+		StartCoroutine( IncreaseAlpha() );
 	}
 
 	/// <summary>

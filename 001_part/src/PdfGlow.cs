@@ -33,7 +33,7 @@ public class PdfGlow : MonoBehaviour
     	blue /= 255;
     	red /= 255;
     	
-    	renderer.material.color = Color.white;
+    	renderer.material.color = new Color(red, 0, blue);
     }
     
     private int HexToInt(char hexChar)

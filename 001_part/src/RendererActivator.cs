@@ -22,7 +22,7 @@ public class RendererActivator : MonoBehaviour
 	    }
         // Two passes: the first counts hidden children so the array is sized exactly, the second
         // fills it in child order.
-        renderers = new MeshRenderer[count];
+        renderers = new Renderer[count];
         count = 0;
         foreach (Transform child in transform)
         {

@@ -22,7 +22,7 @@ namespace UnityEngine
 		/// <summary>The host presses a mouse button for the next frame.</summary>
 		public static void PressMouse(int button) { nextButtons.Add(button); }
 		/// <summary>The host presses a key for the next frame.</summary>
-		public static void PressKey(KeyCode key) { nextKeys.Add(key); }
+		public static void PressKey(KeyCode key) { nextKeys.Add(key); if (key == KeyCode.Return) nextString += "\n"; }
 		/// <summary>The host types text for the next frame.</summary>
 		public static void Type(string text) { nextString += text; }
 

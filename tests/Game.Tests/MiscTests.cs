@@ -206,5 +206,151 @@ namespace Game.Tests
 			mission.TweetLevelComplete();
 			Assert.StartsWith("Error: Tweet failed: ", Engine.Log.Last());
 		}
+
+		static string TextOf(string name) { return Session.Find(name).GetComponent<TextMesh>().text; }
+
+		static void Near(Vector3 expected, Vector3 actual) { Assert.True(Vector3.Distance(expected, actual) < 0.11f, expected + " != " + actual); }
+
+		static bool On(string name) { return Session.Find(name).renderer.enabled; }
+
+		[Fact]
+		public void TerminalTypesItsGreetingThenTheLoginPromptTakesTheKeys()
+		{
+			var session = new Session("login");
+			Assert.Null(GameObject.Find("LoginPrompt"));
+			session.Execute("wait 8");
+			Assert.Equal("Connecting to the data centre...\nWelcome back, operator.\nPlease log in.", TextOf("Terminal"));
+
+			var shown = Enumerable.Range(0, 60).Select(i => { session.Run(1); return TextOf("LoginPrompt"); }).Distinct();
+			Assert.Equal(new[] { "Login:", "Login:_" }, shown.OrderBy(t => t));
+			foreach (string key in new[] { "a", "d", "a", "Return" }) session.Execute("key " + key);
+			session.Execute("wait 1");
+			Assert.Equal("Login:ada", TextOf("LoginPrompt"));
+			Assert.False(Session.Find("LoginPrompt").GetComponent<Blinking3DCursor>().enabled);
+		}
+
+		[Fact]
+		public void OfficePeopleWalkWatchAndShowTheirMood()
+		{
+			var session = new Session("office");
+			session.Execute("wait 3");
+			Assert.Equal("idle", Session.Find("Receptionist").GetComponent<Animation>().clip.name);
+			Near(new Vector3(0, 0, 2.7f), Session.Find("Visitor").transform.position);
+			Near(new Vector3(0, 0, 3), Session.Find("Trolley").transform.position);
+			Vector3 printer = Session.Find("Printer").transform.position;
+			session.Run(1);
+			Assert.NotEqual(printer, Session.Find("Printer").transform.position);
+			Near(new Vector3(0, 2.3f, 1.5f), Session.Find("SecurityCamera").transform.position);
+			Assert.Equal(Color.green, Session.Find("Manager").renderer.sharedMaterial.color);
+
+			session.Execute("point Plant");
+			Assert.Equal(Color.yellow, Session.Find("Plant").renderer.sharedMaterial.color);
+			Assert.True(On("PlantLabel"));
+			session.Execute("point Trolley");
+			Assert.Equal(Color.white, Session.Find("Plant").renderer.sharedMaterial.color);
+			Assert.False(On("PlantLabel"));
+			Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error"));
+		}
+
+		[Fact]
+		public void OfficeDisplaysComeOnInTurnAndCountUp()
+		{
+			var session = new Session("office");
+			Assert.Equal("$8M Annum", TextOf("Savings"));
+			Assert.Equal(new[] { false, false, true, false }, new[] { "Screen0", "Screen1", "Screen2", "Screen3" }.Select(On));
+			Assert.False(On("Poster"));
+			Assert.Equal(new[] { Color.red, Color.green, Color.blue }, new[] { "Segment0", "Segment1", "Segment2" }.Select(n => Session.Find(n).renderer.sharedMaterial.color));
+
+			session.Execute("wait 2");
+			Assert.Equal(new[] { true, false, true, false }, new[] { "Screen0", "Screen1", "Screen2", "Screen3" }.Select(On));
+			Assert.True(On("Poster") && On("PosterFrame"));
+			float alpha = Session.Find("Poster").renderer.sharedMaterial.color.a;
+			Assert.InRange(alpha, 0.01f, 0.99f);
+			bool sign = On("ExitSign");
+			session.Execute("wait 0.52");
+			Assert.NotEqual(sign, On("ExitSign"));
+
+			session.Execute("wait 3");
+			Assert.Equal("$24M Annum", TextOf("Savings"));
+			Assert.True(new[] { "Screen0", "Screen1", "Screen2", "Screen3" }.All(On));
+			Assert.Null(GameObject.Find("DeskLamp"));
+			session.Execute("wait 7");
+			Assert.NotNull(GameObject.Find("DeskLamp"));
+			Assert.Equal(1f, Session.Find("Poster").renderer.sharedMaterial.color.a);
+			var bars = Enumerable.Range(0, 20).Select(i => { session.Execute("wait 0.2"); return Enumerable.Range(0, 5).Count(b => On("Bar" + b)); }).ToList();
+			Assert.True(bars.Distinct().Count() > 1 && bars.All(n => n >= 1));
+			Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error"));
+		}
+
+		[Fact]
+		public void ShowroomGlobeStopsWhenClickedAndTheRingShowsItsName()
+		{
+			var session = new Session("showroom");
+			Transform globe = Session.Find("Globe").transform;
+			session.Execute("wait 1");
+			Assert.Equal(350, globe.eulerAngles.y, 0);
+			session.Execute("click Globe");
+			Assert.False(globe.GetComponent<Rotate>().enabled);
+			session.Execute("wait 2.5");
+			Assert.Equal(350, globe.eulerAngles.y, 0);
+			session.Execute("wait 2");
+			Assert.True(globe.GetComponent<Rotate>().enabled);
+
+			Transform ring = Session.Find("MissionRing").transform;
+			Assert.Equal("Cloud", string.Concat(ring.GetComponentsInChildren<TextMesh>().Select(t => t.text)));
+			Assert.All(ring.GetComponentsInChildren<TextMesh>(), t => Assert.Equal(Color.red, t.renderer.sharedMaterial.color));
+			session.Execute("point MissionRing");
+			Assert.NotNull(GameObject.Find("RingHighlight"));
+			Assert.Equal(new[] { "Cloud" }, GUI.Screen.Select(c => c.Text));
+		}
+
+		[Fact]
+		public void GlowPulsesBrochureGlowsByPercentAndTheViewOpensOut()
+		{
+			var session = new Session("showroom");
+			Renderer cabinet = Session.Find("Cabinet").renderer;
+			cabinet.GetComponent<AnimatedGlow>().Glow = GlowType.Hot;
+			var alphas = Enumerable.Range(0, 30).Select(i => { session.Execute("wait 0.1"); return cabinet.sharedMaterial.color.a; }).ToList();
+			Assert.Equal(0.25f, alphas.Max(), 3);
+			Assert.Equal(0.05f, alphas.Min(), 3);
+			Assert.Equal(Color.red, new Color(cabinet.sharedMaterial.color.r, cabinet.sharedMaterial.color.g, cabinet.sharedMaterial.color.b));
+
+			Renderer brochure = Session.Find("Brochure").renderer;
+			brochure.GetComponent<PdfGlow>().SetColorFromPercent(75);
+			Assert.Equal(new[] { 1, 0, 0.498f }, new[] { brochure.sharedMaterial.color.r, brochure.sharedMaterial.color.g, (float)Math.Round(brochure.sharedMaterial.color.b, 3) });
+			brochure.GetComponent<PdfGlow>().SetColorFromPercent(25);
+			Assert.Equal(new[] { 0.502f, 0, 1 }, new[] { (float)Math.Round(brochure.sharedMaterial.color.r, 3), brochure.sharedMaterial.color.g, brochure.sharedMaterial.color.b });
+
+			ExpandingCameraViewport view = Session.Find("ViewportCamera").GetComponent<ExpandingCameraViewport>();
+			view.StartCoroutine(view.ExpandViewport());
+			session.Execute("wait 0.3");
+			Assert.Equal(0.2f, view.camera.rect.height);
+			session.Execute("wait 2");
+			Assert.Equal(new Rect(0, 0, 1, 1), view.camera.rect);
+		}
+
+		[Fact]
+		public void FlyThroughBlendsItsViewpointsThenLoadsTheOffice()
+		{
+			var session = new Session("flythrough");
+			Camera fly = Session.Find("FlyCamera").camera;
+			Assert.Equal(new Vector3(0, 10, -10), fly.transform.position);
+			session.Execute("wait 1");
+			Near(new Vector3(0, 8, -7.5f), fly.transform.position);
+			Assert.Equal(55, fly.fov, 1);
+			session.Execute("wait 3");
+			Near(new Vector3(0, 2, 0), fly.transform.position);
+			Assert.Equal("flythrough", Application.loadedLevelName);
+			session.Execute("wait 1.1");
+			Assert.Equal("office", Application.loadedLevelName);
+		}
+
+		[Fact]
+		public void ClickingAnythingStartsTheFirstLevel()
+		{
+			var session = new Session("click");
+			session.Execute("click StartButton");
+			Assert.Equal("MyFirstLevel", Application.loadedLevelName);
+		}
 	}
 }
