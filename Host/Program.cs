@@ -129,6 +129,7 @@ namespace Host
 				if (c is TextMesh t) state += " text \"" + t.text + "\"";
 				if (c is Transform tr) state += " rotation " + tr.eulerAngles;
 				if (c is Animation a && a.clip != null) state += " clip " + a.clip.name;
+				if (c is AudioSource au && au.isPlaying) state += " playing " + au.clip.name + " pitch " + au.pitch.ToString("0.00");
 				if (c is Camera cam) state += " view " + cam.rect + " fov " + cam.fov;
 				yield return "  " + c.GetType().Name + state;
 			}

@@ -11,7 +11,7 @@ public class CatalogueItem : MonoBehaviour {
     private Transform serverRoom;
 
     private float distance = Mathf.Infinity;
-    private string catalogueText = "";
+    public string catalogueText = "";
 
 	private CabinetFactory factory;
 

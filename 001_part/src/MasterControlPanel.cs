@@ -6,7 +6,7 @@ using Game;
 
 public class MasterControlPanel : MonoBehaviour
 {
-	private Transform activeCabinetLocation;	
+	public Transform activeCabinetLocation;	
 	private CabinetFactory factory;
 	
 	private Transform currentActiveCabinet;
@@ -39,6 +39,18 @@ public class MasterControlPanel : MonoBehaviour
 		}
 	}
 	
+	void Awake() {
+		factory = (CabinetFactory)FindObjectOfType(typeof(CabinetFactory));
+	}
+	
+	void OnGUI() {
+		GUI.Window(10, catalogueRect, CatalogueWindow, "");
+		GUI.Window(11, serviceRect, ServiceWindow, "");
+		if (currentActiveCabinet) {
+			GUI.Window(12, decomissionRect, DecomissionWindow, "");
+		}
+	}
+	
 	//For Server Room Missions.  Adds a server that was mounted in a previous round
 	public void AddMountedCabinet (GameObject mountedCabinet) {
 		if (!mountedCabinets.Contains(mountedCabinet)) {			
@@ -51,7 +63,7 @@ public class MasterControlPanel : MonoBehaviour
 	public void SetActiveCabinet(global::Game.ICabinet c) {
 		DestroyActiveCabinet();		
 		currentActiveCabinet = factory.InstantiateCabinet(c, 
-												null, 
+												GameObject.Find(c.Location), 
 												activeCabinetLocation, 
 												this.transform);
 		//Analysis trigger needed for cabinet on scale

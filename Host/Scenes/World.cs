@@ -127,5 +127,59 @@ namespace Host
 		static void MyFirstLevel()
 		{
 		}
+
+		/// <summary>
+		/// The data centre's control room at the start of round 1: two cabinets on their racks and a
+		/// free one, the glowing start block, the master control panel with its catalogue, the
+		/// expert and the manager, and the servers' hum.
+		/// </summary>
+		[Scene("ControlRoom")]
+		static void ControlRoom()
+		{
+			var status = Make("ServerRoomMissionStatus").AddComponent<ServerRoomMissionStatus>();
+			status.round = ServerRoomLevel.Consolidation;
+			status.networkXml = Text("Misc/ControlRoomNetwork.xml");
+			status.catalogueXml = Text("Misc/ControlRoomCatalogue.xml");
+			status.virtualizeTemplateId = "V";
+			Make("TheServerRoom");
+			Make("Player", typeof(AutoMover)).tag = "Player";
+			Make("MissionTimer", typeof(MissionTimer));
+			foreach (string camera in new[] { "IsometricView5", "LaptopCamera", "AnalysisCamera" }) Make(camera, typeof(Camera));
+			Make("GUI", typeof(DatacenterGUIManager), typeof(Laptop), typeof(AudioSource), typeof(GUIAudio));
+			Shape("StartHereBlock").AddComponent<StartHereBlock>();
+			for (int i = 1; i <= 3; i++)
+			{
+				GameObject rack = Make("Rack" + i, typeof(MeshRenderer));
+				rack.tag = "MountPoint";
+				rack.transform.position = new Vector3(2 * i, 0, 5);
+			}
+			var factory = Make("CabinetFactory", typeof(CabinetFactory)).GetComponent<CabinetFactory>();
+			factory.dellCabinet = ControlRoomCabinet("DellCabinetPE1800");
+			factory.hpCabinet = ControlRoomCabinet("HPCabinetProliant");
+			factory.ibmCabinet = ControlRoomCabinet("IBMCabinetX3950");
+
+			Camera panelCamera = Make("MasterControlPanelCamera", typeof(Camera)).camera;
+			var panel = Make("MasterControlPanel", typeof(MasterControlPanel)).GetComponent<MasterControlPanel>();
+			panel.activeCabinetLocation = Make("ActiveCabinetLocation", panel.transform).transform;
+			panel.transform.position = new Vector3(0, 0, -5);
+			panel.catalogueRect = new Rect(20, 20, 300, 200);
+			panel.serviceRect = new Rect(20, 240, 300, 200);
+			panel.decomissionRect = new Rect(20, 460, 300, 100);
+			var item = Shape("CatalogueIBM").AddComponent<CatalogueItem>();
+			item.masterControlPanelCamera = panelCamera;
+			item.catalogueText = "IBM x3950: 2000 transactions a second, 8 kW";
+
+			Make("Expert", typeof(ExpertNPC));
+			Make("Manager", typeof(ManagerNPC));
+			Make("ServerHum", typeof(AudioSource), typeof(PitchRandomiser)).audio.clip = new AudioClip { name = "hum" };
+		}
+
+		/// <summary>A cabinet model: its data, a box to click in the panel's view, and the trigger child that opens its analysis.</summary>
+		static Transform ControlRoomCabinet(string model)
+		{
+			GameObject cabinet = Make(model, typeof(MeshRenderer), typeof(BoxCollider), typeof(CabinetInfo), typeof(CabinetSelector));
+			Make("AnalysisTrigger", cabinet.transform, typeof(AnalysisTrigger));
+			return Engine.MakePrefab(cabinet).transform;
+		}
 	}
 }

@@ -33,6 +33,8 @@ namespace UnityEngine
 		/// <summary>Resets the whole engine, as a fresh start of the player.</summary>
 		public static void Reset()
 		{
+			// The last run's objects are gone, so singletons that kept one find it null.
+			foreach (GameObject o in objects) { o.destroyed = true; o.components.ForEach(c => c.destroyed = true); }
 			objects.Clear(); pendingAwake.Clear(); pendingDestroy.Clear(); invocations.Clear();
 			Log.Clear(); GUI.Reset(); Input.Reset(); Physics.Reset();
 			Time.time = 0; Time.levelLoadTime = 0; Time.frameCount = 0;

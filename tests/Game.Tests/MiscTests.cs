@@ -352,5 +352,49 @@ namespace Game.Tests
 			session.Execute("click StartButton");
 			Assert.Equal("MyFirstLevel", Application.loadedLevelName);
 		}
+
+		[Fact]
+		public void ControlPanelShowsTheChosenCabinetAndDecommissionsIt()
+		{
+			var session = new Session("ControlRoom");
+			session.Execute("point CatalogueIBM");
+			Assert.Contains(GUI.Screen, c => c.Text == "IBM x3950: 2000 transactions a second, 8 kW");
+			session.Execute("click CatalogueIBM");
+			session.Execute("wait 0.02");
+			Assert.Null(GameObject.Find("CatalogueIBM(Clone)"));
+
+			session.Execute("click c1");
+			Transform copy = Session.Find("MasterControlPanel").transform.Find("c1");
+			Assert.Equal(new Vector3(0, 0.5f, -5), copy.position);
+			Assert.Null(copy.Find("AnalysisTrigger"));
+			var status = (ServerRoomMissionStatus)MissionStatus.Instance;
+			Assert.Equal(2, status.GameState.Network.Cabinets.Count);
+
+			Press(session, "Decomission");
+			Assert.Equal(new[] { "c2" }, status.GameState.Network.Cabinets.Select(c => c.Id));
+			Assert.Null(Session.Find("MasterControlPanel").transform.Find("c1"));
+			Assert.DoesNotContain(GUI.Screen, c => c.Text == "Decomission");
+			Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error"));
+		}
+
+		[Fact]
+		public void ServersHumOnceTheRoundRunsAndTheNpcsStayOffline()
+		{
+			var session = new Session("ControlRoom");
+			AudioSource hum = Session.Find("ServerHum").audio;
+			session.Execute("wait 1");
+			Assert.False(hum.isPlaying);
+			session.Execute("click StartHereBlock");
+			session.Execute("wait 0.1");
+			Assert.Equal(RoundPhase.Running, MissionStatus.Instance.RoundPhase);
+			Assert.True(hum.isPlaying);
+			Assert.InRange(hum.pitch, 0.9f, 1.15f);
+			foreach (string npc in new[] { "Expert", "Manager" })
+			{
+				Assert.IsType<NPCOfflineState>(Session.Find(npc).GetComponent<NPC>().StateMachine.CurrentState);
+				Assert.Contains(npc + " is going offline", Engine.Log);
+			}
+			Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error"));
+		}
 	}
 }
