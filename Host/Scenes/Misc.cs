@@ -14,14 +14,15 @@ namespace Host
 			Make("NotebookEntry", typeof(NotebookEntry), typeof(BoxCollider));
 		}
 
-		/// <summary>The tweet form beside a mission HUD, whose "Twitter" button opens the Twitter view.</summary>
+		/// <summary>The tweet form, posting to the loopback status service.</summary>
 		[Scene("TwitterTest")]
 		static void TwitterTest()
 		{
-			Make("Player", typeof(AutoMover)).tag = "Player";
-			GameObject gui = Make("GUI", typeof(GardenGUIManager), typeof(GardenHUD), typeof(AudioSource), typeof(GUIAudio));
-			gui.GetComponent<GardenHUD>().style = new GUIStyle();
-			Make("Twitter", typeof(Twitter), typeof(TwitterTest)).GetComponent<Twitter>().statusUrl = "http://127.0.0.1:8089/1/statuses/update.xml";
+			Make("GUI", typeof(StorageGUIManager));
+			Make("Twitter", typeof(Twitter), typeof(TwitterTest)).GetComponent<Twitter>().statusUrl = StatusUrl;
 		}
+
+		/// <summary>Where the Twitter component posts: the loopback stand-in of the status service.</summary>
+		public const string StatusUrl = "http://127.0.0.1:8089/1/statuses/update.xml";
 	}
 }

@@ -50,6 +50,7 @@ namespace Host
 			GameObject plant = Shape("Plant");
 			Make("PlantLabel", plant.transform, typeof(MeshRenderer), typeof(TextMesh)).GetComponent<TextMesh>().text = "Ficus";
 			plant.AddComponent<Highlighter>().highlightMaterial = new Material((Shader)null) { name = "highlight", color = Color.yellow };
+			Shape("ServerDoor").AddComponent<TransformRotaterTrigger>().toRotate = Make("DoorPanel").transform;
 
 			GameObject chart = Make("InfoGraph", typeof(InfoGraph));
 			for (int i = 0; i < 5; i++) Make("Bar" + i, chart.transform, typeof(MeshRenderer));
@@ -129,9 +130,9 @@ namespace Host
 		}
 
 		/// <summary>
-		/// The data centre's control room at the start of round 1: two cabinets on their racks and a
-		/// free one, the glowing start block, the master control panel with its catalogue, the
-		/// expert and the manager, and the servers' hum.
+		/// The data centre's control room at the start of round 1: the HUD, two cabinets on their
+		/// racks and a free one, the glowing start block, the master control panel with its
+		/// catalogue, the expert and the manager, the servers' hum, a cooling unit with a tooltip, and Twitter.
 		/// </summary>
 		[Scene("ControlRoom")]
 		static void ControlRoom()
@@ -145,7 +146,14 @@ namespace Host
 			Make("Player", typeof(AutoMover)).tag = "Player";
 			Make("MissionTimer", typeof(MissionTimer));
 			foreach (string camera in new[] { "IsometricView5", "LaptopCamera", "AnalysisCamera" }) Make(camera, typeof(Camera));
-			Make("GUI", typeof(DatacenterGUIManager), typeof(Laptop), typeof(AudioSource), typeof(GUIAudio));
+			GameObject gui = Make("GUI", typeof(DatacenterGUIManager), typeof(HUDScript), typeof(Laptop), typeof(AudioSource), typeof(GUIAudio), typeof(MapNavigation), typeof(CameraSwitcher));
+			gui.GetComponent<HUDScript>().style = new GUIStyle();
+			Camera map = GameObject.Find("IsometricView5").camera;
+			map.rect = new Rect(0.7f, 0, 0.3f, 0.2f);
+			gui.GetComponent<MapNavigation>().mapCamera = map;
+			gui.GetComponent<CameraSwitcher>().overviewCamera = map;
+			Shape("CoolingUnit").AddComponent<GameObjectTooltip>().text = "Cooling unit";
+			Make("Twitter", typeof(Twitter)).GetComponent<Twitter>().statusUrl = StatusUrl;
 			Shape("StartHereBlock").AddComponent<StartHereBlock>();
 			for (int i = 1; i <= 3; i++)
 			{

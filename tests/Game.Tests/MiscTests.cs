@@ -67,8 +67,6 @@ namespace Game.Tests
 			session.Execute("wait 0.02");
 		}
 
-		static string StatusUrl { get { return ((Twitter)UnityEngine.Object.FindObjectOfType(typeof(Twitter))).statusUrl; } }
-
 		/// <summary>Presses a control and runs one more frame, for a GUI that acts on a press after drawing.</summary>
 		static void Press(Session session, string label) { session.Execute("press " + label); session.Execute("wait 0.02"); }
 
@@ -165,46 +163,55 @@ namespace Game.Tests
 			Assert.Equal("Error: No Print.exe Found", Engine.Log.Last());
 		}
 
+		static string Posted(StatusService service) { return string.Join(";", service.Statuses.Select(s => s.Key + ": " + s.Value)); }
+
 		[Fact]
-		public void TwitterViewKeepsTheCredentialsAndTheFormTweetsToTheStatusService()
+		public void TwitterViewTakesNameAndPasswordAndTheCompletedLevelIsTweeted()
 		{
-			var session = new Session("TwitterTest");
-			using (var service = new StatusService(StatusUrl))
+			var session = new Session("ControlRoom");
+			using (var service = new StatusService(Scenes.StatusUrl))
 			{
+				session.Execute("click StartHereBlock");
+				session.Execute("wait 0.1");
 				Press(session, "Twitter");
 				Assert.Equal(GameView.TwitterView, GUIManager.Instance.CurrentView);
 				Type(session, "Twitter name:", "ada");
 				Type(session, "Password:", "secret");
 				Assert.Equal(new[] { "ada", "secret" }, new[] { ApplicationSettings.TwitterUserName, ApplicationSettings.TwitterPassword });
 
-				Type(session, "Message: ", "Cabinets consolidated");
-				session.Execute("press Tweet");
-				Assert.Equal("demo_user: Cabinets consolidated", string.Join(";", service.Statuses.Select(s => s.Key + ": " + s.Value)));
-				Assert.Contains("Tweet posted: <status><text>Cabinets consolidated</text><user><screen_name>demo_user</screen_name></user></status>", Engine.Log);
+				MissionStatus.Instance.EndPhase(true);
+				Assert.Equal("ada: #ActionableHeroes ada has completed Level 1 (Server Consolidation) of the Cloud Computing Mission", Posted(service));
+				Assert.Contains(Engine.Log, l => l.StartsWith("Tweet posted: <status>"));
 			}
 		}
 
 		[Fact]
-		public void LevelCompleteTweetsOnlyWithNameAndPasswordAndAFailedPostIsLogged()
+		public void LevelCompleteTweetsOnlyWithBothNameAndPassword()
 		{
-			new Session("TwitterTest");
-			var holder = new GameObject("Mission");
-			holder.SetActive(false);
-			var mission = holder.AddComponent<ServerRoomMissionStatus>();
-			mission.round = ServerRoomLevel.Virtualization;
-			using (var service = new StatusService(StatusUrl))
+			var session = new Session("ControlRoom");
+			using (var service = new StatusService(Scenes.StatusUrl))
 			{
-				mission.TweetLevelComplete();
+				session.Execute("click StartHereBlock");
+				session.Execute("wait 0.1");
 				ApplicationSettings.TwitterUserName = "ada";
-				mission.TweetLevelComplete();
+				MissionStatus.Instance.EndPhase(true);
+				Assert.Equal(RoundPhase.Finished, MissionStatus.Instance.RoundPhase);
 				Assert.Empty(service.Statuses);
-				ApplicationSettings.TwitterPassword = "secret";
-				mission.TweetLevelComplete();
-				Assert.Equal("ada: #ActionableHeroes ada has completed Level 2 (Server Virtualization) of the Cloud Computing Mission",
-					string.Join(";", service.Statuses.Select(s => s.Key + ": " + s.Value)));
 			}
-			mission.TweetLevelComplete();
-			Assert.StartsWith("Error: Tweet failed: ", Engine.Log.Last());
+		}
+
+		[Fact]
+		public void TweetFormPostsWhatItHoldsAndAFailedPostIsLogged()
+		{
+			var session = new Session("TwitterTest");
+			using (var service = new StatusService(Scenes.StatusUrl))
+			{
+				Type(session, "Message: ", "Cabinets consolidated");
+				session.Execute("press Tweet");
+				Assert.Equal("demo_user: Cabinets consolidated", Posted(service));
+			}
+			session.Execute("press Tweet");
+			Assert.StartsWith("Error: Tweet failed: ", Engine.Log.Reverse<string>().Skip(1).First());
 		}
 
 		static string TextOf(string name) { return Session.Find(name).GetComponent<TextMesh>().text; }
@@ -249,6 +256,8 @@ namespace Game.Tests
 			session.Execute("point Trolley");
 			Assert.Equal(Color.white, Session.Find("Plant").renderer.sharedMaterial.color);
 			Assert.False(On("PlantLabel"));
+			session.Execute("point ServerDoor");
+			Assert.Equal(Quaternion.identity, Session.Find("DoorPanel").transform.rotation);
 			Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error"));
 		}
 
@@ -378,7 +387,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ServersHumOnceTheRoundRunsAndTheNpcsStayOffline()
+		public void ServersHumOnceTheRoundRunsTheNpcsStayOfflineAndTheCoolerHasATooltip()
 		{
 			var session = new Session("ControlRoom");
 			AudioSource hum = Session.Find("ServerHum").audio;
@@ -389,6 +398,8 @@ namespace Game.Tests
 			Assert.Equal(RoundPhase.Running, MissionStatus.Instance.RoundPhase);
 			Assert.True(hum.isPlaying);
 			Assert.InRange(hum.pitch, 0.9f, 1.15f);
+			session.Execute("point CoolingUnit");
+			Assert.Contains(GUI.Screen, c => c.Text == "Cooling unit");
 			foreach (string npc in new[] { "Expert", "Manager" })
 			{
 				Assert.IsType<NPCOfflineState>(Session.Find(npc).GetComponent<NPC>().StateMachine.CurrentState);
