@@ -58,6 +58,7 @@ namespace Game.Tests
 			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, program), path);
 			return Path.GetDirectoryName(path);
 		}
+
 		static bool Shows(string text) { return GUI.Screen.Any(c => c.Text == text); }
 
 		/// <summary>Types into the text field after a label, then runs a frame so the field shows the text.</summary>
@@ -104,7 +105,19 @@ namespace Game.Tests
 			Assert.Empty(GUI.Screen);
 			Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error"));
 		}
-	
+
+		[Fact]
+		public void NotebookSaysEmptyOnlyWithNoChaptersAtAll()
+		{
+			var session = new Session("notebook");
+			session.Execute("click NotebookEntry");
+			Assert.Equal(new[] { "Notebook Contents", "Notebook is empty", "[close]" }, GUI.Screen.Select(c => c.Text));
+			Notebook notebook = NotebookGUI.Instance.Notebook;
+			notebook.AddChapter(new NotebookChapter("hidden", false, notebook));
+			session.Execute("wait 0.02");
+			Assert.Equal(new[] { "Notebook Contents", "[close]" }, GUI.Screen.Select(c => c.Text));
+		}
+
 		[Fact]
 		public void PrintWithAdobeStartsTheReaderTheRegistryNames()
 		{
