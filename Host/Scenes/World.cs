@@ -39,10 +39,12 @@ namespace Host
 
 			GameObject security = Make("SecurityCamera", typeof(Camera), typeof(CameraWaypointPath));
 			security.GetComponent<CameraWaypointPath>().movingCamera = security.GetComponent<Camera>();
-			Make("CameraPoint1").tag = "Waypoint";
-			Make("CameraPoint2").tag = "Waypoint";
-			GameObject.Find("CameraPoint1").transform.position = new Vector3(0, 3, 2);
-			GameObject.Find("CameraPoint2").transform.position = new Vector3(2, 3, 0);
+			foreach (Vector3 at in new[] { new Vector3(0, 3, 2), new Vector3(2, 3, 0) })
+			{
+				GameObject point = Make("CameraPoint");
+				point.tag = "Waypoint";
+				point.transform.position = at;
+			}
 
 			Make("Trolley", typeof(ForwardMovement));
 			Make("Printer", typeof(Shake));
