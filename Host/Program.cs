@@ -139,6 +139,10 @@ namespace Host
 				string state = c is Behaviour b && !b.enabled ? " (disabled)" : "";
 				if (c is Renderer r) state += " colour " + r.sharedMaterial.color + (r.sharedMaterial.HasProperty("_Progress") ? " progress " + r.sharedMaterial.GetFloat("_Progress") : "") + (r.enabled ? "" : " (off)");
 				if (c is TextMesh t) state += " text \"" + t.text + "\"";
+				if (c is Transform tr) state += " rotation " + tr.eulerAngles;
+				if (c is Animation a && a.clip != null) state += " clip " + a.clip.name;
+				if (c is AudioSource au && au.isPlaying) state += " playing " + au.clip.name + " pitch " + au.pitch.ToString("0.00");
+				if (c is Camera cam) state += " view " + cam.rect + " fov " + cam.fov;
 				yield return "  " + c.GetType().Name + state;
 			}
 		}
