@@ -143,6 +143,7 @@ namespace Host
 			status.round = ServerRoomLevel.Consolidation;
 			status.networkXml = Text("Misc/ControlRoomNetwork.xml");
 			status.catalogueXml = Text("Misc/ControlRoomCatalogue.xml");
+			status.consolidationInstructions = Text("DataCentre/ConsolidationInstructions.txt");
 			status.virtualizeTemplateId = "V";
 			Make("TheServerRoom");
 			Make("Player", typeof(AutoMover)).tag = "Player";

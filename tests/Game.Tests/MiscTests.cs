@@ -185,6 +185,8 @@ namespace Game.Tests
 			using (var service = new StatusService(Scenes.StatusUrl))
 			{
 				session.Execute("click StartHereBlock");
+				session.Execute("wait 0.02");
+				session.Execute("press Play");
 				session.Execute("wait 0.1");
 				Press(session, "Twitter");
 				Assert.Equal(GameView.TwitterView, GUIManager.Instance.CurrentView);
@@ -205,6 +207,8 @@ namespace Game.Tests
 			using (var service = new StatusService(Scenes.StatusUrl))
 			{
 				session.Execute("click StartHereBlock");
+				session.Execute("wait 0.02");
+				session.Execute("press Play");
 				session.Execute("wait 0.1");
 				ApplicationSettings.TwitterUserName = "ada";
 				MissionStatus.Instance.EndPhase(true);
@@ -407,6 +411,8 @@ namespace Game.Tests
 			session.Execute("wait 1");
 			Assert.False(hum.isPlaying);
 			session.Execute("click StartHereBlock");
+				session.Execute("wait 0.02");
+				session.Execute("press Play");
 			session.Execute("wait 0.1");
 			Assert.Equal(RoundPhase.Running, MissionStatus.Instance.RoundPhase);
 			Assert.True(hum.isPlaying);
