@@ -111,8 +111,7 @@ public class DataCenterResultsGUI : MonoBehaviour
 			GUILayout.BeginHorizontal();
 			GUILayout.FlexibleSpace();
 			GUILayout.Label("Services Deployed:", GUILayout.Width(200f));
-			// Deployed is passed through the currency formatter like the investment above.
-			GUILayout.Label(Formatter.FormatCurrency(level3Result.Deployed), GUILayout.Width(100f));
+			GUILayout.Label(level3Result.Deployed.ToString(), GUILayout.Width(100f));
 			GUILayout.FlexibleSpace();
 			GUILayout.EndHorizontal();
 			GUILayout.BeginHorizontal();

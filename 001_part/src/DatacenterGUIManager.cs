@@ -543,12 +543,21 @@ public class DatacenterGUIManager : GUIManager {
 
             if(((ServerRoomMissionStatus)MissionStatus.Instance).round != ServerRoomLevel.PrivateCloud) {
                 if(GUILayout.Button("Next Level")) {
+                    // the level's result is kept for the results at the mission's end
+                    if(DataCenterLevelResults.Instance) {
+                        DataCenterLevelResults.Instance.SaveLevelResult(((ServerRoomMissionStatus)MissionStatus.Instance).round);
+                    }
                     ((ServerRoomMissionStatus)MissionStatus.Instance).LoadNextLevel();
                 }
             }
             
 			if(GUILayout.Button("End Mission")) {
-                MissionStatus.Instance.ReturnToHub();
+                // the last level's scorecard ends the mission with its results
+                if(((ServerRoomMissionStatus)MissionStatus.Instance).round == ServerRoomLevel.PrivateCloud) {
+                    StartCoroutine(LoadResults());
+                } else {
+                    MissionStatus.Instance.ReturnToHub();
+                }
             }
             
             if(currentView == GameView.Paused) {

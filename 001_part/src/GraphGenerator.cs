@@ -39,12 +39,23 @@ public class GraphGenerator : MonoBehaviour {
         Vector3 currentPoint = this.startPoint.position;
         Vector3 iconCurrentPoint = this.iconStartPoint.position;
 
-        // Sized to the portfolio but never filled here, so Update translates null entries if any
-        // services exist.
+        // One demand line per service, filled below and scrolled by Update.
         this.demandLines = new Transform[ServiceList.Instance.Portfolio.Services.Count];
         int counter = 0;
         foreach (Game.CloudableService service in ServiceList.Instance.Portfolio.Services) {
             Debug.Log("Drawing Graph For " + service.Id);
+            // The band's demand line carries its demand step and change point, which meet the
+            // marker line at the start time; the icon selects the service.
+            this.demandLines[counter] = (Transform)Instantiate(this.horizontalDemandGraphPiece, currentPoint, Quaternion.identity);
+            DemandTrigger step = ((Transform)Instantiate(this.verticalDemandGraphPiece, currentPoint, Quaternion.identity)).GetComponent<DemandTrigger>();
+            step.transform.parent = this.demandLines[counter];
+            step.Service = service;
+            step.Time = this.startTime;
+            DemandChangePoint change = ((Transform)Instantiate(this.demandChangePoint, currentPoint, Quaternion.identity)).GetComponent<DemandChangePoint>();
+            change.transform.parent = this.demandLines[counter];
+            change.Target = this.demandTargetPoint;
+            change.PositionMarker = this.timelineMarker;
+            ((Transform)Instantiate(this.icon, iconCurrentPoint, Quaternion.identity)).GetComponent<ServiceSelector>().Service = service;
             // Each service band is offset by capacity depth units to reach its capacity start,
             // then 30 more units to reach the next band. The icon offset grows by 45 units per
             // service.

@@ -1186,7 +1186,7 @@ public class ServerRoomMissionStatus : MissionStatus
                         // The penalty is the overspend as a percentage of the optimal spend.
                         // Spending 110 against an optimum of 100 gives 10, which comes straight
                         // off the 0..100 score.
-                        powerScore = ((demandProfiles.TotalSpend / demandProfiles.OptimalSpend) * 100) - 100;
+                        powerScore = (((float)demandProfiles.TotalSpend / demandProfiles.OptimalSpend) * 100) - 100;
                     }
                     Debug.Log(String.Format("rev score: {0}, service score {1}, penalty {2}", tcoScore, dcuScore, powerScore));
                     // Revenue and service ratios are averaged, turned into a percentage, then the

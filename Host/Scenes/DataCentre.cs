@@ -4,8 +4,8 @@ namespace Host
 {
 	public static partial class Scenes
 	{
-		/// <summary>What both data centre scenes hold: the mission status with its data, kept across the mission's scenes, the chat connection and the music.</summary>
-		static void DataCentreMission(ServerRoomLevel round)
+		/// <summary>What the data centre scenes hold: the mission status with its data and the level results, kept across the mission's scenes, the chat connection and the music.</summary>
+		static ServerRoomMissionStatus DataCentreMission(ServerRoomLevel round)
 		{
 			var status = Make("ServerRoomMissionStatus", typeof(DontDestroy)).AddComponent<ServerRoomMissionStatus>();
 			status.round = round;
@@ -21,6 +21,8 @@ namespace Host
 			GameObject levelMusic = Make("LevelMusic", typeof(AudioSource));
 			levelMusic.tag = "LevelMusic";
 			levelMusic.audio.clip = new AudioClip { name = "levelMusic" };
+			Make("DataCenterLevelResults", typeof(DontDestroy), typeof(DataCenterLevelResults));
+			return status;
 		}
 
 		[Scene("ConsolidationBriefing")]
