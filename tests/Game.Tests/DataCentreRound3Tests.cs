@@ -43,7 +43,7 @@ namespace Game.Tests
 		{
 			var s = new Session("CloudRound");
 			s.Execute("wait 0.02");
-			Assert.True(Shows("Keep within the budget:\nevery deployment costs money.") && Shows("Next Page"));
+			Assert.True(Shows("3.") && Shows("Deploy it before its demand reaches the Test line:\nhigh risk data cannot go to the public cloud.") && Shows("Next Page"));
 			s.Execute("press Next Page");
 			Assert.True(Shows("4.") && Shows("Press the PLAY BUTTON to Start"));
 			s.Execute("press Play");
@@ -91,6 +91,141 @@ namespace Game.Tests
 			Assert.Equal(0, DemandProfiles.Instance.Revenue);
 			s.Execute("wait 8");
 			Assert.True(Shows("Business Revenue:$20K"));
+			Assert.True(NoErrors);
+		}
+
+		[Fact]
+		public void PauseKeepsTheBoardInViewAndTimeUpEndsTheRoundWithItsScorecard()
+		{
+			Session s = Board();
+			Deploy(s, "email", "Public Cloud");
+			s.Execute("wait 40");
+			s.Execute("press Pause");
+			s.Execute("wait 0.02");
+			Assert.Equal(new[] { "Restart Level", "End Mission", "Continue" }, From("Restart Level", 3));
+			Assert.True(Shows("Test") && Shows("Business Revenue:$40K") && !Shows("PAUSED!"));
+			float x = Session.Find("email").transform.position.x;
+			s.Execute("wait 1");
+			Assert.Equal(x, Session.Find("email").transform.position.x);
+			s.Execute("press Continue");
+			s.Execute("wait 0.02");
+			Assert.Equal(GameView.LaptopView, GUIManager.Instance.CurrentView);
+
+			// Five minutes pass.
+			Status.Timer.ElapsedTime = Status.Timer.missionTime - 1;
+			s.Execute("wait 1.1");
+			Assert.Equal(RoundPhase.Finished, Status.RoundPhase);
+			// The score is ((40K / 345K + 1 / 4) / 2) * 100, rounded up.
+			Assert.Equal(new[] { "Time Up!", "SCORECARD", "Business Revenue:", "Investment:", "Services Deployed:", "Level Score:", "Target Score",
+				"$345K", "$200K", "4", "Your Score", "$40K", "$20K", "1", "19", "Time Taken", "05:00", "Restart Level", "End Mission" }, From("Time Up!", 19));
+			Assert.True(NoErrors);
+		}
+
+		[Fact]
+		public void NextLevelKeepsEachLevelsResultAndTheLastLevelsEndMissionShowsThemAll()
+		{
+			var s = new Session("ServerRoom");
+			// Round two's scene is the other round's work: round one's stands in for it, with the grid camera its GUI looks up.
+			Engine.Scenes["ServerRoomPhase2"] = () => { Engine.Scenes["ServerRoom"](); Scenes.Make("GridCamera", typeof(Camera)); };
+			s.Execute("click StartHereBlock");
+			s.Execute("wait 0.02");
+			s.Execute("press Play");
+			s.Execute("wait 0.02");
+			foreach (int c in Enumerable.Range(1, 6))
+			{
+				s.Execute(string.Format("click c{0:000}", c));
+				s.Execute("wait 0.02");
+				s.Execute("press Collect");
+				s.Execute("wait 0.02");
+			}
+			foreach (string command in new[] { "press Laptop", "press Consolidate Cabinets", "press Pause", "press Next Level", "press Play", "press Pause", "press Next Level" })
+			{
+				s.Execute(command);
+				s.Execute("wait 0.02");
+			}
+			Assert.Equal("CloudRound", Application.loadedLevelName);
+			s.Execute("press Next Page");
+			s.Execute("press Play");
+			s.Execute("wait 0.02");
+			s.Execute("press Laptop");
+			s.Execute("wait 0.02");
+			Deploy(s, "email", "Public Cloud");
+			s.Execute("wait 6.1");
+			Status.Timer.ElapsedTime = Status.Timer.missionTime - 1;
+			s.Execute("wait 1.1");
+			int logged = Engine.Log.Count;
+
+			s.Execute("press End Mission");
+			Assert.Equal("DataCenterResults", Application.loadedLevelName);
+			Assert.True(MissionStatus.Instance == null);
+			Assert.Equal(new[] { "Level 1 Result", "TCO Savings:", "$653K", "Operational Cabinets:", "95", "Level Score:", "10",
+				"Level 2 Result", "TCO Savings:", "$653K", "Operational Cabinets:", "95", "Level Score:", "0",
+				"Level 3 Result", "Investment:", "$20K", "Services Deployed:", "1", "Level Score:", "13", "Overall Score:", "23" }, GUI.Screen.Select(c => c.Text));
+			Assert.DoesNotContain(Engine.Log.Skip(logged), l => l.StartsWith("Error:"));
+		}
+
+		[Fact]
+		public void TheTestLineJudgesEachDeploymentAndThePanelSaysWhy()
+		{
+			Session s = Board();
+			Deploy(s, "payroll", "Public Cloud");
+			Deploy(s, "crm", "Infrastructure");
+			// Email's and payroll's cubes have gone live, and crm's first.
+			s.Execute("wait 57");
+			s.Execute("click email");
+			s.Execute("wait 0.02");
+			Assert.True(Shows("No Solution Deployed"));
+			Assert.False(Shows("Public Cloud\nCost: $20K Time: 1"));
+			s.Execute("click payroll");
+			s.Execute("wait 0.02");
+			Assert.True(Shows("Security: High") && Shows("(PublicCloud)") && Shows("High Risk Data cannot be stored in the Public Cloud"));
+			s.Execute("click crm");
+			s.Execute("wait 0.02");
+			Assert.True(Shows("(Infrastructure)") && Shows("Non optimum solution"));
+			// Only crm's partial success earns: a third of its value.
+			Assert.True(Shows("Business Revenue:$25K"));
+			Assert.True(NoErrors);
+		}
+
+		[Fact]
+		public void OverspendingTheOptimumTakesItsShareOffTheScoreWhichStaysWithinZeroToAHundred()
+		{
+			Session s = Board();
+			Deploy(s, "email", "Private Cloud");
+			Deploy(s, "payroll", "Infrastructure");
+			Deploy(s, "crm", "Infrastructure");
+			s.Execute("wait 18.1");
+			Assert.Equal(155000, Status.GameState.BusinessState.BudgetLeft);
+			// $250K against the optimum $200K takes 25 points off (3 / 4 / 2) * 100 = 37.5.
+			Assert.Equal(13, Status.LevelScore);
+			Deploy(s, "webshop", "Infrastructure");
+			s.Execute("wait 18.1");
+			// $350K takes 75 points off the (20K / 345K + 4 / 4) / 2 * 100 = 53 that four deployments and email's first
+			// block make, and the score stops at 0.
+			Assert.Equal(0, Status.LevelScore);
+			Assert.True(NoErrors);
+		}
+
+		[Fact]
+		public void TheCapacityGraphDrawsABandPerServiceWhoseStepAndChangePointMeetTheMarker()
+		{
+			var s = new Session("CloudRound");
+			Assert.Equal(new[] { "email", "payroll", "crm", "webshop" }.Select(id => "Triggering Loss for " + id + " at time 0"),
+				Engine.Log.Where(l => l.StartsWith("Triggering Loss")));
+			Assert.Equal(115, Session.Find("DemandMarker").transform.position.z);
+			Assert.Null(GameObject.Find("ServiceIcon"));
+			s.Execute("click ServiceIcon(Clone)");
+			Assert.Contains("Selecting email", Engine.Log);
+			s.Execute("wait 1");
+			Assert.Equal(-1, Session.Find("DemandLine(Clone)").transform.position.x, 1);
+			Assert.True(NoErrors);
+		}
+
+		[Fact]
+		public void ResultsShowOnlyTheLevelsSaved()
+		{
+			new Session("DataCenterResults");
+			Assert.Equal(new[] { "Overall Score:", "0" }, GUI.Screen.Select(c => c.Text));
 			Assert.True(NoErrors);
 		}
 	}
