@@ -18,10 +18,10 @@ namespace Game.Tests
 		static bool NoErrors { get { return !Engine.Log.Any(l => l.StartsWith("Error:")); } }
 		static string[] From(string first, int count) { return GUI.Screen.Select(c => c.Text).SkipWhile(t => t != first).Take(count).ToArray(); }
 
-		/// <summary>The CloudRound scene with its round started and the ops screen open.</summary>
-		static Session Board()
+		/// <summary>The CloudRound scene, new or reached, with its round started and the ops screen open.</summary>
+		static Session Board(Session s = null)
 		{
-			var s = new Session("CloudRound");
+			s = s ?? new Session("CloudRound");
 			s.Execute("press Next Page");
 			s.Execute("press Play");
 			s.Execute("wait 0.02");
@@ -144,16 +144,11 @@ namespace Game.Tests
 				s.Execute("wait 0.02");
 			}
 			Assert.Equal("CloudRound", Application.loadedLevelName);
-			s.Execute("press Next Page");
-			s.Execute("press Play");
-			s.Execute("wait 0.02");
-			s.Execute("press Laptop");
-			s.Execute("wait 0.02");
-			Deploy(s, "email", "Public Cloud");
+			int logged = Engine.Log.Count;
+			Deploy(Board(s), "email", "Public Cloud");
 			s.Execute("wait 6.1");
 			Status.Timer.ElapsedTime = Status.Timer.missionTime - 1;
 			s.Execute("wait 1.1");
-			int logged = Engine.Log.Count;
 
 			s.Execute("press End Mission");
 			Assert.Equal("DataCenterResults", Application.loadedLevelName);
