@@ -110,6 +110,18 @@ namespace Host
 						if (command == "click") Input.PressMouse(0);
 						Run(1);
 						break;
+					case "drag":
+						// Presses the mouse on the first object, moves it onto the second and lets go there.
+						string[] ends = rest.Split(' ');
+						Input.mousePosition = new Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0);
+						Physics.Pointed = Find(ends[0]);
+						Input.HoldMouse(0);
+						Run(1);
+						Physics.Pointed = Find(ends[ends.Length - 1]);
+						Run(1);
+						Input.ReleaseMouse(0);
+						Run(1);
+						break;
 					case "key":
 						if (rest.Length == 1) Input.Type(rest);
 						if (Enum.TryParse(rest, true, out KeyCode key)) Input.PressKey(key);

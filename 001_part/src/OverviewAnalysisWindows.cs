@@ -25,5 +25,13 @@ public partial class OverviewAnalysisGUI : MonoBehaviour
 	/// </summary>
 	private void ServicesAnalysis(int id)
 	{
+		GUILayout.BeginArea(new Rect(10, 30, windowRectangle.width - 20, windowRectangle.height - 40));
+		foreach (TetrisShape shape in tetrisShapes) {
+			if (GUIManager.Instance.LayoutButton(shape.image)) {
+				selectedShape = shape.name;
+				UpdateHighlights();
+			}
+		}
+		GUILayout.EndArea();
 	}
 }

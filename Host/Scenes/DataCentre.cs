@@ -5,7 +5,7 @@ namespace Host
 	public static partial class Scenes
 	{
 		/// <summary>What both data centre scenes hold: the mission status with its data, kept across the mission's scenes, the chat connection and the music.</summary>
-		static void DataCentreMission(ServerRoomLevel round)
+		static ServerRoomMissionStatus DataCentreMission(ServerRoomLevel round)
 		{
 			var status = Make("ServerRoomMissionStatus", typeof(DontDestroy)).AddComponent<ServerRoomMissionStatus>();
 			status.round = round;
@@ -21,6 +21,7 @@ namespace Host
 			GameObject levelMusic = Make("LevelMusic", typeof(AudioSource));
 			levelMusic.tag = "LevelMusic";
 			levelMusic.audio.clip = new AudioClip { name = "levelMusic" };
+			return status;
 		}
 
 		[Scene("ConsolidationBriefing")]
@@ -42,15 +43,20 @@ namespace Host
 			Make("PlayerCamera", player.transform, typeof(Camera));
 		}
 
+		[Scene("ServerRoom")]
+		static void ServerRoom()
+		{
+			ServerRoom(ServerRoomLevel.Consolidation);
+		}
+
 		/// <summary>
 		/// Ten rows of ten cabinets (x 0 to 9, z 0 to 54) on mount points mp001 to mp100, two free
 		/// mount points beyond them, aisles before the rows (floor strips Aisle0 to Aisle10 on the
 		/// map's layer 13) with a waypoint at each end, and the player outside the front aisle.
 		/// </summary>
-		[Scene("ServerRoom")]
-		static void ServerRoom()
+		static ServerRoomMissionStatus ServerRoom(ServerRoomLevel round)
 		{
-			DataCentreMission(ServerRoomLevel.Consolidation);
+			ServerRoomMissionStatus status = DataCentreMission(round);
 			Make("TheServerRoom");
 			for (int i = 0; i < 102; i++)
 			{
@@ -114,6 +120,7 @@ namespace Host
 			switcher.movableCamera = playerCamera;
 			switcher.overviewCamera = map;
 			switcher.fullScreenOverviewCamera = overview;
+			return status;
 		}
 
 		/// <summary>A cabinet model as CabinetFactory instantiates it: its data, a box to click, and a glow.</summary>

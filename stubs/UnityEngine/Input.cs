@@ -14,6 +14,8 @@ namespace UnityEngine
 		private static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
 		private static readonly HashSet<int> nextButtons = new HashSet<int>();
 		private static readonly HashSet<KeyCode> nextKeys = new HashSet<KeyCode>();
+		/// <summary>Buttons the host holds down across frames, as a player drags.</summary>
+		internal static readonly HashSet<int> held = new HashSet<int>();
 		private static string nextString = "";
 		/// <summary>Where the mouse is, in screen pixels from the bottom left; it stays until moved.</summary>
 		public static Vector3 mousePosition { get; set; }
@@ -21,6 +23,9 @@ namespace UnityEngine
 
 		/// <summary>The host presses a mouse button for the next frame.</summary>
 		public static void PressMouse(int button) { nextButtons.Add(button); }
+		/// <summary>The host presses a mouse button from the next frame on and holds it until released.</summary>
+		public static void HoldMouse(int button) { nextButtons.Add(button); held.Add(button); }
+		public static void ReleaseMouse(int button) { held.Remove(button); }
 		/// <summary>The host presses a key for the next frame.</summary>
 		public static void PressKey(KeyCode key) { nextKeys.Add(key); }
 		/// <summary>The host types text for the next frame.</summary>
@@ -28,7 +33,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			buttons.Clear(); keys.Clear(); nextButtons.Clear(); nextKeys.Clear(); nextString = ""; inputString = "";
+			buttons.Clear(); keys.Clear(); held.Clear(); nextButtons.Clear(); nextKeys.Clear(); nextString = ""; inputString = "";
 			mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
 		}
 		internal static void BeginFrame()
@@ -39,7 +44,7 @@ namespace UnityEngine
 		internal static void EndFrame() { buttons.Clear(); keys.Clear(); inputString = ""; }
 
 		public static bool GetMouseButtonDown(int button) { return buttons.Contains(button); }
-		public static bool GetMouseButton(int button) { return buttons.Contains(button); }
+		public static bool GetMouseButton(int button) { return buttons.Contains(button) || held.Contains(button); }
 		public static bool GetMouseButtonUp(int button) { return false; }
 		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
 		public static bool GetButtonDown(string name) { return name == "Fire1" && buttons.Contains(0); }
@@ -96,8 +101,9 @@ namespace UnityEngine
 		public static GameObject Pointed { get; set; }
 		private static readonly HashSet<Tuple<Collider, Collider>> touching = new HashSet<Tuple<Collider, Collider>>();
 		private static GameObject hovered;
+		private static GameObject pressed;
 
-		internal static void Reset() { Pointed = null; hovered = null; touching.Clear(); }
+		internal static void Reset() { Pointed = null; hovered = null; pressed = null; touching.Clear(); }
 
 		private static bool Passes(Collider c, int layerMask)
 		{
@@ -174,7 +180,10 @@ namespace UnityEngine
 			return true;
 		}
 
-		/// <summary>Trigger enter and exit, then the mouse messages to the object the host points at.</summary>
+		/// <summary>
+		/// Trigger enter and exit, then the mouse messages to the object the host points at; the object
+		/// pressed gets the drag while the button is held, wherever the mouse goes, and the release.
+		/// </summary>
 		internal static void Step()
 		{
 			var colliders = Object.FindObjectsOfType(typeof(Collider)).Cast<Collider>().Where(c => c.enabled).ToList();
@@ -207,8 +216,10 @@ namespace UnityEngine
 			if (pointed)
 			{
 				Send(pointed, "OnMouseOver", null);
-				if (Input.GetMouseButtonDown(0)) { Send(pointed, "OnMouseDown", null); Send(pointed, "OnMouseDrag", null); Send(pointed, "OnMouseUp", null); }
+				if (Input.GetMouseButtonDown(0)) { pressed = pointed; Send(pointed, "OnMouseDown", null); }
 			}
+			if (pressed && Input.GetMouseButton(0)) Send(pressed, "OnMouseDrag", null);
+			if (pressed && !Input.held.Contains(0)) { Send(pressed, "OnMouseUp", null); pressed = null; }
 		}
 
 		private static void Send(GameObject go, string message, object value)
