@@ -148,6 +148,10 @@ public class DraggablePiece : MonoBehaviour
 	{
 		app.Collected = false;
 		flipped = app.Flipped;
+		if (selected == this)
+		{
+			selected = null;
+		}
 		gameObject.active = true;
 		transform.position = homePosition;
 		transform.rotation = homeRotation;
