@@ -113,11 +113,12 @@ namespace Host
 					case "drag":
 						// Presses the mouse on the first object, moves it onto the second and lets go there.
 						string[] ends = rest.Split(' ');
+						GameObject from = Find(ends[0]), onto = Find(ends[ends.Length - 1]);
 						Input.mousePosition = new Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0);
-						Physics.Pointed = Find(ends[0]);
+						Physics.Pointed = from;
 						Input.HoldMouse(0);
 						Run(1);
-						Physics.Pointed = Find(ends[ends.Length - 1]);
+						Physics.Pointed = onto;
 						Run(1);
 						Input.ReleaseMouse(0);
 						Run(1);

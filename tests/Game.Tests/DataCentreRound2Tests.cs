@@ -34,7 +34,11 @@ namespace Game.Tests
 		{
 			foreach (string app in apps)
 			{
-				if (GUIManager.Instance.CurrentView == GameView.LaptopView) s.Execute("press closeButtonTexture");
+				if (GUIManager.Instance.CurrentView == GameView.LaptopView)
+				{
+					s.Execute("press closeButtonTexture");
+					s.Execute("wait 0.02");
+				}
 				s.Execute("click " + app);
 				s.Execute("wait 0.02");
 			}
