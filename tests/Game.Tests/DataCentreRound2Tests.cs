@@ -9,8 +9,9 @@ namespace Game.Tests
 	/// The data centre mission's second round, on Assets/DataCentre/VirtualizationNetwork.xml: 32
 	/// cabinets in four rows, each row a consolidated cabinet with three apps (c001, c011, c021, c031)
 	/// and seven with one app each: three single cubes (app004-app006 on c002-c004, app014-016,
-	/// app024-026, app034-036), then a two-cell piece across (app007 on c005) and one upright (app008).
-	/// The grid is three cells square.
+	/// app024-026, app034-036), then a two-cell piece across (app007 on c005) and one upright (app008);
+	/// c001 runs a rectangle three across and two up (app001), c008 three across (app010). The grid is
+	/// three cells square, its cells CellXY counted across (X) and up (Y) from the bottom left.
 	/// </summary>
 	public class DataCentreRound2Tests
 	{
