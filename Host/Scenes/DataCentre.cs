@@ -44,15 +44,20 @@ namespace Host
 			Make("PlayerCamera", player.transform, typeof(Camera));
 		}
 
+		[Scene("ServerRoom")]
+		static void ServerRoom()
+		{
+			ServerRoom(ServerRoomLevel.Consolidation);
+		}
+
 		/// <summary>
 		/// Ten rows of ten cabinets (x 0 to 9, z 0 to 54) on mount points mp001 to mp100, two free
 		/// mount points beyond them, aisles before the rows (floor strips Aisle0 to Aisle10 on the
 		/// map's layer 13) with a waypoint at each end, and the player outside the front aisle.
 		/// </summary>
-		[Scene("ServerRoom")]
-		static void ServerRoom()
+		static ServerRoomMissionStatus ServerRoom(ServerRoomLevel round)
 		{
-			DataCentreMission(ServerRoomLevel.Consolidation);
+			ServerRoomMissionStatus status = DataCentreMission(round);
 			Make("TheServerRoom");
 			for (int i = 0; i < 102; i++)
 			{
@@ -116,6 +121,7 @@ namespace Host
 			switcher.movableCamera = playerCamera;
 			switcher.overviewCamera = map;
 			switcher.fullScreenOverviewCamera = overview;
+			return status;
 		}
 
 		/// <summary>A cabinet model as CabinetFactory instantiates it: its data, a box to click, and a glow.</summary>
