@@ -44,10 +44,44 @@ namespace Host
 			Make("PlayerCamera", player.transform, typeof(Camera));
 		}
 
+		/// <summary>
+		/// Round 1's room, with the master control panel by the entrance (a cabinet clicked in the room
+		/// shows on its stand, the catalogue beside it), the expert and the manager, the servers' hum,
+		/// and a cooling unit with a tooltip.
+		/// </summary>
 		[Scene("ServerRoom")]
 		static void ServerRoom()
 		{
 			ServerRoom(ServerRoomLevel.Consolidation);
+			var factory = (CabinetFactory)Object.FindObjectOfType(typeof(CabinetFactory));
+			foreach (Transform cabinet in new[] { factory.dellCabinet, factory.hpCabinet, factory.ibmCabinet })
+			{
+				cabinet.gameObject.AddComponent<CabinetSelector>();
+				Engine.MakePrefab(Make("AnalysisTrigger", cabinet, typeof(AnalysisTrigger)));
+			}
+			Camera panelCamera = Make("MasterControlPanelCamera", typeof(Camera)).camera;
+			panelCamera.transform.position = new Vector3(-10, 1, -16);
+			panelCamera.enabled = false;
+			var panel = Make("MasterControlPanel", typeof(MasterControlPanel)).GetComponent<MasterControlPanel>();
+			panel.activeCabinetLocation = Make("ActiveCabinetLocation", panel.transform, typeof(PositionGizmo)).transform;
+			panel.transform.position = new Vector3(-10, 0, -10);
+			panel.catalogueRect = new Rect(20, 20, 300, 200);
+			panel.serviceRect = new Rect(20, 240, 300, 200);
+			panel.decomissionRect = new Rect(20, 460, 300, 100);
+			var item = Shape("CatalogueIBM").AddComponent<CatalogueItem>();
+			item.transform.position = new Vector3(-12, 1, -12);
+			item.masterControlPanelCamera = panelCamera;
+			item.catalogueText = "IBM x3950: 2000 transactions a second, 8 kW";
+			var service = Shape("BusinessService").AddComponent<DraggableBusinessService>();
+			service.transform.position = new Vector3(-8, 1, -12);
+			service.masterControlPanelCamera = panelCamera;
+
+			Make("Expert", typeof(ExpertNPC));
+			Make("Manager", typeof(ManagerNPC));
+			Make("ServerHum", typeof(AudioSource), typeof(PitchRandomiser)).audio.clip = new AudioClip { name = "hum" };
+			GameObject cooler = Shape("CoolingUnit");
+			cooler.transform.position = new Vector3(14, 1, -10);
+			cooler.AddComponent<GameObjectTooltip>().text = "Cooling unit";
 		}
 
 		/// <summary>
@@ -61,7 +95,7 @@ namespace Host
 			Make("TheServerRoom");
 			for (int i = 0; i < 102; i++)
 			{
-				GameObject mountPoint = Make(string.Format("mp{0:000}", i + 1), typeof(MeshRenderer));
+				GameObject mountPoint = Make(string.Format("mp{0:000}", i + 1), typeof(MeshRenderer), typeof(CabinetGizmo));
 				mountPoint.tag = "MountPoint";
 				mountPoint.transform.position = i < 100 ? new Vector3(i % 10, 0, 6 * (i / 10)) : new Vector3(i - 100, 0, 60);
 			}
@@ -73,7 +107,7 @@ namespace Host
 				aisle.transform.localScale = new Vector3(10, 0.1f, 4);
 				foreach (float x in new[] { -2f, 11.5f })
 				{
-					GameObject waypoint = Make("Waypoint");
+					GameObject waypoint = Make("Waypoint", typeof(WaypointGizmo));
 					waypoint.tag = "Waypoint";
 					waypoint.transform.position = new Vector3(x, 0.5f, 6 * k - 3);
 				}
@@ -110,7 +144,8 @@ namespace Host
 			Make("StartViewCam", typeof(Camera)).camera.enabled = false;
 
 			GameObject gui = Make("GUI", typeof(DatacenterGUIManager), typeof(HUDScript), typeof(Laptop), typeof(CabinetAnalysisGUI),
-				typeof(OverviewAnalysisGUI), typeof(ChatGUI), typeof(WhosOnlineGUI), typeof(AudioSource), typeof(GUIAudio), typeof(MapNavigation), typeof(CameraSwitcher));
+				typeof(OverviewAnalysisGUI), typeof(ChatGUI), typeof(WhosOnlineGUI), typeof(AudioSource), typeof(GUIAudio), typeof(MapNavigation), typeof(CameraSwitcher),
+				typeof(RackDeviceMoverGUI));
 			gui.GetComponent<HUDScript>().style = new GUIStyle();
 			gui.GetComponent<Laptop>().windowRect = new Rect(262, 80, 500, 480);
 			gui.GetComponent<Laptop>().closeButtonRectangle = new Rect(712, 60, 40, 40);
@@ -121,13 +156,14 @@ namespace Host
 			switcher.movableCamera = playerCamera;
 			switcher.overviewCamera = map;
 			switcher.fullScreenOverviewCamera = overview;
+			Make("Twitter", typeof(Twitter), typeof(TwitterPopup)).GetComponent<Twitter>().statusUrl = StatusUrl;
 			return status;
 		}
 
 		/// <summary>A cabinet model as CabinetFactory instantiates it: its data, a box to click, and a glow.</summary>
 		static Transform CabinetPrefab(string model)
 		{
-			GameObject cabinet = Make(model, typeof(MeshRenderer), typeof(BoxCollider), typeof(CabinetInfo), typeof(AnimatedGlow));
+			GameObject cabinet = Make(model, typeof(MeshRenderer), typeof(BoxCollider), typeof(CabinetInfo), typeof(AnimatedGlow), typeof(ServerInfo));
 			cabinet.tag = "Cabinet";
 			return Engine.MakePrefab(cabinet).transform;
 		}

@@ -31,6 +31,7 @@ namespace Host
 				typeof(CabinetFactory).GetField(char.ToLower(shape[0]) + shape.Substring(1)).SetValue(factory, Engine.MakePrefab(piece).transform);
 			}
 			var overview = (OverviewAnalysisGUI)Object.FindObjectOfType(typeof(OverviewAnalysisGUI));
+			overview.gameObject.AddComponent<AppVirtualizationGUI>();
 			overview.tetrisShapes = tetrisShapes.Select(shape => new TetrisShape { name = shape, image = Blank(shape) }).ToArray();
 		}
 	}

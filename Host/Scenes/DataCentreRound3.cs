@@ -30,6 +30,7 @@ namespace Host
 			gui.GetComponent<CameraSwitcher>().movableCamera = playerCamera;
 			gui.GetComponent<CameraSwitcher>().overviewCamera = map;
 			Make("OpsScreen", typeof(OpsScreenActivator));
+			Make("Twitter", typeof(Twitter)).GetComponent<Twitter>().statusUrl = StatusUrl;
 
 			var profiles = Make("DemandProfiles", typeof(DemandProfiles)).GetComponent<DemandProfiles>();
 			profiles.demandsXml = Text("DataCentre/CloudDemands.xml");
@@ -69,13 +70,13 @@ namespace Host
 			graph.icon = Make("ServiceIcon", typeof(MeshRenderer), typeof(BoxCollider), typeof(ServiceSelector)).transform;
 		}
 
-		/// <summary>The mission's results: the level results kept from the rounds, and their window.</summary>
+		/// <summary>The mission's results: the level results kept from the rounds, their window, and the way back to the globe (through the plain GUI manager).</summary>
 		[Scene("DataCenterResults")]
 		static void DataCenterResults()
 		{
 			Make("DataCenterLevelResults", typeof(DontDestroy), typeof(DataCenterLevelResults));
 			Make("LevelMusic", typeof(AudioSource)).tag = "LevelMusic";
-			Make("Results", typeof(DataCenterResultsGUI)).GetComponent<DataCenterResultsGUI>().resultsWindowTexture = new Texture2D("resultsWindow", 624, 468);
+			Make("Results", typeof(DataCenterResultsGUI), typeof(StorageGUIManager), typeof(EndMissionGUI)).GetComponent<DataCenterResultsGUI>().resultsWindowTexture = new Texture2D("resultsWindow", 624, 468);
 		}
 	}
 }

@@ -23,7 +23,7 @@ namespace Host
 			Make("MissionStatus", typeof(StorageMissionStatus));
 			Make("GUIManager", typeof(StorageGUIManager));
 			Make("HUD", typeof(StorageHUD));
-			Make("StorageManager", typeof(StorageManager)).GetComponent<StorageManager>().storageXml = Text("Storage/Storage.xml");
+			Make("StorageManager", typeof(StorageManager), typeof(ScannableItem)).GetComponent<StorageManager>().storageXml = Text("Storage/Storage.xml");
 			MakeSmartFox();
 			Make("Loss", typeof(Loss));
 
@@ -42,7 +42,7 @@ namespace Host
 			screens.rightScreenTexture = new RenderTexture(512, 512, 24) { name = "RightScreenTexture" };
 
 			// Centre screen: wakes into the briefing, with the storage figures for years 1 and 4.
-			GameObject centre = screens.centreScreen = Make("CentreScreen", typeof(MeshFilter), typeof(MeshRenderer), typeof(AwakeDisplay));
+			GameObject centre = screens.centreScreen = Make("CentreScreen", typeof(MeshFilter), typeof(MeshRenderer), typeof(AwakeDisplay), typeof(CentreStorageScreen));
 			screens.briefingHeader = Inactive(Make("BriefingHeader", centre.transform));
 			screens.briefingText = Inactive(Make("BriefingText", centre.transform));
 			GameObject rotation = Inactive(Clickable("RotationButton", centre.transform, typeof(RotationButton)));
@@ -53,8 +53,8 @@ namespace Host
 			for (int i = 0; i < 5; i++) timer.timerSlices[i] = Make("TimerSlice" + i, timer.transform, typeof(MeshRenderer)).GetComponent<Renderer>();
 
 			// Left screen: the scanner, the scan results, then the storage policy analysis.
-			GameObject left = screens.leftScreen = Inactive(Make("LeftScreen"));
-			var scanner = screens.scanner = Make("Scanner", left.transform, typeof(Scanner)).GetComponent<Scanner>();
+			GameObject left = screens.leftScreen = Inactive(Make("LeftScreen", typeof(LeftStorageScreen)));
+			var scanner = screens.scanner = Make("Scanner", left.transform, typeof(Scanner), typeof(StorageScanner)).GetComponent<Scanner>();
 			scanner.scanRings = Enumerable.Range(0, 3).Select(i => Make("ScanRing" + i, scanner.transform, typeof(MeshRenderer))).ToArray();
 			scanner.scanColors1 = new[] { Color.blue, Color.blue, Color.blue };
 			scanner.scanColors2 = new[] { Color.green, Color.green, Color.green };
@@ -75,7 +75,7 @@ namespace Host
 			screens.screen5Panel = Make("Screen5Panel", left.transform);
 			resultsButton.storagePolicyActivator = PolicyAnalysis(left.transform);
 
-			screens.rightScreen = Inactive(Make("RightScreen"));
+			screens.rightScreen = Inactive(Make("RightScreen", typeof(RightStorageScreen)));
 
 			// The analyser panel and the storage building.
 			Make("BusinessServiceSelector", typeof(BusinessServiceSelector));

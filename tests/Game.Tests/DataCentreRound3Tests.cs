@@ -125,8 +125,6 @@ namespace Game.Tests
 		public void NextLevelKeepsEachLevelsResultAndTheLastLevelsEndMissionShowsThemAll()
 		{
 			var s = new Session("ServerRoom");
-			// Round two's scene is the other round's work: round one's stands in for it, with the grid camera its GUI looks up.
-			Engine.Scenes["ServerRoomPhase2"] = () => { Engine.Scenes["ServerRoom"](); Scenes.Make("GridCamera", typeof(Camera)); };
 			s.Execute("click StartHereBlock");
 			s.Execute("wait 0.02");
 			s.Execute("press Play");
@@ -144,7 +142,6 @@ namespace Game.Tests
 				s.Execute("wait 0.02");
 			}
 			Assert.Equal("CloudRound", Application.loadedLevelName);
-			int logged = Engine.Log.Count;
 			Deploy(Board(s), "email", "Public Cloud");
 			s.Execute("wait 6.1");
 			Status.Timer.ElapsedTime = Status.Timer.missionTime - 1;
@@ -155,8 +152,8 @@ namespace Game.Tests
 			Assert.True(MissionStatus.Instance == null);
 			Assert.Equal(new[] { "Level 1 Result", "TCO Savings:", "$653K", "Operational Cabinets:", "95", "Level Score:", "10",
 				"Level 2 Result", "TCO Savings:", "$653K", "Operational Cabinets:", "95", "Level Score:", "0",
-				"Level 3 Result", "Investment:", "$20K", "Services Deployed:", "1", "Level Score:", "13", "Overall Score:", "23" }, GUI.Screen.Select(c => c.Text));
-			Assert.DoesNotContain(Engine.Log.Skip(logged), l => l.StartsWith("Error:"));
+				"Level 3 Result", "Investment:", "$20K", "Services Deployed:", "1", "Level Score:", "13", "Overall Score:", "23", "End Mission" }, GUI.Screen.Select(c => c.Text));
+			Assert.True(NoErrors);
 		}
 
 		[Fact]
@@ -217,10 +214,12 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ResultsShowOnlyTheLevelsSaved()
+		public void ResultsShowOnlyTheLevelsSavedAndEndMissionGoesToTheGlobe()
 		{
-			new Session("DataCenterResults");
-			Assert.Equal(new[] { "Overall Score:", "0" }, GUI.Screen.Select(c => c.Text));
+			var s = new Session("DataCenterResults");
+			Assert.Equal(new[] { "Overall Score:", "0", "End Mission" }, GUI.Screen.Select(c => c.Text));
+			s.Execute("press End Mission");
+			Assert.Equal("globe", Application.loadedLevelName);
 			Assert.True(NoErrors);
 		}
 	}

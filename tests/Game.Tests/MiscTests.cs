@@ -181,7 +181,7 @@ namespace Game.Tests
 		[Fact]
 		public void TwitterViewTakesNameAndPasswordAndTheCompletedLevelIsTweeted()
 		{
-			var session = new Session("ControlRoom");
+			var session = new Session("ServerRoom");
 			using (var service = new StatusService(Scenes.StatusUrl))
 			{
 				session.Execute("click StartHereBlock");
@@ -203,7 +203,7 @@ namespace Game.Tests
 		[Fact]
 		public void LevelCompleteTweetsOnlyWithBothNameAndPassword()
 		{
-			var session = new Session("ControlRoom");
+			var session = new Session("ServerRoom");
 			using (var service = new StatusService(Scenes.StatusUrl))
 			{
 				session.Execute("click StartHereBlock");
@@ -380,25 +380,30 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ControlPanelShowsTheChosenCabinetAndDecommissionsIt()
+		public void ControlPanelShowsTheChosenCabinetAndDecommissionsItAndABusinessServiceDragsAtItsDepth()
 		{
-			var session = new Session("ControlRoom");
+			var session = new Session("ServerRoom");
 			session.Execute("point CatalogueIBM");
 			Assert.Contains(GUI.Screen, c => c.Text == "IBM x3950: 2000 transactions a second, 8 kW");
 			session.Execute("click CatalogueIBM");
 			session.Execute("wait 0.02");
 			Assert.Null(GameObject.Find("CatalogueIBM(Clone)"));
+			Vector3 camera = Session.Find("MasterControlPanelCamera").transform.position, at = Session.Find("BusinessService").transform.position;
+			session.Execute("drag BusinessService CatalogueIBM");
+			Assert.NotEqual(at, Session.Find("BusinessService").transform.position);
+			Assert.Equal(Vector3.Distance(camera, at), Vector3.Distance(camera, Session.Find("BusinessService").transform.position), 3);
 
-			session.Execute("click c1");
-			Transform copy = Session.Find("MasterControlPanel").transform.Find("c1");
-			Assert.Equal(new Vector3(0, 0.5f, -5), copy.position);
+			session.Execute("click c001");
+			Transform copy = Session.Find("MasterControlPanel").transform.Find("c001");
+			Assert.Equal(new Vector3(-10, 0.5f, -10), copy.position);
 			Assert.Null(copy.Find("AnalysisTrigger"));
 			var status = (ServerRoomMissionStatus)MissionStatus.Instance;
-			Assert.Equal(2, status.GameState.Network.Cabinets.Count);
+			Assert.Equal(100, status.GameState.Network.Cabinets.Count);
 
 			Press(session, "Decomission");
-			Assert.Equal(new[] { "c2" }, status.GameState.Network.Cabinets.Select(c => c.Id));
-			Assert.Null(Session.Find("MasterControlPanel").transform.Find("c1"));
+			Assert.Equal(99, status.GameState.Network.Cabinets.Count);
+			Assert.DoesNotContain(status.GameState.Network.Cabinets, c => c.Id == "c001");
+			Assert.Null(Session.Find("MasterControlPanel").transform.Find("c001"));
 			Assert.DoesNotContain(GUI.Screen, c => c.Text == "Decomission");
 			Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error"));
 		}
@@ -406,7 +411,7 @@ namespace Game.Tests
 		[Fact]
 		public void ServersHumOnceTheRoundRunsTheNpcsStayOfflineAndTheCoolerHasATooltip()
 		{
-			var session = new Session("ControlRoom");
+			var session = new Session("ServerRoom");
 			AudioSource hum = Session.Find("ServerHum").audio;
 			session.Execute("wait 1");
 			Assert.False(hum.isPlaying);

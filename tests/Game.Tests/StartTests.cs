@@ -22,5 +22,17 @@ namespace Game.Tests
 			session.Execute("press Close");
 			Assert.True(Engine.HasQuit);
 		}
+
+		[Fact]
+		public void EveryScenePlaysAFewSecondsWithoutAnError()
+		{
+			new Session();
+			var errors = Engine.Scenes.Keys.ToList().SelectMany(scene =>
+			{
+				new Session(scene).Execute("wait 3");
+				return Engine.Log.Where(l => l.StartsWith("Error:")).Select(l => scene + ": " + l);
+			});
+			Assert.Empty(errors.ToList());
+		}
 	}
 }
