@@ -199,8 +199,6 @@ namespace Game.Tests
 				scorecard.Take(29));
 			Assert.True(NoErrors);
 
-			// Round two's scene is the next round's work: an empty one stands in for it here.
-			Engine.Scenes["ServerRoomPhase2"] = () => { };
 			s.Execute("press Next Level");
 			Assert.Equal("ServerRoomPhase2", Application.loadedLevelName);
 			Assert.Equal(ServerRoomLevel.Virtualization, Status.round);
@@ -230,8 +228,6 @@ namespace Game.Tests
 			Assert.Equal(GameView.ExploreView, GUIManager.Instance.CurrentView);
 			Assert.True(NoErrors);
 
-			// The globe is the front end's scene: an empty one stands in for it here.
-			Engine.Scenes["globe"] = () => { };
 			s.Execute("press Pause");
 			s.Execute("wait 0.02");
 			s.Execute("press End Mission");

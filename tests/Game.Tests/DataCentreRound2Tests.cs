@@ -175,8 +175,6 @@ namespace Game.Tests
 			Assert.True(Shows("Level Complete!") && Shows("Next Level"));
 			Assert.True(NoErrors);
 
-			// The cloud round is round three's work: an empty scene stands in for it here.
-			Engine.Scenes["CloudRound"] = () => { };
 			s.Execute("press Next Level");
 			Assert.Equal("CloudRound", Application.loadedLevelName);
 			Assert.Equal(ServerRoomLevel.PrivateCloud, Status.round);

@@ -18,14 +18,6 @@ namespace Game.Tests
 			if (!Directory.EnumerateFileSystemEntries(saves).Any()) Directory.Delete(saves);
 		}
 
-		/// <summary>Starts at a scene; the scenes it may load that belong to other missions are empty stand-ins.</summary>
-		private static Session Start(string scene, params string[] others)
-		{
-			var session = new Session(scene);
-			foreach (string name in others) Engine.Scenes[name] = () => { };
-			return session;
-		}
-
 		private static GUIControl Control(string text) { return GUI.Screen.First(c => c.Text == text); }
 		private static bool Shows(string text) { return GUI.Screen.Any(c => c.Text == text); }
 		private static float CameraDistance(string to)
@@ -36,7 +28,7 @@ namespace Game.Tests
 		[Fact]
 		public void NewGameSavesItsFileAndLoadsTheGlobe()
 		{
-			var session = Start("frontend");
+			var session = new Session("frontend");
 			session.Execute("press splashScreen");
 			Assert.Equal("VSim 2", GUI.Screen[0].Text);
 			Assert.True(Control("Load game").Disabled);
@@ -62,7 +54,7 @@ namespace Game.Tests
 			Directory.CreateDirectory(saves);
 			File.WriteAllText(Path.Combine(saves, "Bob.txt"), "");
 			File.WriteAllText(Path.Combine(saves, "Alice.txt"), "");
-			var session = Start("frontend");
+			var session = new Session("frontend");
 			session.Execute("wait 19.9");
 			Assert.True(Shows("splashScreen"));
 			session.Execute("wait 0.1");
@@ -78,7 +70,7 @@ namespace Game.Tests
 		[Fact]
 		public void MissionListZoomsToAMissionWhoseStartLoadsItsScene()
 		{
-			var session = Start("globe", "garden");
+			var session = new Session("globe");
 			session.Execute("press [Mission List]");
 			Assert.True(Shows("Available Missions"));
 			Assert.Equal(new[] { "1: Cloud Computing Mission", "2: Garden of Learning", "3: Smarter Building", "4: Storage Mission" },
@@ -104,7 +96,7 @@ namespace Game.Tests
 		[Fact]
 		public void OptionsChangeMusicVolumeQualityAndFullScreen()
 		{
-			var session = Start("globe");
+			var session = new Session("globe");
 			session.Execute("press [Options]");
 			session.Execute("press On");
 			Assert.True(Shows("Off"));
@@ -134,11 +126,11 @@ namespace Game.Tests
 		[Fact]
 		public void QuitEndsTheRunAndTheClosingSplashQuitsAfterThreeSeconds()
 		{
-			var session = Start("globe");
+			var session = new Session("globe");
 			session.Execute("press [Quit]");
 			Assert.True(Engine.HasQuit);
 
-			session = Start("closesplash");
+			session = new Session("closesplash");
 			Assert.Equal(new[] { "g2g3Texture", "ibmLogoTexture", "poweredByTexture" }, GUI.Screen.Select(c => c.Text));
 			session.Execute("wait 2.9");
 			Assert.False(Engine.HasQuit);
@@ -149,11 +141,11 @@ namespace Game.Tests
 		[Fact]
 		public void SplashAndPlaneClicksLoadTheHub()
 		{
-			var session = Start("splashscreen", "Hub");
+			var session = new Session("splashscreen");
 			session.Execute("click SplashScreen");
 			Assert.Equal("Hub", Application.loadedLevelName);
 
-			session = Start("planeclick", "Hub");
+			session = new Session("planeclick");
 			session.Execute("click Main Camera");
 			Assert.Equal("planeclick", Application.loadedLevelName);
 			session.Execute("click Plane");
@@ -163,7 +155,7 @@ namespace Game.Tests
 		[Fact]
 		public void WhileZoomedOnlyThatMissionAnswersAndTheGlobeButtonsAreHidden()
 		{
-			var session = Start("globe");
+			var session = new Session("globe");
 			session.Execute("press [Options]");
 			session.Execute("click StorageRing");
 			Assert.False(Shows("Close"));
@@ -187,7 +179,7 @@ namespace Game.Tests
 		{
 			Directory.CreateDirectory(saves);
 			File.WriteAllText(Path.Combine(saves, "Gone.txt"), "");
-			var session = Start("frontend");
+			var session = new Session("frontend");
 			session.Execute("press splashScreen");
 			session.Execute("press Load game");
 			File.Delete(Path.Combine(saves, "Gone.txt"));
