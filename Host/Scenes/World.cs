@@ -70,7 +70,7 @@ namespace Host
 			Make("Screen3", wall.transform, typeof(MeshRenderer)).renderer.enabled = false;
 			GameObject poster = Make("Poster", typeof(MeshRenderer), typeof(DelayedFadeIn));
 			Make("PosterFrame", poster.transform, typeof(MeshRenderer));
-			GameObject lamp = Make("DeskLamp", typeof(Light));
+			GameObject lamp = Make("DeskLamp", typeof(MeshRenderer));
 			lamp.SetActive(false);
 			Make("LampTimer", typeof(DelayedActivator)).GetComponent<DelayedActivator>().objectToActivate = lamp;
 			Make("Savings", typeof(TextMesh), typeof(MoneySpinner));

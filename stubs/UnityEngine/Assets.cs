@@ -160,7 +160,6 @@ namespace UnityEngine
 	{
 		public readonly List<Vector3> positions = new List<Vector3>();
 		public float startWidth, endWidth;
-		public bool useWorldSpace = true;
 		public void SetVertexCount(int count)
 		{
 			while (positions.Count < count) positions.Add(Vector3.zero);
@@ -168,16 +167,13 @@ namespace UnityEngine
 		}
 		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
 		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-		public void SetColors(Color start, Color end) { }
 	}
 
 	public class TextMesh : Component
 	{
 		public string text = "";
 		public Font font;
-		public TextAnchor anchor;
 		public float characterSize = 1;
-		public int fontSize;
 	}
 
 	public class AudioSource : Behaviour
@@ -197,8 +193,6 @@ namespace UnityEngine
 		public static float volume = 1f;
 	}
 
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-
 	public class Camera : Behaviour
 	{
 		public float aspect = 4f / 3f;
@@ -207,7 +201,6 @@ namespace UnityEngine
 		public bool orthographic;
 		public int cullingMask = -1;
 		public Color backgroundColor = Color.black;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public RenderTexture targetTexture;
 		/// <summary>The viewport, as fractions of the screen.</summary>
 		public Rect rect = new Rect(0, 0, 1, 1);
@@ -237,23 +230,13 @@ namespace UnityEngine
 		}
 	}
 
-	public class Light : Behaviour
-	{
-		public Color color = Color.white;
-		public float intensity = 1;
-	}
-
 	public static class GL
 	{
 		public const int LINES = 1, QUADS = 7;
 		public static void Begin(int mode) { }
 		public static void End() { }
 		public static void Vertex(Vector3 v) { }
-		public static void Vertex3(float x, float y, float z) { }
 		public static void Color(Color c) { }
-		public static void PushMatrix() { }
-		public static void PopMatrix() { }
-		public static void LoadOrtho() { }
 	}
 
 	public static class Gizmos
@@ -321,37 +304,18 @@ namespace UnityEngine
 		public string data { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 		public string text { get { return data; } }
 
-		public WWW(string url) : this(url, (byte[])null) { }
-		public WWW(string url, WWWForm form) : this(url, form.Body) { }
-		private WWW(string url, byte[] post)
+		public WWW(string url)
 		{
 			this.url = url;
 			try
 			{
 				if (url.StartsWith("file://")) bytes = File.ReadAllBytes(url.Substring("file://".Length));
-				else
-					using (var client = new System.Net.WebClient())
-					{
-						if (post == null) bytes = client.DownloadData(url);
-						else
-						{
-							client.Headers.Add("Content-Type", "application/x-www-form-urlencoded");
-							bytes = client.UploadData(url, post);
-						}
-					}
+				else using (var client = new System.Net.WebClient()) bytes = client.DownloadData(url);
 			}
 			catch (Exception e) { error = e.Message; Debug.Log("WWW error: " + url + ": " + e.Message); }
 		}
 		public Texture2D texture { get { return new Texture2D(Path.GetFileNameWithoutExtension(url)); } }
 		public MovieTexture movie { get { string n = Path.GetFileNameWithoutExtension(url.Replace('\\', '/')); return new MovieTexture { name = n, audioClip = new AudioClip { name = n } }; } }
 		public AssetBundle assetBundle { get { return error == null ? new AssetBundle(data) : null; } }
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
-	}
-
-	public class WWWForm
-	{
-		private readonly List<string> fields = new List<string>();
-		public void AddField(string fieldName, string value) { fields.Add(Uri.EscapeDataString(fieldName) + "=" + Uri.EscapeDataString(value)); }
-		internal byte[] Body { get { return System.Text.Encoding.UTF8.GetBytes(string.Join("&", fields)); } }
 	}
 }

@@ -209,10 +209,6 @@ namespace UnityEngine
 			invocations.Add(new Invocation { target = b, method = method, time = Time.time + time, repeat = repeat });
 		}
 
-		internal static void CancelInvoke(MonoBehaviour b, string method)
-		{
-			invocations.RemoveAll(i => i.target == b && (method == null || i.method == method));
-		}
 
 		private static void RunInvocations()
 		{
@@ -431,7 +427,6 @@ namespace UnityEngine
 	{
 		public static void Log(object message) { Engine.Log.Add(message == null ? "Null" : message.ToString()); }
 		public static void LogError(object message) { Engine.Log.Add("Error: " + message); }
-		public static void LogWarning(object message) { Engine.Log.Add("Warning: " + message); }
 	}
 
 	public static class Screen

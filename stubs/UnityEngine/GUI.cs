@@ -23,32 +23,21 @@ namespace UnityEngine
 	}
 
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 
 	public class GUIStyleState
 	{
 		public Color textColor = Color.black;
-		public Texture2D background;
 	}
 
 	public class GUIStyle
 	{
-		public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState();
+		public GUIStyleState normal = new GUIStyleState();
 		public TextAnchor alignment;
 		public bool wordWrap;
 		public Font font;
-		public int fontSize;
-		public FontStyle fontStyle;
-		public float fixedWidth, fixedHeight;
+		public float fixedHeight;
 		public string name = "";
-		public GUIStyle() { }
-		public GUIStyle(GUIStyle other)
-		{
-			normal = other.normal; hover = other.hover; active = other.active; alignment = other.alignment; wordWrap = other.wordWrap;
-			font = other.font; fontSize = other.fontSize; fontStyle = other.fontStyle; fixedWidth = other.fixedWidth; fixedHeight = other.fixedHeight;
-		}
 		public static implicit operator GUIStyle(string name) { return new GUIStyle { name = name }; }
-		public static GUIStyle none { get { return new GUIStyle(); } }
 	}
 
 	public class GUIContent
@@ -65,11 +54,6 @@ namespace UnityEngine
 
 	public class GUILayoutOption { }
 
-	public class GUISkin : Object
-	{
-		public GUIStyle label = new GUIStyle(), button = new GUIStyle(), box = new GUIStyle(), window = new GUIStyle(), textField = new GUIStyle();
-	}
-
 	public static class GUI
 	{
 		public delegate void WindowFunction(int id);
@@ -79,7 +63,6 @@ namespace UnityEngine
 		public static int depth;
 		public static bool enabled = true;
 		public static string tooltip = "";
-		public static GUISkin skin = new GUISkin();
 
 		internal static List<GUIControl> frame = new List<GUIControl>();
 		/// <summary>The controls drawn in the last whole frame, in order.</summary>
@@ -173,9 +156,6 @@ namespace UnityEngine
 		public static void Label(Rect position, Texture image, GUIStyle style) { Record("Label", Text(null, null, image), position); }
 		public static void Label(Rect position, GUIContent content) { Record("Label", content.Shown, position, content.tooltip); }
 		public static void Label(Rect position, GUIContent content, GUIStyle style) { Record("Label", content.Shown, position, content.tooltip); }
-		public static void Box(Rect position, string text) { Record("Box", text, position); }
-		public static void Box(Rect position, Texture image) { Record("Box", Text(null, null, image), position); }
-		public static void DrawTexture(Rect position, Texture image) { Record("Texture", Text(null, null, image), position); }
 
 		public static bool Button(Rect position, string text) { return IsPressed(Record("Button", text, position)); }
 		public static bool Button(Rect position, string text, GUIStyle style) { return IsPressed(Record("Button", text, position)); }
@@ -196,16 +176,11 @@ namespace UnityEngine
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style) { return Window(id, clientRect, func, text); }
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, Texture image, GUIStyle style) { return Window(id, clientRect, func, Text(null, null, image)); }
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, GUIContent content, GUIStyle style) { return Window(id, clientRect, func, content.Shown); }
-		public static void DragWindow() { }
-		public static void DragWindow(Rect position) { }
-		public static void BringWindowToFront(int windowID) { }
-		public static void FocusWindow(int windowID) { }
 
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) { return scrollPosition; }
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, bool alwaysShowHorizontal, bool alwaysShowVertical) { return scrollPosition; }
 		public static void EndScrollView() { }
 		public static void SetNextControlName(string name) { }
-		public static void FocusControl(string name) { }
 	}
 
 	public static class GUILayout
@@ -216,7 +191,6 @@ namespace UnityEngine
 		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
 		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
 		public static GUILayoutOption MaxWidth(float width) { return new GUILayoutOption(); }
-		public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption(); }
 
 		public static void Label(string text, params GUILayoutOption[] options) { Record("Label", text); }
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { Record("Label", text); }
@@ -224,7 +198,6 @@ namespace UnityEngine
 		public static void Label(Texture image, GUIStyle style, params GUILayoutOption[] options) { Record("Label", Text(null, null, image)); }
 		public static void Label(GUIContent content, params GUILayoutOption[] options) { Record("Label", content.Shown, content.tooltip); }
 		public static void Label(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { Record("Label", content.Shown, content.tooltip); }
-		public static void Box(string text, params GUILayoutOption[] options) { Record("Box", text); }
 
 		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.IsPressed(Record("Button", text)); }
 		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.IsPressed(Record("Button", text)); }

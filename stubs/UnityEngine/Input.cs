@@ -45,7 +45,6 @@ namespace UnityEngine
 
 		public static bool GetMouseButtonDown(int button) { return buttons.Contains(button); }
 		public static bool GetMouseButton(int button) { return buttons.Contains(button) || held.Contains(button); }
-		public static bool GetMouseButtonUp(int button) { return false; }
 		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
 		public static bool GetButtonDown(string name) { return name == "Fire1" && buttons.Contains(0); }
 	}
