@@ -52,7 +52,11 @@ namespace Host
 			GameObject plant = Shape("Plant");
 			Make("PlantLabel", plant.transform, typeof(MeshRenderer), typeof(TextMesh)).GetComponent<TextMesh>().text = "Ficus";
 			plant.AddComponent<Highlighter>().highlightMaterial = new Material((Shader)null) { name = "highlight", color = Color.yellow };
-			Shape("ServerDoor").AddComponent<TransformRotaterTrigger>().toRotate = Make("DoorPanel").transform;
+			Make("Main Camera", typeof(Camera)).tag = "MainCamera";
+			GameObject door = Shape("ServerDoor");
+			door.transform.position = new Vector3(0, 0, 10);
+			door.transform.localScale = new Vector3(1, 2, 0.2f);
+			door.AddComponent<TransformRotaterTrigger>().toRotate = Make("DoorPanel").transform;
 
 			GameObject chart = Make("InfoGraph", typeof(InfoGraph));
 			for (int i = 0; i < 5; i++) Make("Bar" + i, chart.transform, typeof(MeshRenderer));

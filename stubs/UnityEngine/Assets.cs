@@ -215,7 +215,14 @@ namespace UnityEngine
 			get { return Object.FindObjectsOfType(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).OrderBy(c => c.depth).ToArray(); }
 		}
 		/// <summary>A ray from the camera through a screen point: it hits what the host points at.</summary>
-		public Ray ScreenPointToRay(Vector3 position) { return new Ray(transform.position, transform.forward) { fromMouse = true }; }
+		public Ray ScreenPointToRay(Vector3 position)
+		{
+			Vector3 v = ScreenToViewportPoint(position) - new Vector3(0.5f, 0.5f, 0);
+			if (orthographic)
+				return new Ray(transform.position + transform.rotation * new Vector3(v.x * 2 * orthographicSize * aspect, v.y * 2 * orthographicSize, 0), transform.forward) { fromMouse = true };
+			float h = 2f * (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2f);
+			return new Ray(transform.position, transform.rotation * new Vector3(v.x * h * aspect, v.y * h, 1)) { fromMouse = true };
+		}
 		/// <summary>A viewport point (0..1 across the view, z the distance) in the world, for a perspective camera.</summary>
 		public Vector3 ViewportToWorldPoint(Vector3 position)
 		{

@@ -130,7 +130,9 @@ namespace UnityEngine
 
 		internal static RaycastHit Hit(Collider c, Ray ray, float d)
 		{
-			Vector3 point = ray.fromMouse ? c.transform.position : ray.GetPoint(d);
+			// A ray through the mouse hits the pointed object where it crosses its box, else at its centre.
+			Vector3 point = ray.GetPoint(d);
+			if (ray.fromMouse) point = Hits(c, new Ray(ray.origin, ray.direction), Mathf.Infinity, out d) ? ray.GetPoint(d) : c.transform.position;
 			return new RaycastHit { collider = c, point = point, distance = ray.fromMouse ? Vector3.Distance(ray.origin, point) : d, normal = -ray.direction };
 		}
 

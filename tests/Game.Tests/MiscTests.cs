@@ -273,7 +273,10 @@ namespace Game.Tests
 			session.Execute("point Trolley");
 			Assert.Equal(Color.white, Session.Find("Plant").renderer.sharedMaterial.color);
 			Assert.False(On("PlantLabel"));
-			session.Execute("point ServerDoor");
+			// 50 pixels above the door's middle the hit lies 0.75 from its centre: 0.375 of its height, 22.5 degrees.
+			session.Execute("point ServerDoor 512 434");
+			Near(new Vector3(0, 0, 22.5f), Session.Find("DoorPanel").transform.eulerAngles);
+			session.Execute("point Plant");
 			Assert.Equal(Quaternion.identity, Session.Find("DoorPanel").transform.rotation);
 			Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error"));
 		}
