@@ -29,7 +29,9 @@ namespace Host
 			GameObject board = Thing("TipBoard1", new Vector3(10, 1, 15), null, typeof(MeshRenderer), typeof(BoxCollider), typeof(UserTip));
 			board.tag = "UserTip";
 			board.transform.localScale = new Vector3(0.1f, 1, 2);
-			Thing("TipText", new Vector3(10, 1, 15), board.transform, typeof(MeshRenderer), typeof(TextMesh)).transform.localScale = new Vector3(1, 0.5f, 0.5f);
+			Transform tipText = Thing("TipText", new Vector3(10, 1, 15), board.transform, typeof(MeshRenderer), typeof(TextMesh)).transform;
+			tipText.localScale = new Vector3(1, 0.5f, 0.5f);
+			tipText.localRotation = Quaternion.Euler(0, 90, 0);
 
 			VideoScreen("VideoScreen1", new Vector3(-4, 1, 20));
 			VideoScreen("VideoScreen2", new Vector3(4, 1, 20));

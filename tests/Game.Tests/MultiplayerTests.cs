@@ -8,9 +8,10 @@ namespace Game.Tests
 {
 	public class MultiplayerTests
 	{
-		private static Session Open(string scene, bool chat = false)
+		private static Session Open(bool chat = false)
 		{
-			var session = new Session(scene);
+			var session = new Session("garden");
+			session.Execute("press Info");
 			session.Execute("wait 3");
 			if (chat) session.Execute("press Chat");
 			session.Execute("wait 0.1");
@@ -26,12 +27,13 @@ namespace Game.Tests
 			session.Execute("wait 0.1");
 		}
 
-		private static TextMesh Board(string name) { return GameObject.Find(name + "/Text").GetComponent<TextMesh>(); }
+		private static TextMesh Board() { return GameObject.Find("TipBoard1/TipText").GetComponent<TextMesh>(); }
 
 		[Fact]
 		public void HubConnectsLogsInJoinsAndPingsAndAMissionJoinsItsRoom()
 		{
-			var session = Open("Hub");
+			var session = new Session("Hub");
+			session.Execute("wait 3");
 			string[] steps = { "On Connection callback got: True (error : <>)", "Logged in as Guest1", "OnRoomListUpdate", "OnJoinRoom", "Joining Smart Fox Hub" };
 			Assert.Equal(steps, Engine.Log.Where(steps.Contains));
 			Assert.Contains(SmartFox.Instance.CurrentRoom.GetUserList().Values.Cast<SmartFoxClientAPI.Data.User>(), u => u.GetName() == "Guest1");
@@ -39,18 +41,21 @@ namespace Game.Tests
 			session.Execute("wait 60");
 			Assert.Single(Engine.Log, "Pinging server");
 
-			Application.LoadLevel("ChatRoom");
-			session.Execute("wait 3");
+			foreach (var (scene, room) in new[] { ("StorageTestScene", "Hub"), ("garden", "GardenOfLearning") })
+			{
+				Application.LoadLevel(scene);
+				session.Execute("wait 3");
+				Assert.Contains("Joining SFS Room!!!!!!!!!!!!!!!!!!!! " + room, Engine.Log);
+			}
 			Assert.Contains("Destroying SmartFox", Engine.Log);
-			Assert.Contains("Joining SFS Room!!!!!!!!!!!!!!!!!!!! Hub", Engine.Log);
 			Assert.Single(Engine.Log, l => l.StartsWith("On Connection callback"));
 		}
 
 		[Fact]
 		public void ChatSendsPublicAndPrivateMessagesAndCloses()
 		{
-			var session = Open("ChatRoom", true);
-			Server.AddUser("Bob", "Hub");
+			var session = Open(true);
+			Server.AddUser("Bob", "GardenOfLearning");
 			Say(session, "Hello all", "Send Public");
 			Assert.True(Shows(" You:") && Shows("Hello all"));
 
@@ -67,8 +72,8 @@ namespace Game.Tests
 		[Fact]
 		public void WhosOnlineListsOtherUsersAndWhoJustLoggedIn()
 		{
-			var session = Open("ChatRoom", true);
-			int bob = Server.AddUser("Bob", "Hub");
+			var session = Open(true);
+			int bob = Server.AddUser("Bob", "GardenOfLearning");
 			session.Execute("wait 0.1");
 			Assert.True(Shows("  Number Users Online: 2") && Shows("  Bob") && Shows("Bob has just logged in"));
 			Assert.DoesNotContain(GUI.Screen, c => c.Text == "  Guest1");
@@ -81,21 +86,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TipsShowOnTheBoardsAndAClickOpensThePopup()
+		public void TheNewestTipShowsCutToItsBoardAndAClickOpensThePopup()
 		{
-			var session = Open("ChatRoom");
-			Assert.Equal("From: Ana\nDeduplicate first.", Board("Tip1").text);
-			Assert.Equal("From: Tom\nTier your data: keep hot files on fast ...", Board("Tip2").text);
+			var session = Open();
+			Assert.Equal("From: Tom\nTier your data: keep hot files on ...", Board().text);
 
-			session.Execute("click Tip2");
+			session.Execute("click TipBoard1");
+			session.Execute("wait 0.1");
 			Assert.Equal(GameView.PopupView, GUIManager.Instance.CurrentView);
+			Assert.True(Shows("Tier your data: keep hot files on fast disks and move the cold ones to tape, which costs far less per terabyte."));
 		}
 
 		[Fact]
 		public void OthersMessagesShowByNameAndNothingIsSentWithoutTextOrRecipient()
 		{
-			var session = Open("ChatRoom", true);
-			int bob = Server.AddUser("Bob", "Hub");
+			var session = Open(true);
+			int bob = Server.AddUser("Bob", "GardenOfLearning");
 			Server.Send(bob, "Hi there");
 			Server.Send(bob, "Psst", SmartFox.Instance.Connection.myUserId);
 			session.Execute("wait 0.1");
@@ -112,15 +118,16 @@ namespace Game.Tests
 		[Fact]
 		public void LeavingTheRoomLeavesNoHandlerOfItsObjects()
 		{
-			var session = Open("ChatRoom");
-			Application.LoadLevel("Hub");
+			var session = Open();
+			Application.LoadLevel("storageGarden");
 			session.Execute("wait 3");
-			int bob = Server.AddUser("Bob", "Hub");
+			int bob = Server.AddUser("Bob", "GardenOfLearning");
 			Server.Send(bob, "Anyone?");
 			session.Execute("wait 0.1");
-			Assert.DoesNotContain(Engine.Log, l => l.StartsWith("PUBLIC MSG") || l.StartsWith("OnUserEnterRoom"));
+			Assert.Single(Engine.Log, l => l.StartsWith("PUBLIC MSG"));
+			Assert.Single(Engine.Log, l => l.StartsWith("OnUserEnterRoom"));
 
-			Application.LoadLevel("ChatRoom");
+			Application.LoadLevel("garden");
 			session.Execute("wait 3");
 			Assert.Equal(2, Engine.Log.Count(l => l == "getTips response received"));
 			Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error:"));
@@ -129,14 +136,14 @@ namespace Game.Tests
 		[Fact]
 		public void ANewTipWithALongNameIsCutToItsBoardAndAnOpenPopupTakesNoClick()
 		{
-			var session = Open("ChatRoom");
+			var session = Open();
 			((UserTipList)Object.FindObjectOfType(typeof(UserTipList))).PostNewTip("Maximilian Alexander Fitzgerald-Whitmoreland", "Label every tape.");
 			session.Execute("wait 0.1");
-			Assert.Equal("From: Maximilian Alexander Fitzgerald-Whitmorel\nLabel every tape.", Board("Tip1").text);
-			Assert.True(Board("Tip1").renderer.bounds.size.z <= 0.95f && Board("Tip1").renderer.bounds.size.z > 0.93f);
+			Assert.Equal("From: Maximilian Alexander Fitzgerald-W\nLabel every tape.", Board().text);
+			Assert.True(Board().renderer.bounds.size.z <= 1.95f && Board().renderer.bounds.size.z > 1.9f);
 
-			session.Execute("click Tip1");
-			session.Execute("click Tip2");
+			session.Execute("click TipBoard1");
+			session.Execute("click TipBoard1");
 			Assert.Single(Engine.Log, "Change into view: PopupView");
 		}
 	}
