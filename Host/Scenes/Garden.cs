@@ -9,7 +9,7 @@ namespace Host
 		[Scene("garden")]
 		static void Garden()
 		{
-			Transform garden = GardenBase("garden", "garden");
+			Transform garden = GardenBase("garden");
 			Display(garden, "PdfDisplay1", new Vector3(-6, 1, 5));
 			Display(garden, "PdfDisplay2", new Vector3(6, 1, 5));
 			Thing("VideoDisplay1", new Vector3(0, 1, 8), garden, typeof(MeshRenderer), typeof(AudioSource), typeof(BoxCollider), typeof(VideoContentViewer));
@@ -61,7 +61,7 @@ namespace Host
 		[Scene("storageGarden")]
 		static void StorageGarden()
 		{
-			Transform garden = GardenBase("storageGarden", "storage");
+			Transform garden = GardenBase("storageGarden");
 			Display(garden, "PdfDisplay1", new Vector3(0, 1, 5));
 			Thing("gardenDoor", new Vector3(0, 1, -15), garden);
 			Door("DoorToGarden", new Vector3(3, 1, -15), garden, "garden", "Central Garden");
@@ -74,7 +74,7 @@ namespace Host
 		}
 
 		/// <summary>What every garden holds: the kept mission status, SmartFox, the GUI and its parts, the player, the cameras and the garden's root.</summary>
-		static Transform GardenBase(string level, string tipCategory)
+		static Transform GardenBase(string level)
 		{
 			GameObject player = Thing("Player", new Vector3(0, 1, -10), null, typeof(CharacterController), typeof(AudioSource), typeof(AutoMover), typeof(Footsteps));
 			player.tag = "Player";
@@ -106,7 +106,7 @@ namespace Host
 			gui.GetComponent<ContentTrailManager>().trailsXml = Text("Garden/ContentTrails.xml");
 
 			Make("MissionStatus", typeof(DontDestroy), typeof(GardenMissionStatus)).GetComponent<GardenMissionStatus>().instructions = Text("Garden/Instructions.txt");
-			Make("SmartFoxClient", Make("SmartFox", typeof(DontDestroy)).transform, typeof(SmartFox));
+			MakeSmartFox();
 			return Make(level).transform;
 		}
 
