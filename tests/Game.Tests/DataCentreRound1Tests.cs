@@ -28,7 +28,7 @@ namespace Game.Tests
 		static Color Colour(string name) { return Session.Find(name).renderer.sharedMaterial.color; }
 
 		/// <summary>The ServerRoom scene with its round started: the glowing block, then Play.</summary>
-		static Session Round()
+		internal static Session Round()
 		{
 			var s = new Session("ServerRoom");
 			s.Execute("click StartHereBlock");
@@ -49,7 +49,7 @@ namespace Game.Tests
 			}
 		}
 
-		static void Consolidate(Session s, params int[] cabinets)
+		internal static void Consolidate(Session s, params int[] cabinets)
 		{
 			Collect(s, cabinets);
 			s.Execute("press Laptop");

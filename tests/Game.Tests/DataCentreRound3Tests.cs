@@ -124,19 +124,9 @@ namespace Game.Tests
 		[Fact]
 		public void NextLevelKeepsEachLevelsResultAndTheLastLevelsEndMissionShowsThemAll()
 		{
-			var s = new Session("ServerRoom");
-			s.Execute("click StartHereBlock");
-			s.Execute("wait 0.02");
-			s.Execute("press Play");
-			s.Execute("wait 0.02");
-			foreach (int c in Enumerable.Range(1, 6))
-			{
-				s.Execute(string.Format("click c{0:000}", c));
-				s.Execute("wait 0.02");
-				s.Execute("press Collect");
-				s.Execute("wait 0.02");
-			}
-			foreach (string command in new[] { "press Laptop", "press Consolidate Cabinets", "press Pause", "press Next Level", "press Play", "press Pause", "press Next Level" })
+			Session s = DataCentreRound1Tests.Round();
+			DataCentreRound1Tests.Consolidate(s, 1, 2, 3, 4, 5, 6);
+			foreach (string command in new[] { "press Pause", "press Next Level", "press Play", "press Pause", "press Next Level" })
 			{
 				s.Execute(command);
 				s.Execute("wait 0.02");

@@ -181,13 +181,9 @@ namespace Game.Tests
 		[Fact]
 		public void TwitterViewTakesNameAndPasswordAndTheCompletedLevelIsTweeted()
 		{
-			var session = new Session("ServerRoom");
+			Session session = DataCentreRound1Tests.Round();
 			using (var service = new StatusService(Scenes.StatusUrl))
 			{
-				session.Execute("click StartHereBlock");
-				session.Execute("wait 0.02");
-				session.Execute("press Play");
-				session.Execute("wait 0.1");
 				Press(session, "Twitter");
 				Assert.Equal(GameView.TwitterView, GUIManager.Instance.CurrentView);
 				Type(session, "Twitter name:", "ada");
@@ -203,13 +199,9 @@ namespace Game.Tests
 		[Fact]
 		public void LevelCompleteTweetsOnlyWithBothNameAndPassword()
 		{
-			var session = new Session("ServerRoom");
+			Session session = DataCentreRound1Tests.Round();
 			using (var service = new StatusService(Scenes.StatusUrl))
 			{
-				session.Execute("click StartHereBlock");
-				session.Execute("wait 0.02");
-				session.Execute("press Play");
-				session.Execute("wait 0.1");
 				ApplicationSettings.TwitterUserName = "ada";
 				MissionStatus.Instance.EndPhase(true);
 				Assert.Equal(RoundPhase.Finished, MissionStatus.Instance.RoundPhase);
