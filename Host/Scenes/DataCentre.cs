@@ -68,18 +68,18 @@ namespace Host
 			panel.catalogueRect = new Rect(20, 20, 300, 200);
 			panel.serviceRect = new Rect(20, 240, 300, 200);
 			panel.decomissionRect = new Rect(20, 460, 300, 100);
-			var item = Shape("CatalogueIBM").AddComponent<CatalogueItem>();
+			var item = Clickable("CatalogueIBM", null).AddComponent<CatalogueItem>();
 			item.transform.position = new Vector3(-12, 1, -12);
 			item.masterControlPanelCamera = panelCamera;
 			item.catalogueText = "IBM x3950: 2000 transactions a second, 8 kW";
-			var service = Shape("BusinessService").AddComponent<DraggableBusinessService>();
+			var service = Clickable("BusinessService", null).AddComponent<DraggableBusinessService>();
 			service.transform.position = new Vector3(-8, 1, -12);
 			service.masterControlPanelCamera = panelCamera;
 
 			Make("Expert", typeof(ExpertNPC));
 			Make("Manager", typeof(ManagerNPC));
 			Make("ServerHum", typeof(AudioSource), typeof(PitchRandomiser)).audio.clip = new AudioClip { name = "hum" };
-			GameObject cooler = Shape("CoolingUnit");
+			GameObject cooler = Clickable("CoolingUnit", null);
 			cooler.transform.position = new Vector3(14, 1, -10);
 			cooler.AddComponent<GameObjectTooltip>().text = "Cooling unit";
 		}

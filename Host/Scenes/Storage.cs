@@ -132,6 +132,7 @@ namespace Host
 			return cam;
 		}
 
+		/// <summary>Something the mouse can point at: a box to see and to hit.</summary>
 		static GameObject Clickable(string name, Transform parent, params Type[] components)
 		{
 			return Make(name, parent, new[] { typeof(MeshRenderer), typeof(BoxCollider) }.Concat(components).ToArray());

@@ -6,12 +6,6 @@ namespace Host
 	/// <summary>Small scenes for the scripts that act only in the 3D world.</summary>
 	public static partial class Scenes
 	{
-		/// <summary>Something the mouse can point at: a box to see and to hit.</summary>
-		static GameObject Shape(string name, Transform parent = null)
-		{
-			return Make(name, parent, typeof(MeshRenderer), typeof(BoxCollider));
-		}
-
 		/// <summary>A terminal types its greeting, then shows the login prompt.</summary>
 		[Scene("login")]
 		static void Login()
@@ -49,11 +43,11 @@ namespace Host
 			Make("Trolley", typeof(ForwardMovement));
 			Make("Printer", typeof(Shake));
 			Make("ExitSign", typeof(MeshRenderer), typeof(FlashMaterial));
-			GameObject plant = Shape("Plant");
+			GameObject plant = Clickable("Plant", null);
 			Make("PlantLabel", plant.transform, typeof(MeshRenderer), typeof(TextMesh)).GetComponent<TextMesh>().text = "Ficus";
 			plant.AddComponent<Highlighter>().highlightMaterial = new Material((Shader)null) { name = "highlight", color = Color.yellow };
 			Make("Main Camera", typeof(Camera)).tag = "MainCamera";
-			GameObject door = Shape("ServerDoor");
+			GameObject door = Clickable("ServerDoor", null);
 			door.transform.position = new Vector3(0, 0, 10);
 			door.transform.localScale = new Vector3(1, 2, 0.2f);
 			door.AddComponent<TransformRotaterTrigger>().toRotate = Make("DoorPanel").transform;
@@ -85,7 +79,7 @@ namespace Host
 		static void Showroom()
 		{
 			Make("Globe", typeof(Rotate), typeof(DragRotate));
-			GameObject ring = Shape("MissionRing");
+			GameObject ring = Clickable("MissionRing", null);
 			GameObject letter = Make("Letter", typeof(MeshRenderer), typeof(TextMesh));
 			CircularText circle = ring.AddComponent<CircularText>();
 			circle.letter = Engine.MakePrefab(letter).GetComponent<TextMesh>();
@@ -126,7 +120,7 @@ namespace Host
 		static void ClickToStart()
 		{
 			Make("Camera", typeof(Camera), typeof(Click));
-			Shape("StartButton");
+			Clickable("StartButton", null);
 		}
 
 		/// <summary>Where Click leads: the scripts name it and nothing else.</summary>
