@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Follows the player along a content trail.
+/// Tells the navigation triggers and the PDF manager whether the player is on a content trail;
+/// nothing starts a trail, so the player never is.
 /// </summary>
 public class ContentTrailPathFinder : MonoBehaviour
 {

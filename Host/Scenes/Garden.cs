@@ -53,7 +53,7 @@ namespace Host
 			GameObject lawn = Thing("Lawn", new Vector3(14, 0, -10), null, typeof(BoxCollider));
 			lawn.layer = 13;
 			lawn.transform.localScale = new Vector3(6, 0.1f, 6);
-			foreach (Vector3 p in new[] { new Vector3(-3, 1, -16), new Vector3(9, 1, -16), new Vector3(12, 1, -10) })
+			foreach (Vector3 p in new[] { new Vector3(-3, 1, -16), new Vector3(9, 1, -16), new Vector3(12, 1, -10), new Vector3(16, 1, 0) })
 				Thing("Waypoint", p, null).tag = "Waypoint";
 		}
 
@@ -71,9 +71,15 @@ namespace Host
 			Thing("storageGardenDoor", new Vector3(-40, 1, 0), map);
 			foreach (string viewPoint in new[] { "PdfDisplay1", "PdfDisplay2", "VideoDisplay1" })
 				Thing(viewPoint, new Vector3(-60, 1, 5), map);
+			foreach (Vector3 p in new[] { new Vector3(-3, 1, -12), new Vector3(3, 1, -12) })
+				Thing("Waypoint", p, null).tag = "Waypoint";
 		}
 
-		/// <summary>What every garden holds: the kept mission status, SmartFox, the GUI and its parts, the player, the cameras and the garden's root.</summary>
+		/// <summary>
+		/// What every garden holds: the kept mission status, SmartFox, the GUI and its parts, the player, the cameras, the
+		/// ground the map walks on (layer 13, just below the triggers) and the garden's root. The map looks straight down
+		/// on the ground, 3 pixels a metre around the screen point (896, 96).
+		/// </summary>
 		static Transform GardenBase(string level)
 		{
 			GameObject player = Thing("Player", new Vector3(0, 1, -10), null, typeof(CharacterController), typeof(AudioSource), typeof(AutoMover), typeof(Footsteps));
@@ -83,6 +89,12 @@ namespace Host
 			eye.tag = "MainCamera";
 			Camera mapCamera = Thing("MapCamera", new Vector3(0, 80, 0), null, typeof(Camera)).GetComponent<Camera>();
 			mapCamera.rect = new Rect(0.75f, 0, 0.25f, 0.25f);
+			mapCamera.transform.rotation = Quaternion.Euler(90, 0, 0);
+			mapCamera.orthographic = true;
+			mapCamera.orthographicSize = 32;
+			GameObject ground = Thing("Ground", new Vector3(0, -0.1f, 0), null, typeof(BoxCollider));
+			ground.layer = 13;
+			ground.transform.localScale = new Vector3(60, 0.1f, 60);
 			Camera overviewCamera = Thing("OverviewCamera", new Vector3(0, 60, -40), null, typeof(Camera)).GetComponent<Camera>();
 			overviewCamera.transform.LookAt(Vector3.zero);
 			overviewCamera.enabled = false;

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using Host;
@@ -24,10 +25,12 @@ namespace Game.Tests
 			return (bool)typeof(AutoMover).GetField("movementEnabled", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(player.GetComponent<AutoMover>());
 		}
 		static void NoErrors() { Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error")); }
-		static void Walk(Session s, string into)
+		/// <summary>Clicks the map where the object stands (3 pixels a metre around (896, 96)) and waits for the walk to end.</summary>
+		static void Walk(Session s, string to)
 		{
-			Session.Find("Player").transform.position = Session.Find(into).transform.position;
-			s.Execute("wait 0.1");
+			Vector3 at = Session.Find(to).transform.position;
+			s.Execute(string.Format(CultureInfo.InvariantCulture, "click Ground {0} {1}", 896 + 3 * at.x, 96 + 3 * at.z));
+			for (int i = 0; i < 40 && Session.Find("Player").GetComponent<AutoMover>().Moving; i++) s.Execute("wait 0.5");
 		}
 
 		[Fact]
@@ -59,7 +62,10 @@ namespace Game.Tests
 		{
 			var s = Explore();
 			var status = MissionStatus.Instance;
-			s.Execute("wait 1");
+			Walk(s, "DoorToStorageGarden");
+			Assert.True(On("Enter Storage Garden"));
+			Walk(s, "storageGardenDoor");
+			Assert.False(On("Enter Storage Garden"));
 			Walk(s, "DoorToStorageGarden");
 			s.Execute("press Enter Storage Garden");
 			Assert.Equal("storageGarden", Application.loadedLevelName);
@@ -75,6 +81,9 @@ namespace Game.Tests
 			Assert.True(Vector3.Dot(player.forward, new Vector3(-20, 0, -3).normalized) > 0.999f);
 			Assert.Equal(GameView.ExploreView, View);
 			Assert.True(Free(player.gameObject));
+			// Standing in the door as the garden loads is not an entry.
+			s.Execute("wait 0.1");
+			Assert.False(On("Enter Storage Garden"));
 			NoErrors();
 		}
 
@@ -248,27 +257,10 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void DoorsAndSignsIgnoreThePlayerForTwoSecondsAfterALoad()
-		{
-			var s = new Session("garden");
-			s.Execute("press Info");
-			Walk(s, "DoorToStorageGarden");
-			Assert.False(On("Enter Storage Garden"));
-			Walk(s, "SignPost");
-			Assert.Null(GameObject.Find("Pointer(Clone)"));
-
-			s.Execute("wait 2");
-			Walk(s, "DoorToStorageGarden");
-			Assert.True(On("Enter Storage Garden"));
-			Walk(s, "Lawn");
-			Assert.False(On("Enter Storage Garden"));
-		}
-
-		[Fact]
 		public void GoingThroughTheOverviewAlsoBringsThePlayerBackWhereItLeft()
 		{
 			var s = Explore();
-			Session.Find("Player").transform.position = new Vector3(5, 1, -12);
+			Walk(s, "SignPost");
 			s.Execute("press Info");
 			s.Execute("click storageGarden");
 			s.Execute("press Yes");
@@ -280,7 +272,10 @@ namespace Game.Tests
 			s.Execute("click garden");
 			s.Execute("press Yes");
 			Assert.Equal("garden", Application.loadedLevelName);
-			Assert.Equal(new Vector3(5, 1, -12), Session.Find("Player").transform.position);
+			Assert.Equal(new Vector3(-10, 1, -20), Session.Find("Player").transform.position);
+			// Back in the sign post's zone as the garden loads: no pointer.
+			s.Execute("wait 0.1");
+			Assert.Null(GameObject.Find("Pointer(Clone)"));
 			NoErrors();
 		}
 

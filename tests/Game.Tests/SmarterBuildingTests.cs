@@ -45,6 +45,10 @@ namespace Game.Tests
 			Do("press Play");
 			Assert.False(Mission.IsPaused);
 			Assert.Equal(GameView.ExploreView, GUIManager.Instance.CurrentView);
+
+			// A click on the map's floor, 4 m before the second mount point, walks the player there round the aisle's end.
+			Do("click Floor 849.92 34.56", "wait 3");
+			Assert.True(Vector3.Distance(new Vector3(4, 0.5f, -4), Session.Find("Player").transform.position) < 0.01f);
 		}
 
 		[Fact]
