@@ -1,5 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.IO;
+using System.Xml;
 using StateBehaviour;
 using InteractiveNotebook;
 
@@ -65,10 +67,20 @@ public class NotebookGUI : MonoBehaviour
 
 	void Start ()
 	{
-		Debug.Log ("No saved notebook found");
-		// The notebook is always built fresh here from the layout values, so these fields must be
-		// set before Start.
-		notebook = new Notebook (maxCharsPerLine, numberLines, lineHeight);
+		string notebookFile = Application.dataPath + "/Notebook.xml";
+		if (File.Exists (notebookFile))
+		{
+			XmlDocument xml = new XmlDocument ();
+			xml.Load (notebookFile);
+			notebook = new Notebook (xml.DocumentElement);
+		}
+		else
+		{
+			Debug.Log ("No saved notebook found");
+			// With no saved notebook one is built fresh here from the layout values, so these
+			// fields must be set before Start.
+			notebook = new Notebook (maxCharsPerLine, numberLines, lineHeight);
+		}
 		
         //Hide the notebook upon loading
 		enabled = false;

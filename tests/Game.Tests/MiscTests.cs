@@ -8,7 +8,6 @@ using AdobePrinting;
 using Host;
 using Microsoft.Win32;
 using TwitterStatus;
-using InteractiveNotebook;
 using UnityEngine;
 using Xunit;
 
@@ -72,50 +71,48 @@ namespace Game.Tests
 		static void Press(Session session, string label) { session.Execute("press " + label); session.Execute("wait 0.02"); }
 
 		[Fact]
-		public void NotebookEntryOpensItsChapterAndPagesThroughASection()
+		public void NotebookEntryOpensItsSavedChapterAndPagesThroughASection()
 		{
 			var session = new Session("notebook");
-			Notebook notebook = NotebookGUI.Instance.Notebook;
-			var chapter = new NotebookChapter("text1", true, notebook);
-			notebook.AddChapter(chapter);
-			notebook.AddChapter(new NotebookChapter("hidden", false, notebook));
-			notebook.AddChapter(new NotebookChapter("Policies", true, notebook));
-			chapter.AddText("Scan", Enumerable.Range(1, 12).Select(i => "line " + i).ToArray());
-			chapter.AddText("Costs", "a cost");
-
+			Assert.DoesNotContain("No saved notebook found", Engine.Log);
 			session.Execute("click NotebookEntry");
 			Assert.Equal(GameView.NotebookView, GUIManager.Instance.CurrentView);
 			Assert.Equal(new[] { "text1 Contents", "1: Scan", "2: Costs", "[contents]", "[close]" }, GUI.Screen.Select(c => c.Text));
 
 			Press(session, "1: Scan");
-			Assert.Equal(new[] { "Scan", "line 1" }, GUI.Screen.Take(2).Select(c => c.Text));
-			Assert.Equal(new[] { "line 10", "[index]", "[close]", ">", ">>" }, GUI.Screen.Skip(10).Select(c => c.Text));
+			Assert.Equal(new[] { "Scan", "The scan of the server room" }, GUI.Screen.Take(2).Select(c => c.Text));
+			Assert.Equal(new[] { "ones to consolidate onto the", "[index]", "[close]", ">", ">>" }, GUI.Screen.Skip(10).Select(c => c.Text));
 			Press(session, ">");
-			Assert.Equal(new[] { "Scan", "line 11", "line 12", "<", "[index]", "[close]", ">>" }, GUI.Screen.Select(c => c.Text));
+			Assert.Equal(new[] { "Scan", "newer cabinets, which leaves", "floor space, power and cooling", "free for the business to grow", "into.", "<", "[index]", "[close]", ">>" }, GUI.Screen.Select(c => c.Text));
 			Press(session, ">>");
-			Assert.Equal(new[] { "Costs", "a cost", "<<", "[index]", "[close]" }, GUI.Screen.Select(c => c.Text));
+			Assert.Equal(new[] { "Costs", "Every cabinet taken out saves", "its power and its cooling.", "<<", "[index]", "[close]" }, GUI.Screen.Select(c => c.Text));
 
 			Press(session, "[index]");
 			Press(session, "[contents]");
-			Assert.Equal(new[] { "Notebook Contents", "1: text1", "3: Policies", "[close]" }, GUI.Screen.Select(c => c.Text));
-			Press(session, "3: Policies");
-			Assert.True(Shows("No sections entered"));
+			Assert.Equal(new[] { "Notebook Contents", "1: text1", "[close]" }, GUI.Screen.Select(c => c.Text));
 			Press(session, "[close]");
 			Assert.Equal(GameView.ExploreView, GUIManager.Instance.CurrentView);
 			Assert.Empty(GUI.Screen);
 			Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error"));
 		}
 
+		/// <summary>The notebook scene's contents, with the given Notebook.xml in the data folder (none for null).</summary>
+		string[] NotebookContents(string xml)
+		{
+			if (xml != null) File.WriteAllText(Path.Combine(temp, "Notebook.xml"), xml);
+			Environment.SetEnvironmentVariable("GAME_DATA", temp);
+			try { new Session("notebook").Execute("click NotebookEntry"); }
+			finally { Environment.SetEnvironmentVariable("GAME_DATA", null); }
+			return GUI.Screen.Select(c => c.Text).ToArray();
+		}
+
 		[Fact]
 		public void NotebookSaysEmptyOnlyWithNoChaptersAtAll()
 		{
-			var session = new Session("notebook");
-			session.Execute("click NotebookEntry");
-			Assert.Equal(new[] { "Notebook Contents", "Notebook is empty", "[close]" }, GUI.Screen.Select(c => c.Text));
-			Notebook notebook = NotebookGUI.Instance.Notebook;
-			notebook.AddChapter(new NotebookChapter("hidden", false, notebook));
-			session.Execute("wait 0.02");
-			Assert.Equal(new[] { "Notebook Contents", "[close]" }, GUI.Screen.Select(c => c.Text));
+			Assert.Equal(new[] { "Notebook Contents", "Notebook is empty", "[close]" }, NotebookContents(null));
+			Assert.Contains("No saved notebook found", Engine.Log);
+			Assert.Equal(new[] { "Notebook Contents", "Notebook is empty", "[close]" }, NotebookContents("<notebook />"));
+			Assert.Equal(new[] { "Notebook Contents", "[close]" }, NotebookContents("<notebook><chapter id=\"hidden\" /></notebook>"));
 		}
 
 		[Fact]
