@@ -96,23 +96,27 @@ namespace Game.Tests
 			Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error"));
 		}
 
-		/// <summary>The notebook scene's contents, with the given Notebook.xml in the data folder (none for null).</summary>
-		string[] NotebookContents(string xml)
+		/// <summary>The notebook scene with the notebook open, the given Notebook.xml in the data folder (none for null).</summary>
+		Session OpenNotebook(string xml)
 		{
 			if (xml != null) File.WriteAllText(Path.Combine(temp, "Notebook.xml"), xml);
 			Environment.SetEnvironmentVariable("GAME_DATA", temp);
-			try { new Session("notebook").Execute("click NotebookEntry"); }
+			try { var session = new Session("notebook"); session.Execute("click NotebookEntry"); return session; }
 			finally { Environment.SetEnvironmentVariable("GAME_DATA", null); }
-			return GUI.Screen.Select(c => c.Text).ToArray();
 		}
 
 		[Fact]
 		public void NotebookSaysEmptyOnlyWithNoChaptersAtAll()
 		{
-			Assert.Equal(new[] { "Notebook Contents", "Notebook is empty", "[close]" }, NotebookContents(null));
+			OpenNotebook(null);
+			Assert.Equal(new[] { "Notebook Contents", "Notebook is empty", "[close]" }, GUI.Screen.Select(c => c.Text));
 			Assert.Contains("No saved notebook found", Engine.Log);
-			Assert.Equal(new[] { "Notebook Contents", "Notebook is empty", "[close]" }, NotebookContents("<notebook />"));
-			Assert.Equal(new[] { "Notebook Contents", "[close]" }, NotebookContents("<notebook><chapter id=\"hidden\" /></notebook>"));
+			OpenNotebook("<notebook />");
+			Assert.Equal(new[] { "Notebook Contents", "Notebook is empty", "[close]" }, GUI.Screen.Select(c => c.Text));
+			var session = OpenNotebook("<notebook><chapter id=\"hidden\" /><chapter id=\"Policies\" visible=\"true\" /></notebook>");
+			Assert.Equal(new[] { "Notebook Contents", "2: Policies", "[close]" }, GUI.Screen.Select(c => c.Text));
+			Press(session, "2: Policies");
+			Assert.True(Shows("No sections entered"));
 		}
 
 		[Fact]
