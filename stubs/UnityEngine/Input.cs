@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None, Return, Escape, Space, LeftArrow, RightArrow, UpArrow, DownArrow, F, F12 }
+	public enum KeyCode { None, Backspace, Return, Escape, Space, LeftArrow, RightArrow, UpArrow, DownArrow, F, F12 }
 
 	public static class Input
 	{
@@ -27,7 +27,7 @@ namespace UnityEngine
 		public static void HoldMouse(int button) { nextButtons.Add(button); held.Add(button); }
 		public static void ReleaseMouse(int button) { held.Remove(button); }
 		/// <summary>The host presses a key for the next frame.</summary>
-		public static void PressKey(KeyCode key) { nextKeys.Add(key); if (key == KeyCode.Return) nextString += "\n"; }
+		public static void PressKey(KeyCode key) { nextKeys.Add(key); if (key == KeyCode.Return) nextString += "\n"; if (key == KeyCode.Backspace) nextString += "\b"; }
 		/// <summary>The host types text for the next frame.</summary>
 		public static void Type(string text) { nextString += text; }
 

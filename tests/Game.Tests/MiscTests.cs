@@ -239,7 +239,7 @@ namespace Game.Tests
 
 			var shown = Enumerable.Range(0, 60).Select(i => { session.Run(1); return TextOf("LoginPrompt"); }).Distinct();
 			Assert.Equal(new[] { "Login:", "Login:_" }, shown.OrderBy(t => t));
-			foreach (string key in new[] { "a", "d", "a", "Return" }) session.Execute("key " + key);
+			foreach (string key in new[] { "a", "d", "x", "Backspace", "a", "Return" }) session.Execute("key " + key);
 			session.Execute("wait 1");
 			Assert.Equal("Login:ada", TextOf("LoginPrompt"));
 			Assert.False(Session.Find("LoginPrompt").GetComponent<Blinking3DCursor>().enabled);
