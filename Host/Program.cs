@@ -113,15 +113,22 @@ namespace Host
 						Run(1);
 						break;
 					case "drag":
-						// Presses the mouse on the first object, moves it onto the second and lets go there.
+						// Presses the mouse on the first object, moves it onto the second and lets go there;
+						// or, given X1 Y1 X2 Y2 after the object, presses it at X1 Y1 and moves to X2 Y2 over five frames.
 						string[] ends = rest.Split(' ');
-						GameObject from = Find(ends[0]), onto = Find(ends[ends.Length - 1]);
-						Input.mousePosition = new Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0);
+						float[] xy = ends.Skip(1).Select(w => float.TryParse(w, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float v) ? v : float.NaN).ToArray();
+						bool moves = xy.Length == 4 && !xy.Any(float.IsNaN);
+						GameObject from = Find(ends[0]), onto = moves ? from : Find(ends[ends.Length - 1]);
+						Input.mousePosition = moves ? new Vector3(xy[0], xy[1], 0) : new Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0);
 						Physics.Pointed = from;
 						Input.HoldMouse(0);
 						Run(1);
 						Physics.Pointed = onto;
-						Run(1);
+						for (int step = 1; step <= (moves ? 5 : 1); step++)
+						{
+							if (moves) Input.mousePosition = new Vector3(xy[0] + (xy[2] - xy[0]) * step / 5, xy[1] + (xy[3] - xy[1]) * step / 5, 0);
+							Run(1);
+						}
 						Input.ReleaseMouse(0);
 						Run(1);
 						break;

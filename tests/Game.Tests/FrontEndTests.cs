@@ -94,6 +94,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DraggingTheGlobeSpinsItByTheMouseMovement()
+		{
+			var session = new Session("globe");
+			session.Execute("drag Globe 300 400 700 400");
+			session.Execute("wait 1");
+			// 80 pixels a frame gives DragRotate's cap of 100 degrees a second, slowing by 4: about 110 degrees, where Rotate turns 11.
+			Assert.InRange(Session.Find("Globe").transform.eulerAngles.y, 245, 255);
+			Assert.False(Session.Find("Globe").GetComponent<Rotate>().enabled);
+		}
+
+		[Fact]
 		public void OptionsChangeMusicVolumeQualityAndFullScreen()
 		{
 			var session = new Session("globe");
