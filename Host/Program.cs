@@ -13,6 +13,8 @@ namespace Host
 	public class Session
 	{
 		private int logShown;
+		/// <summary>The other players on the chat server, by name: their user ids.</summary>
+		private readonly Dictionary<string, int> players = new Dictionary<string, int>();
 
 		public Session(string scene = "splash")
 		{
@@ -135,6 +137,22 @@ namespace Host
 					case "key":
 						if (rest.Length == 1) Input.Type(rest);
 						if (Enum.TryParse(rest, true, out KeyCode key)) Input.PressKey(key);
+						Run(1);
+						break;
+					case "user":
+						// Another player logs in and joins the room the scene's player is in; the stand-in's Room
+						// has no public call for its name, so it is read by reflection.
+						if (SmartFox.Instance == null || SmartFox.Instance.CurrentRoom == null) throw new ArgumentException("The player is in no chat room");
+						var roomName = typeof(SmartFoxClientAPI.Data.Room).GetField("name", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+						players[rest] = SmartFoxClientAPI.Server.AddUser(rest, (string)roomName.GetValue(SmartFox.Instance.CurrentRoom));
+						Run(1);
+						break;
+					case "say":
+					case "tell":
+						// A public message from another player, or a private one from them to the scene's player.
+						string[] said = rest.Split(new[] { ' ' }, 2);
+						if (!players.ContainsKey(said[0])) throw new ArgumentException("No player " + said[0]);
+						SmartFoxClientAPI.Server.Send(players[said[0]], said.Length > 1 ? said[1] : "", command == "tell" ? SmartFox.Instance.Connection.myUserId : -1);
 						Run(1);
 						break;
 					case "wait": Run((int)Math.Round(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture) / Engine.FrameTime)); break;

@@ -1,7 +1,8 @@
 // Stands in for the SmartFox client API and chat server, written from its callers: a plain
 // in-process chat server with one zone, its rooms and users, public and private messages, and
 // the "userTips" extension kept in memory (its store read from a file at Reset). Tests reach it
-// through Reset, AddUser, RemoveUser and Send.
+// through Reset, AddUser, RemoveUser and Send; the host's user, say and tell commands through
+// AddUser and Send.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -191,7 +192,7 @@ namespace SmartFoxClientAPI
 			}
 		}
 
-		/// <summary>Delivered to the recipient and to the sender.</summary>
+		/// <summary>Delivered to the recipient and to the sender; logged when the recipient has no client.</summary>
 		internal static void PrivateMessage(User user, string message, int recipientId)
 		{
 			User recipient;
@@ -202,6 +203,10 @@ namespace SmartFoxClientAPI
 			Room room = RoomOf(user);
 			int roomId = room == null ? -1 : room.GetId();
 			Post(recipient, () => SFSEvent.RaisePrivateMessage(message, user, roomId, user.GetId()));
+			if (!clients.ContainsKey(recipientId))
+			{
+				UnityEngine.Debug.Log(recipient.GetName() + " got a private message from " + user.GetName() + ": " + message);
+			}
 			if (recipient != user)
 			{
 				Post(user, () => SFSEvent.RaisePrivateMessage(message, user, roomId, user.GetId()));
@@ -279,7 +284,7 @@ namespace SmartFoxClientAPI
 			return value == null ? "" : value.ToString();
 		}
 
-		// Users added by a test have no client, so nothing reaches them.
+		// Users added by AddUser have no client, so nothing reaches them (PrivateMessage logs theirs).
 		private static void Post(User user, Action raise)
 		{
 			SmartFoxClient client;

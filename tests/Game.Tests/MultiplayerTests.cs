@@ -70,6 +70,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnotherPlayerFromTheHostChatsAndAPrivateMessageReachesThem()
+		{
+			var session = Open();
+			session.Execute("user Grace");
+			session.Execute("press Chat");
+			Assert.True(Shows("  Grace") && Shows("Grace has just logged in"));
+			session.Execute("say Grace hi all");
+			session.Execute("tell Grace psst");
+			Assert.True(Shows(" Grace:") && Shows("hi all") && Shows(" Grace (Private):") && Shows("psst"));
+
+			session.Execute("press   Grace");
+			Say(session, "Just you", "Send Private");
+			Assert.Contains("Grace got a private message from Guest1: Just you", Engine.Log);
+		}
+
+		[Fact]
 		public void WhosOnlineListsOtherUsersAndWhoJustLoggedIn()
 		{
 			var session = Open(true);
