@@ -4,13 +4,6 @@ namespace Host
 {
 	public static partial class Scenes
 	{
-		[Scene("frontend")]
-		static void FrontEnd()
-		{
-			Make("FrontEnd", typeof(MainFrontEnd));
-			Make("GUIManager", typeof(StorageGUIManager));
-		}
-
 		[Scene("globe")]
 		static void Globe()
 		{

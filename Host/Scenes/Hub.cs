@@ -18,6 +18,8 @@ namespace Host
 		{
 			MakeSmartFox();
 			Make("HubWorld", typeof(HubWorld));
+			Make("FrontEnd", typeof(MainFrontEnd));
+			Make("GUIManager", typeof(StorageGUIManager));
 		}
 	}
 }

@@ -28,7 +28,7 @@ namespace Game.Tests
 		[Fact]
 		public void NewGameSavesItsFileAndLoadsTheGlobe()
 		{
-			var session = new Session("frontend");
+			var session = new Session("Hub");
 			session.Execute("press splashScreen");
 			Assert.Equal("VSim 2", GUI.Screen[0].Text);
 			Assert.True(Control("Load game").Disabled);
@@ -54,7 +54,7 @@ namespace Game.Tests
 			Directory.CreateDirectory(saves);
 			File.WriteAllText(Path.Combine(saves, "Bob.txt"), "");
 			File.WriteAllText(Path.Combine(saves, "Alice.txt"), "");
-			var session = new Session("frontend");
+			var session = new Session("Hub");
 			session.Execute("wait 19.9");
 			Assert.True(Shows("splashScreen"));
 			session.Execute("wait 0.1");
@@ -190,13 +190,13 @@ namespace Game.Tests
 		{
 			Directory.CreateDirectory(saves);
 			File.WriteAllText(Path.Combine(saves, "Gone.txt"), "");
-			var session = new Session("frontend");
+			var session = new Session("Hub");
 			session.Execute("press splashScreen");
 			session.Execute("press Load game");
 			File.Delete(Path.Combine(saves, "Gone.txt"));
 			session.Execute("press Gone");
 			Assert.Contains(Engine.Log, l => l.StartsWith("Error: FileNotFoundException"));
-			Assert.Equal("frontend", Application.loadedLevelName);
+			Assert.Equal("Hub", Application.loadedLevelName);
 		}
 	}
 }
