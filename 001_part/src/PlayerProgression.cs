@@ -28,22 +28,19 @@ public class PlayerProgression
 	}
 
 	/// <summary>
-	/// The game's progress as saved, one line each; nothing records or reads it yet.
-	/// </summary>
-	private string[] progress = new string[0];
-
-	/// <summary>
 	/// A new game has no progress: its file is saved empty, making the save folder when needed.
 	/// </summary>
 	public void StartNewGame(string fileName)
 	{
 		Directory.CreateDirectory(SaveFolder);
 		File.WriteAllText(SaveFolder + fileName, "");
-		progress = new string[0];
 	}
 
+	/// <summary>
+	/// Reads the saved game; a file gone since the list was made throws, so the front end stays.
+	/// </summary>
 	public void LoadGame(string fileName)
 	{
-		progress = File.ReadAllLines(SaveFolder + fileName);
+		File.ReadAllLines(SaveFolder + fileName);
 	}
 }
