@@ -13,6 +13,8 @@ namespace Host
 	public class Session
 	{
 		private int logShown;
+		/// <summary>The other players on the chat server, by name: their user ids.</summary>
+		private readonly Dictionary<string, int> players = new Dictionary<string, int>();
 
 		public Session(string scene = "splash")
 		{
@@ -113,21 +115,44 @@ namespace Host
 						Run(1);
 						break;
 					case "drag":
-						// Presses the mouse on the first object, moves it onto the second and lets go there.
+						// Presses the mouse on the first object, moves it onto the second and lets go there;
+						// or, given X1 Y1 X2 Y2 after the object, presses it at X1 Y1 and moves to X2 Y2 over five frames.
 						string[] ends = rest.Split(' ');
-						GameObject from = Find(ends[0]), onto = Find(ends[ends.Length - 1]);
-						Input.mousePosition = new Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0);
+						float[] xy = ends.Skip(1).Select(w => float.TryParse(w, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float v) ? v : float.NaN).ToArray();
+						bool moves = xy.Length == 4 && !xy.Any(float.IsNaN);
+						GameObject from = Find(ends[0]), onto = moves ? from : Find(ends[ends.Length - 1]);
+						Input.mousePosition = moves ? new Vector3(xy[0], xy[1], 0) : new Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0);
 						Physics.Pointed = from;
 						Input.HoldMouse(0);
 						Run(1);
 						Physics.Pointed = onto;
-						Run(1);
+						for (int step = 1; step <= (moves ? 5 : 1); step++)
+						{
+							if (moves) Input.mousePosition = new Vector3(xy[0] + (xy[2] - xy[0]) * step / 5, xy[1] + (xy[3] - xy[1]) * step / 5, 0);
+							Run(1);
+						}
 						Input.ReleaseMouse(0);
 						Run(1);
 						break;
 					case "key":
 						if (rest.Length == 1) Input.Type(rest);
 						if (Enum.TryParse(rest, true, out KeyCode key)) Input.PressKey(key);
+						Run(1);
+						break;
+					case "user":
+						// Another player logs in and joins the room the scene's player is in; the stand-in's Room
+						// has no public call for its name, so it is read by reflection.
+						if (SmartFox.Instance == null || SmartFox.Instance.CurrentRoom == null) throw new ArgumentException("The player is in no chat room");
+						var roomName = typeof(SmartFoxClientAPI.Data.Room).GetField("name", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+						players[rest] = SmartFoxClientAPI.Server.AddUser(rest, (string)roomName.GetValue(SmartFox.Instance.CurrentRoom));
+						Run(1);
+						break;
+					case "say":
+					case "tell":
+						// A public message from another player, or a private one from them to the scene's player.
+						string[] said = rest.Split(new[] { ' ' }, 2);
+						if (!players.ContainsKey(said[0])) throw new ArgumentException("No player " + said[0]);
+						SmartFoxClientAPI.Server.Send(players[said[0]], said.Length > 1 ? said[1] : "", command == "tell" ? SmartFox.Instance.Connection.myUserId : -1);
 						Run(1);
 						break;
 					case "wait": Run((int)Math.Round(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture) / Engine.FrameTime)); break;
