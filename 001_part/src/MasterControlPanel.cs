@@ -66,6 +66,8 @@ public class MasterControlPanel : MonoBehaviour
 												GameObject.Find(c.Location), 
 												activeCabinetLocation, 
 												this.transform);
+		// the copy is named apart, so a lookup by Id finds the room cabinet, never the panel's copy
+		currentActiveCabinet.name = "Panel " + c.Id;
 		//Analysis trigger needed for cabinet on scale
 		Destroy(currentActiveCabinet.GetComponentInChildren<AnalysisTrigger>().gameObject);
 	}
@@ -89,10 +91,14 @@ public class MasterControlPanel : MonoBehaviour
 	public void DecomissionWindow(int windId) {
 		Rect decommConstraints = new Rect(5,20,decomissionRect.width - 10, decomissionRect.height - 30);		
 		GUILayout.BeginArea(decommConstraints);
-		// Reports the decommission to the mission before the panel's copy is destroyed, while
-		// currentActiveCabinet still refers to it.
+		// Decommissions the room cabinet the panel's copy shows, found by Id while
+		// currentActiveCabinet still refers to the copy (unless a merge took it already), then
+		// destroys the copy.
 		if (GUIManager.Instance.LayoutButton("Decomission")) {
-			((ServerRoomMissionStatus)MissionStatus.Instance).DecomissionCabinet(currentActiveCabinet.gameObject);
+			GameObject roomCabinet = GameObject.Find(currentActiveCabinet.GetComponent<CabinetInfo>().Cabinet.Id);
+			if (roomCabinet) {
+				((ServerRoomMissionStatus)MissionStatus.Instance).DecomissionCabinet(roomCabinet);
+			}
 			DestroyActiveCabinet();		
 		}
 		GUILayout.EndArea();

@@ -139,6 +139,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DecomissionTakesTheRoomCabinetAwayAndThePanelsCopyNeverStandsInForOne()
+		{
+			Session s = Round();
+			// c003 shows last on the panel; merged, it leaves no cabinet of its name, and its copy decommissions nothing.
+			Consolidate(s, 2, 3);
+			Assert.Null(GameObject.Find("c003"));
+			s.Execute("press Decomission");
+			Assert.Equal(99, Cabinets);
+
+			s.Execute("wait 0.02");
+			s.Execute("click c001");
+			s.Execute("wait 0.02");
+			s.Execute("press Decomission");
+			s.Execute("wait 0.02");
+			Assert.Equal(98, Cabinets);
+			Assert.Null(GameObject.Find("c001"));
+			Assert.True(NoErrors);
+		}
+
+		[Fact]
 		public void LaptopConsolidatesTheCollectedCabinets()
 		{
 			Session s = Round();

@@ -389,7 +389,7 @@ namespace Game.Tests
 			Assert.Equal(Vector3.Distance(camera, at), Vector3.Distance(camera, Session.Find("BusinessService").transform.position), 3);
 
 			session.Execute("click c001");
-			Transform copy = Session.Find("MasterControlPanel").transform.Find("c001");
+			Transform copy = Session.Find("MasterControlPanel").transform.Find("Panel c001");
 			Assert.Equal(new Vector3(-10, 0.5f, -10), copy.position);
 			Assert.Null(copy.Find("AnalysisTrigger"));
 			var status = (ServerRoomMissionStatus)MissionStatus.Instance;
@@ -398,7 +398,7 @@ namespace Game.Tests
 			Press(session, "Decomission");
 			Assert.Equal(99, status.GameState.Network.Cabinets.Count);
 			Assert.DoesNotContain(status.GameState.Network.Cabinets, c => c.Id == "c001");
-			Assert.Null(Session.Find("MasterControlPanel").transform.Find("c001"));
+			Assert.Null(Session.Find("MasterControlPanel").transform.Find("Panel c001"));
 			Assert.DoesNotContain(GUI.Screen, c => c.Text == "Decomission");
 			Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error"));
 		}
