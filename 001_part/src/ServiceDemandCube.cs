@@ -9,12 +9,12 @@ public class ServiceDemandCube : MonoBehaviour {
     private bool goneLive = false;
     private bool actioned;
     private bool selected = false;
-    private Color startColor;
-    private Color actionRequiredColor;
-    private Color otherOutcomeColor;
-    private Color bestOutcomeColor;
-    private Color highlightColor;
-    private Color actionedColor;
+    private Color startColor = Color.gray;
+    private Color actionRequiredColor = Color.red;
+    private Color otherOutcomeColor = Color.yellow;
+    private Color bestOutcomeColor = Color.green;
+    private Color highlightColor = Color.white;
+    private Color actionedColor = Color.blue;
     private Color previousColor;
     private Game.CloudableService service;
 
@@ -90,9 +90,6 @@ public class ServiceDemandCube : MonoBehaviour {
         }
     }
 
-    /// <summary>
-    /// Colour fields are never assigned, so every cube starts with the default Color.
-    /// </summary>
     void Awake() {
         this.renderer.material.color = this.startColor;
         this.previousColor = this.startColor;

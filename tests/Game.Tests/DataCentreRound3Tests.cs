@@ -16,6 +16,7 @@ namespace Game.Tests
 		static ServerRoomMissionStatus Status { get { return (ServerRoomMissionStatus)MissionStatus.Instance; } }
 		static bool Shows(string text) { return GUI.Screen.Any(c => c.Text == text); }
 		static bool NoErrors { get { return !Engine.Log.Any(l => l.StartsWith("Error:")); } }
+		static Color Colour(string cube) { return Session.Find(cube).renderer.material.color; }
 		static string[] From(string first, int count) { return GUI.Screen.Select(c => c.Text).SkipWhile(t => t != first).Take(count).ToArray(); }
 
 		/// <summary>The CloudRound scene, new or reached, with its round started and the ops screen open.</summary>
@@ -92,6 +93,24 @@ namespace Game.Tests
 			s.Execute("wait 8");
 			Assert.True(Shows("Business Revenue:$20K"));
 			Assert.True(NoErrors);
+		}
+
+		[Fact]
+		public void EachStateOfADemandCubeShowsItsOwnColour()
+		{
+			Session s = Board();
+			var colours = new System.Collections.Generic.List<Color> { Colour("webshop") };
+			Deploy(s, "email", "Public Cloud");
+			Deploy(s, "payroll", "Public Cloud");
+			Deploy(s, "crm", "Infrastructure");
+			colours.Add(Colour("crm"));
+			s.Execute("click webshop");
+			s.Execute("wait 0.02");
+			colours.Add(Colour("webshop"));
+			// Email's, payroll's and crm's first cubes have gone live: best outcome, action required, other outcome.
+			s.Execute("wait 57");
+			colours.AddRange(new[] { Colour("email"), Colour("payroll"), Colour("crm") });
+			Assert.Equal(6, colours.Distinct().Count());
 		}
 
 		[Fact]
