@@ -62,15 +62,25 @@ public class DataCenterLevelResults : MonoBehaviour {
 			                              ((ServerRoomMissionStatus)MissionStatus.Instance).GameState.Network.Cabinets.Count,
 			                              (float)((ServerRoomMissionStatus)MissionStatus.Instance).GameState.BusinessState.BudgetLeft);
 		}
-		// Score is added before the Add call, so a second save for the same level raises the total
-		// and then throws on the duplicate key.
+		// A second save for the same level replaces its result, and its score in the total.
+		if(levelResults.ContainsKey(level)){
+			overallScore -= levelResults[level].Score;
+		}
 		overallScore += levelResult.Score;
 
 
 		Debug.Log("OVERALL SCORE: " + overallScore);
 		
 		
-		levelResults.Add(level,levelResult);
+		levelResults[level] = levelResult;
+	}
+
+	/// <summary>
+	/// Forgets the results of an earlier play of the mission.
+	/// </summary>
+	public void Clear(){
+		levelResults.Clear();
+		overallScore = 0;
 	}
 
 	/// <summary>

@@ -983,6 +983,12 @@ public class ServerRoomMissionStatus : MissionStatus
 
             newCabinetId = 0;
 
+            // a new play of the mission starts with no level results
+            if (DataCenterLevelResults.Instance)
+            {
+                DataCenterLevelResults.Instance.Clear();
+            }
+
             // mapping rounds => scenes
             roundLevelNames[ServerRoomLevel.Consolidation] = "ServerRoom";
             roundLevelNames[ServerRoomLevel.Virtualization] = "ServerRoomPhase2";

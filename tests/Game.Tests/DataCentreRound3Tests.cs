@@ -162,6 +162,18 @@ namespace Game.Tests
 			Assert.Equal(new[] { "Level 1 Result", "TCO Savings:", "$653K", "Operational Cabinets:", "95", "Level Score:", "10",
 				"Level 2 Result", "TCO Savings:", "$653K", "Operational Cabinets:", "95", "Level Score:", "0",
 				"Level 3 Result", "Investment:", "$20K", "Services Deployed:", "1", "Level Score:", "13", "Overall Score:", "23", "End Mission" }, GUI.Screen.Select(c => c.Text));
+
+			// The mission played again starts with no results, and its levels are saved afresh.
+			foreach (string command in new[] { "press End Mission", "press [Mission List]", "press 1: Cloud Computing Mission", "wait 2.1",
+				"press Start Mission", "wait 2", "press Next", "wait 2", "press Next", "wait 2", "press Start", "click StartHereBlock",
+				"press Play", "press Pause", "press Next Level", "press Play", "press Pause", "press Next Level" })
+			{
+				s.Execute(command);
+				s.Execute("wait 0.02");
+			}
+			Assert.Equal("CloudRound", Application.loadedLevelName);
+			Assert.Equal(0, DataCenterLevelResults.Instance.OverallScore);
+			Assert.Null(DataCenterLevelResults.Instance.ResultForLevel(ServerRoomLevel.PrivateCloud));
 			Assert.True(NoErrors);
 		}
 
