@@ -662,7 +662,7 @@ public class ServerRoomMissionStatus : MissionStatus
 
         // attach round
         ele.SetAttribute("id", this.round.ToString());
-        // A briefing save records only the round id. No round-start file is written then, and
+        // A briefing save records only the round id and removes any round-start file, so
         // HaveSaveData then reports no save.
         if (!IsBriefing())
         {
@@ -680,6 +680,10 @@ public class ServerRoomMissionStatus : MissionStatus
 
             // this is hacky, i know
             this.beginLevelGameState.Save(saveDataDir + roundStartNetworkSaveFile);
+        }
+        else
+        {
+            File.Delete(saveDataDir + roundStartNetworkSaveFile);
         }
         roundSaveDoc.Save(saveDataDir + roundSaveFile);
     }
@@ -1085,7 +1089,7 @@ public class ServerRoomMissionStatus : MissionStatus
     /// <returns></returns>
     protected override bool HaveSaveData()
     {
-        // All three files are required. A save made during the briefing writes no round-start
+        // All three files are required. A save made during the briefing leaves no round-start
         // file, so it is treated as having no save.
         if (File.Exists(saveDataDir + networkSaveFile)
             && File.Exists(saveDataDir + roundSaveFile)

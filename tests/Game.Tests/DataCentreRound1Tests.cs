@@ -282,6 +282,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void QuittingTheBriefingAfterNoLeavesNoSaveToOffer()
+		{
+			Round().Execute("quit");
+			var s = new Session("ConsolidationBriefing");
+			s.Execute("wait 0.02");
+			s.Execute("press No");
+			s.Execute("quit");
+
+			s = new Session("ConsolidationBriefing");
+			s.Execute("wait 0.02");
+			Assert.False(Shows("Load Saved Game?"));
+			Assert.True(Shows("Mrs Manager:"));
+		}
+
+		[Fact]
 		public void WithoutASaveTheBriefingNoteTypesTheBriefingOnce()
 		{
 			var s = new Session("ConsolidationBriefing");
