@@ -635,6 +635,8 @@ public class ServerRoomMissionStatus : MissionStatus
 
         GUIManager.Instance.ChangeView(GameView.ExploreView);
         Debug.Log("pausing game");
+        // the timer runs from its saved time, so the pause that follows has a running timer to stop
+        timer.StateMachine.ChangeState(new TimerRunningState());
         Pause();
     }
     #endregion

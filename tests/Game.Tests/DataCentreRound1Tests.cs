@@ -278,6 +278,10 @@ namespace Game.Tests
 			Assert.Equal(position, Session.Find("Player").transform.position);
 			Assert.True(Status.Timer.ElapsedTime > 0);
 			Assert.True(Shows("PAUSED!"));
+			float elapsed = Status.Timer.ElapsedTime;
+			s.Execute("press Continue");
+			s.Execute("wait 5");
+			Assert.Equal(elapsed + 5, Status.Timer.ElapsedTime, 1);
 			Assert.True(NoErrors);
 		}
 
