@@ -635,6 +635,8 @@ public class ServerRoomMissionStatus : MissionStatus
 
         GUIManager.Instance.ChangeView(GameView.ExploreView);
         Debug.Log("pausing game");
+        // the timer runs from its saved time, so the pause that follows has a running timer to stop
+        timer.StateMachine.ChangeState(new TimerRunningState());
         Pause();
     }
     #endregion
@@ -662,7 +664,7 @@ public class ServerRoomMissionStatus : MissionStatus
 
         // attach round
         ele.SetAttribute("id", this.round.ToString());
-        // A briefing save records only the round id. No round-start file is written then, and
+        // A briefing save records only the round id and removes any round-start file, so
         // HaveSaveData then reports no save.
         if (!IsBriefing())
         {
@@ -680,6 +682,10 @@ public class ServerRoomMissionStatus : MissionStatus
 
             // this is hacky, i know
             this.beginLevelGameState.Save(saveDataDir + roundStartNetworkSaveFile);
+        }
+        else
+        {
+            File.Delete(saveDataDir + roundStartNetworkSaveFile);
         }
         roundSaveDoc.Save(saveDataDir + roundSaveFile);
     }
@@ -983,6 +989,12 @@ public class ServerRoomMissionStatus : MissionStatus
 
             newCabinetId = 0;
 
+            // a new play of the mission starts with no level results
+            if (DataCenterLevelResults.Instance)
+            {
+                DataCenterLevelResults.Instance.Clear();
+            }
+
             // mapping rounds => scenes
             roundLevelNames[ServerRoomLevel.Consolidation] = "ServerRoom";
             roundLevelNames[ServerRoomLevel.Virtualization] = "ServerRoomPhase2";
@@ -1079,7 +1091,7 @@ public class ServerRoomMissionStatus : MissionStatus
     /// <returns></returns>
     protected override bool HaveSaveData()
     {
-        // All three files are required. A save made during the briefing writes no round-start
+        // All three files are required. A save made during the briefing leaves no round-start
         // file, so it is treated as having no save.
         if (File.Exists(saveDataDir + networkSaveFile)
             && File.Exists(saveDataDir + roundSaveFile)

@@ -16,6 +16,7 @@ namespace Game.Tests
 		static ServerRoomMissionStatus Status { get { return (ServerRoomMissionStatus)MissionStatus.Instance; } }
 		static bool Shows(string text) { return GUI.Screen.Any(c => c.Text == text); }
 		static bool NoErrors { get { return !Engine.Log.Any(l => l.StartsWith("Error:")); } }
+		static Color Colour(string cube) { return Session.Find(cube).renderer.material.color; }
 		static string[] From(string first, int count) { return GUI.Screen.Select(c => c.Text).SkipWhile(t => t != first).Take(count).ToArray(); }
 
 		/// <summary>The CloudRound scene, new or reached, with its round started and the ops screen open.</summary>
@@ -95,6 +96,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void EachStateOfADemandCubeShowsItsOwnColour()
+		{
+			Session s = Board();
+			var colours = new System.Collections.Generic.List<Color> { Colour("webshop") };
+			Deploy(s, "email", "Public Cloud");
+			Deploy(s, "payroll", "Public Cloud");
+			Deploy(s, "crm", "Infrastructure");
+			colours.Add(Colour("crm"));
+			s.Execute("click webshop");
+			s.Execute("wait 0.02");
+			colours.Add(Colour("webshop"));
+			// Email's, payroll's and crm's first cubes have gone live: best outcome, action required, other outcome.
+			s.Execute("wait 57");
+			colours.AddRange(new[] { Colour("email"), Colour("payroll"), Colour("crm") });
+			Assert.Equal(6, colours.Distinct().Count());
+		}
+
+		[Fact]
 		public void PauseKeepsTheBoardInViewAndTimeUpEndsTheRoundWithItsScorecard()
 		{
 			Session s = Board();
@@ -143,6 +162,18 @@ namespace Game.Tests
 			Assert.Equal(new[] { "Level 1 Result", "TCO Savings:", "$653K", "Operational Cabinets:", "95", "Level Score:", "10",
 				"Level 2 Result", "TCO Savings:", "$653K", "Operational Cabinets:", "95", "Level Score:", "0",
 				"Level 3 Result", "Investment:", "$20K", "Services Deployed:", "1", "Level Score:", "13", "Overall Score:", "23", "End Mission" }, GUI.Screen.Select(c => c.Text));
+
+			// The mission played again starts with no results, and its levels are saved afresh.
+			foreach (string command in new[] { "press End Mission", "press [Mission List]", "press 1: Cloud Computing Mission", "wait 2.1",
+				"press Start Mission", "wait 2", "press Next", "wait 2", "press Next", "wait 2", "press Start", "click StartHereBlock",
+				"press Play", "press Pause", "press Next Level", "press Play", "press Pause", "press Next Level" })
+			{
+				s.Execute(command);
+				s.Execute("wait 0.02");
+			}
+			Assert.Equal("CloudRound", Application.loadedLevelName);
+			Assert.Equal(0, DataCenterLevelResults.Instance.OverallScore);
+			Assert.Null(DataCenterLevelResults.Instance.ResultForLevel(ServerRoomLevel.PrivateCloud));
 			Assert.True(NoErrors);
 		}
 
