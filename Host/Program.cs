@@ -104,11 +104,8 @@ namespace Host
 						{
 							// An optional X Y after the name puts the mouse there (screen pixels from the bottom left).
 							string[] at = rest.Split(' ');
-							float x = 0, y = 0;
-							var inv = System.Globalization.CultureInfo.InvariantCulture;
-							bool placed = at.Length > 2 && float.TryParse(at[at.Length - 2], System.Globalization.NumberStyles.Float, inv, out x)
-								&& float.TryParse(at[at.Length - 1], System.Globalization.NumberStyles.Float, inv, out y);
-							Input.mousePosition = placed ? new Vector3(x, y, 0) : new Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0);
+							bool placed = ScreenNumbers(at, 2, out float[] xy);
+							Input.mousePosition = placed ? new Vector3(xy[0], xy[1], 0) : Centre;
 							Physics.Pointed = Find(placed ? string.Join(" ", at.Take(at.Length - 2)) : rest);
 						}
 						if (command == "click") Input.PressMouse(0);
@@ -118,17 +115,16 @@ namespace Host
 						// Presses the mouse on the first object, moves it onto the second and lets go there;
 						// or, given X1 Y1 X2 Y2 after the object, presses it at X1 Y1 and moves to X2 Y2 over five frames.
 						string[] ends = rest.Split(' ');
-						float[] xy = ends.Skip(1).Select(w => float.TryParse(w, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float v) ? v : float.NaN).ToArray();
-						bool moves = xy.Length == 4 && !xy.Any(float.IsNaN);
+						bool moves = ScreenNumbers(ends, 4, out float[] ps) && ends.Length == 5;
 						GameObject from = Find(ends[0]), onto = moves ? from : Find(ends[ends.Length - 1]);
-						Input.mousePosition = moves ? new Vector3(xy[0], xy[1], 0) : new Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0);
+						Input.mousePosition = moves ? new Vector3(ps[0], ps[1], 0) : Centre;
 						Physics.Pointed = from;
 						Input.HoldMouse(0);
 						Run(1);
 						Physics.Pointed = onto;
 						for (int step = 1; step <= (moves ? 5 : 1); step++)
 						{
-							if (moves) Input.mousePosition = new Vector3(xy[0] + (xy[2] - xy[0]) * step / 5, xy[1] + (xy[3] - xy[1]) * step / 5, 0);
+							if (moves) Input.mousePosition = new Vector3(ps[0] + (ps[2] - ps[0]) * step / 5, ps[1] + (ps[3] - ps[1]) * step / 5, 0);
 							Run(1);
 						}
 						Input.ReleaseMouse(0);
@@ -167,6 +163,16 @@ namespace Host
 			if (command != "show" && command != "objects") output.AddRange(Screen);
 			output.AddRange(NewLog().Select(l => "log: " + l));
 			return string.Join(Environment.NewLine, output);
+		}
+
+		private static Vector3 Centre { get { return new Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0); } }
+
+		/// <summary>True when a name comes before the last count words and they are all numbers (screen pixels), read into values.</summary>
+		private static bool ScreenNumbers(string[] words, int count, out float[] values)
+		{
+			values = words.Skip(words.Length - count).Select(w => float.TryParse(w, System.Globalization.NumberStyles.Float,
+				System.Globalization.CultureInfo.InvariantCulture, out float v) ? v : float.NaN).ToArray();
+			return words.Length > count && !values.Any(float.IsNaN);
 		}
 
 		private static IEnumerable<string> Show(GameObject go)
