@@ -16,17 +16,16 @@ public class BriefingController : MonoBehaviour
     {
         typer = (TextTyper)FindObjectOfType(typeof(TextTyper));
 
-        // Messages must be separated by END followed by a Windows line break; a file with Unix
-        // line endings yields one single message.
-        messages = Regex.Split(briefingText.text, "END\r\n");
+        // Messages are separated by END at the end of a line, with Windows or Unix line breaks.
+        messages = Regex.Split(briefingText.text, "END\r?\n");
 
         foreach (string message in messages)
         {
             Debug.Log(message);
         }
 
-        // A mismatch is only logged; fewer messages than objects makes RunBriefing index past the
-        // array.
+        // A mismatch is only logged; with fewer messages than objects, RunBriefing stops at the
+        // last message.
         if (briefingObjects.Length != messages.Length)
         {
             Debug.LogError("Briefing Objects numerbs dont match messages");
@@ -47,7 +46,7 @@ public class BriefingController : MonoBehaviour
         // message is typed.
         yield return 0;
         {
-            for(int i = 0; i < briefingObjects.Length; i++)
+            for(int i = 0; i < briefingObjects.Length && i < messages.Length; i++)
             {
                 briefingObjects[i].SetActiveRecursively(true); //enable the object
                 StartCoroutine(typer.TypeText(messages[i])); //type the message

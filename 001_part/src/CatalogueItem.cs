@@ -33,8 +33,8 @@ public class CatalogueItem : MonoBehaviour {
     void OnMouseDown(){
         RaycastHit catalogueObjectHit;
 
-        // The copy is only made when the ray from the control-panel camera hits this collider, so
-        // dragging with no hit acts on a copy that was never made.
+        // The copy is only made when the ray from the control-panel camera hits this collider; with
+        // no hit, the drag and the release have no copy to move or destroy.
         if(collider.Raycast(masterControlPanelCamera.ScreenPointToRay(Input.mousePosition),out catalogueObjectHit,Mathf.Infinity)){
             // We copy what has been clicked to be displayed in the MCP
             draggableCopy = (Transform) Instantiate(transform,transform.position,transform.rotation);
@@ -51,7 +51,8 @@ public class CatalogueItem : MonoBehaviour {
         Ray dragRay = masterControlPanelCamera.ScreenPointToRay(Input.mousePosition);
 
         // Keeps the copy at the same depth from the camera as the original click point.
-        draggableCopy.position = dragRay.GetPoint(distance);
+        if(draggableCopy)
+            draggableCopy.position = dragRay.GetPoint(distance);
         
     }
 
@@ -62,7 +63,8 @@ public class CatalogueItem : MonoBehaviour {
             if(hit.transform.tag == "MountPoint"){
             }
         }
-        // Destroy in all paths
-        Destroy(draggableCopy.gameObject);
+        // Destroy in all paths where a copy was made
+        if(draggableCopy)
+            Destroy(draggableCopy.gameObject);
     }
 }

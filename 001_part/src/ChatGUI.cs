@@ -89,8 +89,7 @@ public class ChatGUI : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Only public and private handlers are removed here; the admin handler added in AddEvents
-	/// stays attached.
+	/// Removes the public, private and admin handlers added in AddEvents.
 	/// </summary>
 	public void UnregisterSFSSceneCallbacks() {
 		Debug.Log("UnRegistering Callbacks");
@@ -98,6 +97,7 @@ public class ChatGUI : MonoBehaviour {
 		// SFS Events
 		SmartFoxClientAPI.SFSEvent.onPublicMessage -= OnPublicMessage;
 		SmartFoxClientAPI.SFSEvent.onPrivateMessage -= OnPrivateMessage;
+		SmartFoxClientAPI.SFSEvent.onAdminMessage -= OnAdminMessage;
 	}
 	
 	// The handlers are static events, so a scene change must take them off with this object.
@@ -196,7 +196,9 @@ public class ChatGUI : MonoBehaviour {
         // Empty label pads the top of the scroll area.
         GUILayout.Label("");
 		
-        foreach (Message message in messages) {
+        // Walks a copy, so a message added on the network thread during the draw cannot change the
+        // list being walked.
+        foreach (Message message in messages.ToArray()) {
 			
 			GUILayout.BeginHorizontal();
             String sender;   

@@ -97,9 +97,9 @@ public class CircularText : MonoBehaviour
 			tooltipStyle = new GUIStyle();
 			tooltipStyle.normal.textColor = Color.black;
 			tooltipStyle.alignment = TextAnchor.MiddleCenter;
-			// Input y counts up from the bottom while GUI y counts down, so the flip uses the 768
-			// reference height.
-			Rect tooltipRect = new Rect( Input.mousePosition.x + 50, 768 - Input.mousePosition.y, tooltipBackground.width * 0.75f, tooltipBackground.height * 0.75f);
+			// The mouse is scaled to the 1024 by 768 reference size, and as input y counts up from
+			// the bottom while GUI y counts down, the flip uses the 768 reference height.
+			Rect tooltipRect = new Rect( Input.mousePosition.x * 1024f / Screen.width + 50, 768 - Input.mousePosition.y * 768f / Screen.height, tooltipBackground.width * 0.75f, tooltipBackground.height * 0.75f);
 			GUILayout.BeginArea(tooltipRect, tooltipBackground);
 			GUILayout.FlexibleSpace();
 			GUILayout.Label(text, tooltipStyle);

@@ -350,9 +350,10 @@ public class ContentTrailMap : MonoBehaviour {
 	/// Clears all trail map primitives and the per-garden trail bookkeeping.
 	/// </summary>
 	public void ClearMaps() {
-		// The root is recreated on the next draw, and the cleared counters let offsets start again
-		// at 0.
+		// The root is recreated on the next draw, even in this frame, before the destroyed one is
+		// gone, and the cleared counters let offsets start again at 0.
 		Destroy(primitiveTrailMaps);
+		primitiveTrailMaps = null;
 		trailsPerGarden.Clear();
 		drawnMapLines.Clear();
 	}

@@ -65,9 +65,9 @@ public class DragRotate : MonoBehaviour {
 			lastIdleTime = Time.time;
 		}
 		else {
-			// Auto-rotation resumes only after idleDelay seconds at zero speed; rotater is not
-			// null-checked here, unlike above.
-			if (lastIdleTime + idleDelay <= Time.time) {
+			// Auto-rotation resumes only after idleDelay seconds at zero speed, where there is a
+			// Rotate component.
+			if (rotater && lastIdleTime + idleDelay <= Time.time) {
 				rotater.enabled = true;
 			}
 		}

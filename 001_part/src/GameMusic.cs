@@ -19,6 +19,7 @@ public class GameMusic : MonoBehaviour
 		}
 		else if(!instance) {
 			instance = this;
+			DontDestroyOnLoad(gameObject);
 		}
 	}
 	

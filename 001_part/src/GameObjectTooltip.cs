@@ -48,9 +48,10 @@ public class GameObjectTooltip : MonoBehaviour
 		
 		if (showTooltip)
 		{
-			// Puts the tooltip to the left of the cursor and flips mouse y, because
-			// Input.mousePosition starts at the bottom and GUI coordinates start at the top.
-			Rect iconRect = new Rect(Input.mousePosition.x - tooltopTexture.width, 768 - Input.mousePosition.y, tooltopTexture.width, tooltopTexture.height);
+			// Puts the tooltip to the left of the cursor, with the mouse scaled to reference units and
+			// y flipped, because Input.mousePosition starts at the bottom and GUI coordinates start
+			// at the top.
+			Rect iconRect = new Rect(Input.mousePosition.x * 1024f / Screen.width - tooltopTexture.width, 768 - Input.mousePosition.y * 768f / Screen.height, tooltopTexture.width, tooltopTexture.height);
 			GUI.Label(iconRect, tooltopTexture, style);
 			
 			GUI.contentColor = Color.black;

@@ -153,8 +153,9 @@ public class GardenLaptop : Laptop
 			
 			// Reset so the first selected tag fetches from the whole library and each later tag
 			// narrows that list, giving an AND of all selected tags. With no tag selected the
-			// results stay hidden.
+			// results stay hidden and empty, so a text filter searches the whole library.
 			showResults = false;
+			searchResults = new List<PdfInfo>();
 			for(int i = 0; i < tagList.Length; i++)
 			{
 				if(selectedTags[i])

@@ -45,7 +45,8 @@ public class GraphGenerator : MonoBehaviour {
         foreach (Game.CloudableService service in ServiceList.Instance.Portfolio.Services) {
             Debug.Log("Drawing Graph For " + service.Id);
             // The band's demand line carries its demand step and change point, which meet the
-            // marker line at the start time; the icon selects the service.
+            // marker line at the start time; the icon selects the service. The capacity line
+            // starts where the band's capacity starts.
             this.demandLines[counter] = (Transform)Instantiate(this.horizontalDemandGraphPiece, currentPoint, Quaternion.identity);
             DemandTrigger step = ((Transform)Instantiate(this.verticalDemandGraphPiece, currentPoint, Quaternion.identity)).GetComponent<DemandTrigger>();
             step.transform.parent = this.demandLines[counter];
@@ -61,6 +62,7 @@ public class GraphGenerator : MonoBehaviour {
             // service.
             currentPoint += this.startPoint.forward * this.horizontalDemandGraphPiece.renderer.bounds.size.z * this.capacity;
             this.capacityStartPoints[service.Id] = currentPoint;
+            this.capacityLines[service.Id] = (Transform)Instantiate(this.capacityGraphPiece, currentPoint, Quaternion.identity);
             currentPoint += this.startPoint.forward * this.horizontalDemandGraphPiece.renderer.bounds.size.z * 30;
             iconCurrentPoint += this.startPoint.forward * this.horizontalDemandGraphPiece.renderer.bounds.size.z * 45;
             counter++;

@@ -70,9 +70,10 @@ public class HUDScript : MonoBehaviour {
     /// </summary>
     public bool InIgnoreRect(Vector3 mousePosition) {
         // GUI coordinates run top-down on a 1024x768 virtual canvas while Input.mousePosition runs
-        // bottom-up, so y is flipped. Only y is flipped and x is not rescaled, so the test matches
-        // only when the screen is 768 pixels tall; for example, mouse y 100 becomes 668.
-        mousePosition.y = 768 - mousePosition.y;
+        // bottom-up in screen pixels, so the position is scaled to the canvas and y is flipped; on
+        // a 1024x768 screen, mouse y 100 becomes 668.
+        mousePosition.x = mousePosition.x * 1024 / Screen.width;
+        mousePosition.y = 768 - mousePosition.y * 768 / Screen.height;
         if (ignoreRect.Contains(mousePosition)) {
             return true;
         }
@@ -211,11 +212,13 @@ public class HUDScript : MonoBehaviour {
 
         // The light shows progress from initial toward target as a fraction of the full distance.
         // With initial 0 and target 300, a value of 200 or more is green, 99 or more is amber, and
-        // anything lower is red. Absolute values make this work for targets above or below
-        // initial. If target equals initial, every value is green.
-        if(Mathf.Abs(current - initial) >= Mathf.Abs(0.66f * (target - initial))) {
+        // anything lower is red. Both sides are multiplied by the signed distance, so this works for
+        // targets above or below initial and a move away from the target stays red. If target
+        // equals initial, every value is green.
+        float distance = target - initial;
+        if((current - initial) * distance >= 0.66f * distance * distance) {
             light = greenLightTexture;
-        } else if(Mathf.Abs(current - initial) >= Mathf.Abs(0.33f * (target - initial))) {
+        } else if((current - initial) * distance >= 0.33f * distance * distance) {
             light = amberLightTexture;
         } else {
             light = redLightTexture;

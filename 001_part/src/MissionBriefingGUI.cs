@@ -52,7 +52,7 @@ public class MissionBriefingGUI : MonoBehaviour
 		
 		Rect stickyNoteSize = new Rect (
 			512 - guiBackground.width/2, 
-			Screen.height - guiBackground.height/2 - 50, 
+			768 - guiBackground.height/2 - 50, 
 			guiBackground.width, 
 			guiBackground.height);
 		

@@ -56,7 +56,7 @@ public class MissionTimer : MonoBehaviour
 	public void TimerWindow(int winId)
 	{
     Rect labelRect = new Rect(20, 20, 200, 20);
-    GUI.Label (labelRect, "Time Elapsed: " + TimeLeft );
+    GUI.Label (labelRect, "Time Left: " + TimeLeft );
 	}
 
   public float ElapsedTime 

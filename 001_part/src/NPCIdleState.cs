@@ -25,9 +25,9 @@ public class NPCIdleState : IState<NPC>{
 				owner.Dialogue = "That's the end of the consolidation round of your mission. Hopefully you have done a good job. If not you tried your best I am sure. Time to move on to ServerRoomLevel 2";
 			}
 		} else {			
-			// Other NPCs get Time.time plus 30 to 60 seconds, but Execute compares against the
-			// mission timer's elapsed time, a different clock.
-			callTime = Time.time + UnityEngine.Random.Range(30,60);
+			// Other NPCs call 30 to 60 seconds from now on the mission timer, the clock Execute
+			// compares against.
+			callTime = timer.ElapsedTime + UnityEngine.Random.Range(30,60);
 			Debug.Log("Will call at: " + callTime);
 		}		
 	}

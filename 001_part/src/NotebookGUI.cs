@@ -88,9 +88,10 @@ public class NotebookGUI : MonoBehaviour
 
     public void DisplayChapter(string chapterId)
     {
-        // Only the chapter changes; currentSection keeps its old value, so a section left set
-        // shows at once in the new chapter.
+        // The chapter opens at its index, whatever section was open before.
         currentChapter = notebook.GetChapterById(chapterId);
+        currentSection = null;
+        sectionIndex = 0;
     }
 
 	

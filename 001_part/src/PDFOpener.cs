@@ -91,16 +91,15 @@ public class PDFOpener : MonoBehaviour
     
     /// <summary>
     /// Waits for the load to finish before deciding whether to show anything; movement is disabled
-    /// even when no pages were found.
+    /// only when pages were found.
     /// </summary>
     private IEnumerator LoadAndViewPdfImagesFromAssetBundle(string fileName)
     {
     	yield return StartCoroutine(LoadPdfImagesFromAssetBundle(fileName));
-    	
-    	player.SendMessage("DisableMovement");
 			
 		if(pages != null && pages.Length > 0)
 		{
+    		player.SendMessage("DisableMovement");
     		showPdf = true;
     		currentPage = 0;
     	}
@@ -111,9 +110,9 @@ public class PDFOpener : MonoBehaviour
 	/// </summary>
 	public IEnumerator LoadPdfImagesFromAssetBundle(string fileName)
 	{	
-		fileName = ExtractFileName(fileName);
-		// The Download button opens this value, which at this point holds only the extracted name.
+		// The Download button opens this value, the document's path or URL as given.
 		currentUrl = fileName;
+		fileName = ExtractFileName(fileName);
 		pageWidth = 0;
 		pages = null;
 		
@@ -128,7 +127,7 @@ public class PDFOpener : MonoBehaviour
 				break;
 			case RuntimePlatform.OSXPlayer:
 			case RuntimePlatform.WindowsPlayer:
-				url = "file://"+Application.dataPath+"\\AssetBundles\\PDF\\"+fileName+".unity3d";
+				url = "file://"+Application.dataPath+"/AssetBundles/PDF/"+fileName+".unity3d";
 				break;
 			default:
 				url = "http://pdfassets.example/pdfassets/"+fileName+".unity3d";
@@ -195,6 +194,7 @@ public class PDFOpener : MonoBehaviour
 		{
 			Debug.Log(assetBundlePages.error);
 		}
+		assetBundlePages.Dispose();
 		
 		loadingPdf = false;
 	}
@@ -225,7 +225,7 @@ public class PDFOpener : MonoBehaviour
 					// widest page.
 					Rect scrollRect = new Rect(512-(pageWidth+18)/2,10,pageWidth+16,638);
 					
-					scrollPos = GUI.BeginScrollView(scrollRect, scrollPos, new Rect(512-(pages[currentPage].width/2),0,pages[0].width,pages[0].height), false, true);
+					scrollPos = GUI.BeginScrollView(scrollRect, scrollPos, new Rect(512-(pages[currentPage].width/2),0,pages[currentPage].width,pages[currentPage].height), false, true);
 					
 					Rect pageRect = new Rect(512-(pages[currentPage].width/2),0,pages[currentPage].width,pages[currentPage].height);
 					

@@ -104,12 +104,11 @@ public class PdfContentViewer : IContentViewer {
 		
 		GUIManager.Instance.ChangeView(GameView.ExploreView);
 		
-		player.SendMessage("DisableMovement");
-		
-		// Viewing starts only when a front page was found; otherwise the viewing flag is cleared
-		// so the object can be clicked again.
+		// Viewing, and holding the player, starts only when a front page was found; otherwise the
+		// viewing flag is cleared so the object can be clicked again.
 		if(assetBundle != null && currentPage)
 		{
+			player.SendMessage("DisableMovement");
 			// Start viewing
 			currentPageNumber = 0;
 			viewPdf = true;
@@ -134,8 +133,10 @@ public class PdfContentViewer : IContentViewer {
 
 	private IEnumerator BackgroundLoadPdfAssetBundle()
 	{
-		// Yields one frame before touching state so callers that just started this coroutine
+		// Marked loading at once, so a view asked for in the same frame waits for this load; then
+		// yields one frame before touching the rest so callers that just started this coroutine
 		// finish their frame first.
+		loadingPdf = true;
 		yield return 0;
 		
 		if(pdfTexture)
@@ -145,8 +146,6 @@ public class PdfContentViewer : IContentViewer {
 		
 		// Make sure no content is loaded
 		Unload ();
-		
-		loadingPdf = true;
 		
 		// Get URL to asset bundle
 		string url = "";

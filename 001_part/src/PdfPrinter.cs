@@ -63,6 +63,7 @@ public class PdfPrinter
 			p.StartInfo.FileName = Application.dataPath + "\\Print\\Print.exe";
 			p.StartInfo.Arguments = arguments;
 			p.Start ();
+			p.Dispose ();
 		}else{
 			UnityEngine.Debug.LogError("No Print.exe Found");
 		}

@@ -6,8 +6,8 @@ public class Rotate : MonoBehaviour {
 	public Vector3 axis = Vector3.up;
 	
 	void Update() {
-		// Spins about world-up; the axis field is not used here.
-		transform.Rotate(Vector3.up, rotateSpeed * Time.deltaTime);
+		// Spins about the axis field, world-up unless set otherwise.
+		transform.Rotate(axis, rotateSpeed * Time.deltaTime);
 	}
 	
 	public void StopMovement() {

@@ -8,8 +8,9 @@ public class RotationButton : MonoBehaviour
 	
 	void OnMouseDown ()
 	{
-        // Always switches to the left screen; targetScreen and screenSwitcher are not read here.
-        StorageScreenManager.Instance.ChangeScreen(StorageScreen.LeftScreen);
+        // Switches to targetScreen, the left screen unless set otherwise; screenSwitcher is not
+        // read here.
+        StorageScreenManager.Instance.ChangeScreen(targetScreen);
 		// The button hides itself after one press.
 		gameObject.active = false;
 	}

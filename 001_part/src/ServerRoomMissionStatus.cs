@@ -1174,9 +1174,9 @@ public class ServerRoomMissionStatus : MissionStatus
                     {
                         powerScore = ((float)this.initialPower - (float)this.gameState.Network.PowerConsumption) / (this.initialPower - this.TargetPower());
                     }
-                    // UtilisationFraction is a 0..1 fraction here, but TargetDCU(Consolidation)
-                    // returns 52, so this check holds for any fraction up to 52.
-                    if (this.gameState.Network.UtilisationFraction <= this.TargetDCU(ServerRoomLevel.Consolidation))
+                    // UtilisationFraction is a 0..1 fraction and TargetDCU a percentage, hence the
+                    // division by 100.
+                    if (this.gameState.Network.UtilisationFraction <= this.TargetDCU(ServerRoomLevel.Consolidation) / 100)
                     {
                         dcuScore = Mathf.Clamp01((1 - (float)this.gameState.Network.UtilisationFraction) / (1f - this.TargetDCU() / 100));
                     }

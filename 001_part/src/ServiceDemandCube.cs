@@ -56,12 +56,11 @@ public class ServiceDemandCube : MonoBehaviour {
                 c = this.actionRequiredColor;
                 break;
         }
-        // A selected, not-yet-live cube keeps its highlight. The result colour is restored when
-        // the highlight is removed.
+        // A selected, not-yet-live cube keeps its highlight. The result colour is kept to be
+        // restored when the highlight is removed.
         if (this.goneLive || !this.selected)
             this.renderer.material.color = c;
-        else
-            this.previousColor = c;
+        this.previousColor = c;
     }
 
     /// <summary>
@@ -71,13 +70,14 @@ public class ServiceDemandCube : MonoBehaviour {
     public void Action() {
         if (!this.actioned && !this.goneLive) {
             this.renderer.material.color = this.actionedColor;
+            this.previousColor = this.actionedColor;
             this.actioned = true;
         }
     }
 
     /// <summary>
-    /// Turning off, or turning on an already-live cube, restores previousColor. Calling off twice
-    /// restores the same colour again.
+    /// Turning off, or turning on an already-live cube, restores previousColor, the colour of the
+    /// cube's latest state. Calling off twice restores the same colour again.
     /// </summary>
     public void Hightlight(bool on) {        
         if (on && !this.goneLive) {            

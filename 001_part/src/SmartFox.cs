@@ -204,9 +204,8 @@ public class SmartFox : MonoBehaviour {
 
     private void OnUserCountChange(Room room) {
         Debug.Log("SmartFox On User Count Change");
-        // Throws if the count change arrives before any room is joined, as currentRoom is still
-        // null.
-        if (room.GetId() == currentRoom.GetId()) {
+        // A count change that arrives before any room is joined is not for the current room.
+        if (currentRoom != null && room.GetId() == currentRoom.GetId()) {
             currentRoom = room;
         }
     }

@@ -36,12 +36,12 @@ public class SmarterBuildingHUD : HUDScript {
 
 		// The map frame
 		Rect mapFrame = new Rect(712, 610.5f, 307.0f, 153.5f);
-		// Grows the frame 4 units left and 3 up, then widens by 8 and heightens by 6, so it
-		// overhangs the map by 4 on the sides and 3 top and bottom.
+		// Grows the frame 4 units left and 3 up (moving xMin and yMin also grows the size), then
+		// 4 right and 3 down, so it overhangs the map by 4 on the sides and 3 top and bottom.
 		mapFrame.xMin -= 4.0f;
 		mapFrame.yMin -= 3.0f;
-		mapFrame.width += 8.0f;
-		mapFrame.height += 6.0f;
+		mapFrame.width += 4.0f;
+		mapFrame.height += 3.0f;
 
 		// The powered-by texture
 		Rect poweredByVELVEREN = new Rect(0.0f, 768 - poweredByG2G3Texture.height, poweredByG2G3Texture.width, poweredByG2G3Texture.height);

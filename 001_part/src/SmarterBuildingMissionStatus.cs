@@ -109,7 +109,7 @@ public class SmarterBuildingMissionStatus : MissionStatus {
 	}
 
 	public override void LoadNextLevel() {
-		StartCoroutine("SmarterBuildingDatacenter");
+		StartCoroutine(LoadLevel("SmarterBuildingDatacenter"));
 	}
 
 	private List<App> collectedServices = new List<App>();

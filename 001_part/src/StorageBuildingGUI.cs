@@ -91,16 +91,16 @@ public class StorageBuildingGUI : MonoBehaviour {
     void Update()
     {
         if (Input.GetMouseButtonDown(0)) {
-            // Mouse y is flipped against 768 to match GUI coordinates; clicks are tested in
-            // unscaled 1024x768 space, so hits drift when the screen size differs.
-            if (buildingRect.Contains(new Vector2(Input.mousePosition.x, 768f - Input.mousePosition.y))) {
+            // The mouse is scaled to the 1024x768 GUI space and y is flipped against 768 to match
+            // GUI coordinates.
+            if (buildingRect.Contains(new Vector2(Input.mousePosition.x * 1024f / Screen.width, 768f - Input.mousePosition.y * 768f / Screen.height))) {
 
                 Debug.Log("Over Building");
 
-                float fly = 768f - Input.mousePosition.y;
+                float fly = 768f - Input.mousePosition.y * 768f / Screen.height;
                 Debug.Log(fly.ToString());
 
-                float flx= Input.mousePosition.x;
+                float flx= Input.mousePosition.x * 1024f / Screen.width;
 
                 
                 for (int i = 0; i < numFloors;i++) {

@@ -116,11 +116,16 @@ public class StorageScreenManager : MonoBehaviour
 				StartCoroutine(AnimateScreenMidCubesColors());
 			}
 			
-			// The under-graph colours are set after the mid animation starts, and no coroutine
-			// animates them here.
+			// The under-graph colours are set after the mid animation starts, and have an animation
+			// of their own.
 			for (int i = 0; i < screenUnderGraphsCubes.Length; i++)
 			{
 				screenUnderGraphsCubes[i].renderer.material.color = screenMidCubesColors[i];
+			}
+			
+			if(animateScreenUnderGraphsCubes)
+			{
+				StartCoroutine(AnimateScreenUnderGraphsCubesColors());
 			}
 			
 			if(primaryBracketCubes.Length != primaryBracketCubesColors.Length)
@@ -134,6 +139,11 @@ public class StorageScreenManager : MonoBehaviour
 				primaryBracketCubes[i].renderer.material.color = primaryBracketCubesColors[i];
 			}
 			
+			if(animatePrimaryBracketCubes)
+			{
+				StartCoroutine(AnimatePrimaryBracketCubesColors());
+			}
+			
 			if(archiveBracketCubes.Length != archiveBracketCubesColors.Length)
 			{
 				// This message names the primary bracket although the check is for archive bracket
@@ -145,6 +155,11 @@ public class StorageScreenManager : MonoBehaviour
 			for (int i = 0; i < archiveBracketCubes.Length; i++)
 			{
 				archiveBracketCubes[i].renderer.material.color = archiveBracketCubesColors[i];
+			}
+			
+			if(animateArchiveBracketCubes)
+			{
+				StartCoroutine(AnimateArchiveBracketCubesColors());
 			}
 
 			if(underEqCubesColors.Length != underPrimaryEqCubes.Length 
@@ -163,6 +178,11 @@ public class StorageScreenManager : MonoBehaviour
 				underArchiveEqCubes[i].renderer.material.color = underEqCubesColors[i];
 			}
 			
+			if(animateUnderEqCubes)
+			{
+				StartCoroutine(AnimateUnderEqCubesColors());
+			}
+			
 			if(primaryEqSmallHex.Length != eqSmallHexColors.Length
 				|| secondaryEqSmallHex.Length != eqSmallHexColors.Length 
 				|| archiveEqSmallHex.Length != eqSmallHexColors.Length)
@@ -174,6 +194,11 @@ public class StorageScreenManager : MonoBehaviour
 				primaryEqSmallHex[i].renderer.material.color = eqSmallHexColors[i];
 				secondaryEqSmallHex[i].renderer.material.color = eqSmallHexColors[i];
 				archiveEqSmallHex[i].renderer.material.color = eqSmallHexColors[i];
+			}
+			
+			if(animateSmallHexColors)
+			{
+				StartCoroutine(AnimateSmallHexColors());
 			}
 			
 			// currentScreen starts at the enum default, so the startup mode depends on which value

@@ -5,13 +5,9 @@ public class StorageStats : MonoBehaviour
 	public Color borderColor;
 	
 	public GameObject primaryGrid;
-	/// <summary>
-	/// This colour is never assigned in this class, so the grid gets its default value unless set
-	/// elsewhere.
-	/// </summary>
-	private Color primaryGridColor;
+	public Color primaryGridColor;
 	public GameObject secondaryGrid;
-	private Color secondaryGridColor;
+	public Color secondaryGridColor;
 	
 	public GameObject[] primaryStorageLights;
 	public GameObject[] secondaryStorageLights;
@@ -30,9 +26,9 @@ public class StorageStats : MonoBehaviour
 			Debug.LogError("Storage Lights Length does not match");
 		}
 		
-		// Loops over the colour array, so both light arrays must be at least that long even if the
+		// Colours only the lights that both light arrays and the colour array hold, even if the
 		// length check logs.
-		for (int i = 0; i < storageLightColors.Length; i++)
+		for (int i = 0; i < storageLightColors.Length && i < primaryStorageLights.Length && i < secondaryStorageLights.Length; i++)
 		{
 			primaryStorageLights[i].renderer.material.color = storageLightColors[i];
 			secondaryStorageLights[i].renderer.material.color = storageLightColors[i];

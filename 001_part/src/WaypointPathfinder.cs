@@ -23,7 +23,7 @@ public class WaypointPathfinder : MonoBehaviour {
 		layerMask = ~layerToIgnore.value;
 		GameObject[] gos = GameObject.FindGameObjectsWithTag("Waypoint");
 		waypoints = new Waypoint[gos.Length];
-		player = GameObject.FindGameObjectWithTag("Player").transform;
+		player = GameObject.FindGameObjectWithTag("Player")?.transform;
 
 		print(gos.Length + " waypoints");
 

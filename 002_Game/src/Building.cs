@@ -28,9 +28,9 @@ namespace Game
     public Building(XmlElement root)
     {
       // Id defaults to "Building" when the attribute is absent; every child element becomes an
-      // asset.
+      // asset, and comments and text between them are passed over.
       id = Utils.Xml.GetAttribute(root, "id", "Building");
-      foreach (XmlElement asset in root.ChildNodes)
+      foreach (XmlElement asset in root.SelectNodes("*"))
       {
         assets.Add(new BuildingAsset(asset));
       }

@@ -80,6 +80,10 @@ namespace Game
 						// Cabinets are built by the catalogue, which is given this network.
 						cabinets.Add(cabinetTemplates.InstantiateCabinet(element, this));
 						break;
+					case "application" :
+						// An application outside any cabinet has been sent offsite.
+						offsiteServices.Add(new App(element));
+						break;
 				}
 			}
 		}
@@ -90,6 +94,10 @@ namespace Game
 			foreach (ICabinet cabinet in cabinets)
 			{
 				((IXmlSerialisable) cabinet).InsertAsXml(root);
+			}
+			foreach (App service in offsiteServices)
+			{
+				service.InsertAsXml(root);
 			}
 			
 			return root;

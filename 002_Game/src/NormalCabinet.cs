@@ -92,12 +92,13 @@ namespace Game
 				}
 			}
 			
-			// Every child element is read as an App, and these apps get no Cabinet set. A comment
-			// or text child would fail the XmlElement cast.
+			// Every child element is read as an App held by this cabinet. A comment or text child
+			// would fail the XmlElement cast.
 			foreach (XmlElement element in root.ChildNodes)
 			{
 				
 			    App app = new App(element);
+			    app.Cabinet = this;
 				apps.Add(app);
 				
 			}

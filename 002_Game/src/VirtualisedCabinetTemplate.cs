@@ -31,7 +31,7 @@ namespace Game
       model = Utils.Xml.GetAttribute(root, "model");
       // Missing numeric attributes default to zero; a zero capacity makes UsedCapacityPercentage
       // on cabinets divide by zero.
-      capacityTransactionsPerSec = Utils.Xml.GetAttribute(root, "capacity_transactions_per_second", 0);
+      capacityTransactionsPerSec = Utils.Xml.GetAttribute(root, "capacity_transactions_per_second", (double)0);
       powerConsumption = Utils.Xml.GetAttribute(root, "power_consumption", (double)0);
       servers = Utils.Xml.GetAttribute(root, "servers", 0);
       tco = Utils.Xml.GetAttribute(root, "tco", (double)0);

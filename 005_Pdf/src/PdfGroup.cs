@@ -212,16 +212,15 @@ namespace Pdf
 
         /// <summary>
         /// Method TopXViewed takes in consideration the view numbers of
-        /// all the pdfs, a given list of pdfs and a given number.
+        /// a given list of pdfs and a given number.
         /// </summary>
         public List<PdfInfo> TopXViewed(int number, params PdfInfo[] pdfsToOrder)
         {
             Dictionary<int, List<PdfInfo>> byViews = new Dictionary<int, List<PdfInfo>>();
             Dictionary<string, int> temp = TagsNumbers();
 
-            // Buckets come from the group's view counts, not from pdfsToOrder. A passed document
-            // whose view count matches no document of the group is left out of the result.
-            foreach (int i in ViewNumbers())
+            // Buckets come from the view counts of pdfsToOrder, so every passed document is kept.
+            foreach (int i in ViewNumbers(pdfsToOrder))
             {
                 byViews.Add(i, new List<PdfInfo>());
                 foreach (PdfInfo p in pdfsToOrder)
@@ -235,7 +234,7 @@ namespace Pdf
             }
 
             List<PdfInfo> plistreturn = new List<PdfInfo>();
-            foreach (int i in ViewNumbers())
+            foreach (int i in ViewNumbers(pdfsToOrder))
             {
                 foreach (PdfInfo p in byViews[i])
                 {

@@ -120,19 +120,12 @@ namespace StorageGame
 			}
 		}
 
+		/// <summary>
+		/// Both tiers together, each grown as CapacityForYear(year, type) grows it.
+		/// </summary>
 		public double CapacityForYear(int year)
 		{
-			double r = 0.0d;
-
-			for (int i = 0; i < year; i++)
-			{
-				if (i == 0)
-					r += (primaryStorage.Capacity * primaryStorage.GrowthPercent) + (secondaryStorage.Capacity * secondaryStorage.GrowthPercent);
-				else
-					r += (primaryStorage.Capacity * primaryStorage.GrowthPercent) + (secondaryStorage.Capacity * secondaryStorage.GrowthPercent);
-			}
-
-			return r;
+			return CapacityForYear(year, StorageType.Primary) + CapacityForYear(year, StorageType.Secondary);
 		}
 
 		/// <summary>

@@ -27,7 +27,7 @@ namespace StorageGame
 		public double TotalCost
 		{
 			get {
-				return growthPercent * costPerTB;;
+				return capacity * costPerTB;
 			}
 		}
 

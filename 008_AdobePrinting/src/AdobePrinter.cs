@@ -37,7 +37,8 @@ namespace AdobePrinting
                             for (int i = 0; i < subKeyNames.Length; i++)
                             {
                                 string subKeyName = subKeyNames[i];
-                                using (RegistryKey installPathKey = adobeReaderKey.OpenSubKey(subKeyName).OpenSubKey("InstallPath"))
+                                using (RegistryKey versionKey = adobeReaderKey.OpenSubKey(subKeyName))
+                                using (RegistryKey installPathKey = versionKey.OpenSubKey("InstallPath"))
                                 {
                                     if (installPathKey != null)
                                     {
@@ -80,8 +81,10 @@ namespace AdobePrinting
 
                 //Print to default printer
                 processToPrint.StartInfo = new ProcessStartInfo(adobeReaderInstallPath, string.Format("/p \"{0}\"", fileName));
-                // Returns as soon as the reader starts and does not wait for printing to finish.
+                // Returns as soon as the reader starts and does not wait for printing to finish; the
+                // handle is released at once.
                 processToPrint.Start();
+                processToPrint.Dispose();
             }
         }
         #endregion

@@ -17,10 +17,8 @@ namespace Host
 			status.virtualizationInstructions = Text("DataCentre/VirtualizationInstructions.txt");
 			status.cloudInstructions = Text("DataCentre/CloudInstructions.txt");
 			MakeSmartFox();
-			Make("Music", typeof(AudioSource), typeof(GameMusic), typeof(DontDestroy));
-			GameObject levelMusic = Make("LevelMusic", typeof(AudioSource));
-			levelMusic.tag = "LevelMusic";
-			levelMusic.audio.clip = new AudioClip { name = "levelMusic" };
+			Make("Music", typeof(AudioSource), typeof(GameMusic));
+			LevelMusic("levelMusic");
 			Make("DataCenterLevelResults", typeof(DontDestroy), typeof(DataCenterLevelResults));
 			return status;
 		}

@@ -61,6 +61,7 @@ namespace Host
 			graph.demandTargetPoint = Make("DemandTarget").transform;
 			graph.demandTargetPoint.position = new Vector3(0, 0, 115);
 			graph.horizontalDemandGraphPiece = Engine.MakePrefab(Make("DemandLine", typeof(MeshRenderer))).transform;
+			graph.capacityGraphPiece = Engine.MakePrefab(Make("CapacityLine", typeof(MeshRenderer))).transform;
 			GameObject step = Make("DemandStep", typeof(BoxCollider), typeof(DemandTrigger));
 			step.tag = "VerticalDemand";
 			graph.verticalDemandGraphPiece = Engine.MakePrefab(step).transform;
@@ -75,7 +76,7 @@ namespace Host
 		static void DataCenterResults()
 		{
 			Make("DataCenterLevelResults", typeof(DontDestroy), typeof(DataCenterLevelResults));
-			Make("LevelMusic", typeof(AudioSource)).tag = "LevelMusic";
+			LevelMusic("resultsMusic");
 			Make("Results", typeof(DataCenterResultsGUI), typeof(StorageGUIManager), typeof(EndMissionGUI)).GetComponent<DataCenterResultsGUI>().resultsWindowTexture = new Texture2D("resultsWindow", 624, 468);
 		}
 	}

@@ -10,10 +10,7 @@ namespace Host
 			Make("PlanetGUI", typeof(PlanetGUI));
 			Make("GUIAudio", typeof(GUIAudio));
 			Make("Music", typeof(AudioSource), typeof(GameMusic));
-			GameObject levelMusic = Make("LevelMusic", typeof(AudioSource));
-			levelMusic.tag = "LevelMusic";
-			levelMusic.audio.clip = new AudioClip { name = "globeMusic" };
-			levelMusic.audio.loop = true;
+			LevelMusic("globeMusic");
 			GameObject main = Make("Main Camera", typeof(Camera));
 			main.tag = "MainCamera";
 			main.transform.position = new Vector3(0, 0, -30);

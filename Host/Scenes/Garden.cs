@@ -82,6 +82,7 @@ namespace Host
 		/// </summary>
 		static Transform GardenBase(string level)
 		{
+			LevelMusic(level + "Music");
 			GameObject player = Thing("Player", new Vector3(0, 1, -10), null, typeof(CharacterController), typeof(AudioSource), typeof(AutoMover), typeof(Footsteps));
 			player.tag = "Player";
 			player.layer = 8;

@@ -60,6 +60,15 @@ namespace Host
 			return go;
 		}
 
+		/// <summary>The scene's music, which the music object kept across scenes plays.</summary>
+		static void LevelMusic(string clip)
+		{
+			GameObject music = Make("LevelMusic", typeof(AudioSource));
+			music.tag = "LevelMusic";
+			music.audio.clip = new AudioClip { name = clip };
+			music.audio.loop = true;
+		}
+
 		/// <summary>A text file of the data folder as a TextAsset.</summary>
 		public static TextAsset Text(string file)
 		{

@@ -23,6 +23,7 @@ namespace Host
 			mission.servicesXml = Text("SmarterBuilding/Services.xml");
 			mission.buildingXml = Text("SmarterBuilding/Building.xml");
 			Make("MissionTimer", typeof(MissionTimer));
+			LevelMusic("buildingMusic");
 
 			GameObject player = Make("Player", typeof(AutoMover), typeof(SmarterBuildingPlayerClick));
 			player.tag = "Player";

@@ -15,12 +15,14 @@ namespace Host
 			briefing.briefingText = Text("Storage/Briefing.txt");
 			briefing.briefingObjects = new[] { Make("GrowthChart"), Make("ServiceScan"), Make("PolicyDial") };
 			Make("BriefingText", typeof(TextMesh), typeof(AudioSource), typeof(TextTyper));
+			LevelMusic("briefingMusic");
 		}
 
 		[Scene("StorageTestScene")]
 		static void StorageTestScene()
 		{
 			Make("MissionStatus", typeof(StorageMissionStatus));
+			LevelMusic("storageMusic");
 			Make("GUIManager", typeof(StorageGUIManager));
 			Make("HUD", typeof(StorageHUD));
 			Make("StorageManager", typeof(StorageManager), typeof(ScannableItem)).GetComponent<StorageManager>().storageXml = Text("Storage/Storage.xml");
@@ -150,6 +152,8 @@ namespace Host
 			stats.year = year;
 			stats.primaryGrid = Make(name + "PrimaryGrid", stats.transform, typeof(MeshRenderer));
 			stats.secondaryGrid = Make(name + "SecondaryGrid", stats.transform, typeof(MeshRenderer));
+			stats.primaryGridColor = Color.blue;
+			stats.secondaryGridColor = Color.green;
 		}
 
 		static EQLine EQ(string name, Transform parent)

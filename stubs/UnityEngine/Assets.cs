@@ -322,6 +322,7 @@ namespace UnityEngine
 			catch (Exception e) { error = e.Message; Debug.Log("WWW error: " + url + ": " + e.Message); }
 		}
 		public Texture2D texture { get { return new Texture2D(Path.GetFileNameWithoutExtension(url)); } }
+		public void Dispose() { }
 		public MovieTexture movie { get { string n = Path.GetFileNameWithoutExtension(url.Replace('\\', '/')); return new MovieTexture { name = n, audioClip = new AudioClip { name = n } }; } }
 		public AssetBundle assetBundle { get { return error == null ? new AssetBundle(data) : null; } }
 	}

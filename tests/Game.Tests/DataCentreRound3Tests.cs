@@ -231,6 +231,7 @@ namespace Game.Tests
 			Assert.Contains("Selecting email", Engine.Log);
 			s.Execute("wait 1");
 			Assert.Equal(-1, Session.Find("DemandLine(Clone)").transform.position.x, 1);
+			Assert.Equal(-1, ((GraphGenerator)Object.FindObjectOfType(typeof(GraphGenerator))).CapacityLinePosition("email").x, 1);
 			Assert.True(NoErrors);
 		}
 

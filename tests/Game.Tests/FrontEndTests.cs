@@ -90,6 +90,9 @@ namespace Game.Tests
 			Assert.True(CameraDistance("GardenRingCamera") < 0.01f);
 			session.Execute("press Start Mission");
 			Assert.Equal("garden", Application.loadedLevelName);
+			// The globe's music object is kept and plays the garden's music.
+			Assert.True(GameMusic.Instance);
+			Assert.Equal("gardenMusic", GameMusic.Instance.audio.clip.name);
 			Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error"));
 		}
 

@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using Host;
@@ -137,6 +138,14 @@ namespace Game.Tests
 			Assert.Equal(new[] { "1: Storage Efficiency Guide" }, Results());
 			s.Execute("press 1: Storage Efficiency Guide");
 			Assert.Contains("OpenURL: http://pdfs.example/library/Storage_Efficiency_Guide.pdf", Engine.Log);
+
+			// A tag picked and then dropped leaves nothing behind: the text is searched in the whole library.
+			s.Execute("press Clear Selection");
+			s.Execute("press Cloud [off]");
+			s.Execute("press Cloud [on]");
+			s.Execute("type #" + GUI.Screen.FindIndex(c => c.Kind == "TextField") + " guide");
+			s.Execute("press Filter");
+			Assert.Equal(new[] { "1: Storage Efficiency Guide" }, Results());
 			NoErrors();
 		}
 
@@ -165,6 +174,23 @@ namespace Game.Tests
 			s.Execute("wait 0.1");
 			Assert.True(On("Cloud_Computing_Basics-0"));
 			NoErrors();
+		}
+
+		[Fact]
+		public void ADisplayWhoseBundleCannotBeHadLeavesThePlayerFree()
+		{
+			string data = StorageTests.CopyOfData("garden-no-bundle", "Garden", "Multiplayer", "AssetBundles/PDF", "AssetBundles/Video");
+			File.Delete(Path.Combine(data, "AssetBundles/PDF/Cloud_Computing_Basics.unity3d"));
+			System.Environment.SetEnvironmentVariable("GAME_DATA", data);
+			try
+			{
+				var s = Explore();
+				s.Execute("click PdfDisplay1");
+				s.Execute("wait 0.1");
+				Assert.False(On("[Next >>]"));
+				Assert.True(Free(Session.Find("Player")));
+			}
+			finally { System.Environment.SetEnvironmentVariable("GAME_DATA", null); Directory.Delete(data, true); }
 		}
 
 		[Fact]
@@ -288,7 +314,7 @@ namespace Game.Tests
 			s.Execute("wait 0.1");
 			Assert.True(On("Green_Data_Centres-0") && On("[Next >>]"));
 			s.Execute("press [Download]");
-			Assert.Contains("OpenURL: Green_Data_Centres", Engine.Log);
+			Assert.Contains("OpenURL: http://pdfs.example/library/Green Data Centres.pdf", Engine.Log);
 			s.Execute("press [Next >>]");
 			s.Execute("wait 0.02");
 			s.Execute("press [Next >>]");
@@ -302,6 +328,7 @@ namespace Game.Tests
 			s.Execute("wait 0.1");
 			Assert.Null(opener.Pages);
 			Assert.Equal(GameView.ExploreView, View);
+			Assert.True(Free(Session.Find("Player")));
 			NoErrors();
 		}
 

@@ -93,6 +93,16 @@ namespace Game.Tests
 			Press(session, "[close]");
 			Assert.Equal(GameView.ExploreView, GUIManager.Instance.CurrentView);
 			Assert.Empty(GUI.Screen);
+
+			// Closed from a section's second page, the entry opens the chapter's index again, and the section at its start.
+			session.Execute("click NotebookEntry");
+			Press(session, "1: Scan");
+			Press(session, ">");
+			Press(session, "[close]");
+			session.Execute("click NotebookEntry");
+			Assert.Equal("text1 Contents", GUI.Screen[0].Text);
+			Press(session, "1: Scan");
+			Assert.Equal("The scan of the server room", GUI.Screen[1].Text);
 			Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error"));
 		}
 

@@ -24,6 +24,7 @@ namespace Game.Tests
 			+ "<application id='erp' shape='T' x='0' y='3' flipped='False' /></cabinet>"
 			+ "<cabinet id='v' type='v1' location='b' used_transactions_per_sec='12.5'>"
 			+ "<application id='web' shape='I' x='2' y='0' flipped='False' /></cabinet>"
+			+ "<application id='mail' shape='I' x='0' y='0' flipped='False' />"
 			+ "</network>";
 		const string Services = "<services>"
 			+ "<service id='s1' security='high' value='300' blocks='3' desc='Payroll'>"
@@ -46,6 +47,9 @@ namespace Game.Tests
 			var crm = net.GetCabinetById("c1").Apps.Single();
 			Assert.True(crm.HasColor && crm.Flipped && crm.Color.g == 0.25f);
 			Assert.Equal(1.0, net.UtilisationFraction);
+			Assert.Equal("mail", net.OffsiteServices.Single().Id);
+			var cabinet = new NormalCabinet(X("<cabinet id='c9' type='n1'><application id='hr' /></cabinet>"), net, state.CabinetTemplates);
+			Assert.Same(cabinet, cabinet.Apps.Single().Cabinet);
 		}
 
 		[Fact]
@@ -156,7 +160,7 @@ namespace Game.Tests
 			Assert.Same(v, erp.Cabinet);
 			Assert.Equal(NetworkModel.SendOffsiteResult.Success, net.SendServicesOffsite(portfolio, erp));
 			Assert.Null(erp.Cabinet);
-			Assert.Same(erp, net.OffsiteServices.Single());
+			Assert.Same(erp, net.OffsiteServices.Last());
 
 			Assert.False(net.AllServicesCollected("crm"));
 			crm.Collected = true;

@@ -16,6 +16,18 @@ namespace Game.Tests
 		static int[] Levels() { return new[] { "PrimaryEQSelector", "SecondaryEQSelector", "ArchiveEQSelector" }.Select(n => (int)Math.Round(Session.Find(n).transform.position.x)).ToArray(); }
 		static string[] Sliders() { return GUI.Screen.Where(c => c.Kind == "Slider").Select(c => c.Text).ToArray(); }
 
+		/// <summary>A data folder under the temp folder holding a copy of the given folders of the data.</summary>
+		internal static string CopyOfData(string name, params string[] folders)
+		{
+			string data = Path.Combine(Path.GetTempPath(), name);
+			foreach (string dir in folders)
+			{
+				Directory.CreateDirectory(Path.Combine(data, dir));
+				foreach (string file in Directory.GetFiles(Path.Combine(Scenes.DataFolder, dir))) File.Copy(file, Path.Combine(data, dir, Path.GetFileName(file)), true);
+			}
+			return data;
+		}
+
 		static Session Run(string scene, params string[] commands)
 		{
 			var session = new Session(scene);
@@ -184,18 +196,26 @@ namespace Game.Tests
 			Assert.Equal(new[] { "Year 1 Cost $6240000", "Year 2 Cost $7848000", "Year 3 Cost $9996800", "Year 4 Cost $12898080" }, Engine.Log.SkipWhile(l => l != "SETTING STATS ON Year4Storage").Skip(1).Take(4));
 			Assert.Equal(12, StorageManager.Instance.GetPredictedCostForYear(4));
 			Assert.Equal(200 * 1.3 + 120 * 1.5 + 60 * 1.1, StorageManager.Instance.GetCapacityForYear(StorageType.Primary, 2), 0);
+			Assert.Equal(new[] { Color.blue, Color.green }, new[] { "PrimaryGrid", "SecondaryGrid" }.Select(g => Session.Find("Year4Storage" + g).renderer.material.color));
 		}
 
 		[Fact]
-		public void BriefingWithUnixLineBreaksIsOneMessage()
+		public void ABriefingWithUnixLineBreaksOrTooFewMessagesStillRunsToTheStorageScene()
 		{
-			string data = Path.Combine(Path.GetTempPath(), "storage-lf");
-			Directory.CreateDirectory(Path.Combine(data, "Storage"));
-			File.WriteAllText(Path.Combine(data, "Storage/Briefing.txt"), File.ReadAllText(Path.Combine(Scenes.DataFolder, "Storage/Briefing.txt")).Replace("\r\n", "\n"));
+			string data = CopyOfData("storage-lf", "Storage", "Multiplayer");
+			string unix = File.ReadAllText(Path.Combine(Scenes.DataFolder, "Storage/Briefing.txt")).Replace("\r\n", "\n");
 			Environment.SetEnvironmentVariable("GAME_DATA", data);
-			try { Run("StorageBriefing"); }
+			try
+			{
+				foreach (string briefing in new[] { unix, unix.Replace("business.END\n", "business. ") })
+				{
+					File.WriteAllText(Path.Combine(data, "Storage/Briefing.txt"), briefing);
+					Run("StorageBriefing", "wait 31");
+					Assert.Equal("StorageTestScene", Application.loadedLevelName);
+					Assert.Equal(briefing == unix ? 0 : 1, Engine.Log.Count(l => l.StartsWith("Error")));
+				}
+			}
 			finally { Environment.SetEnvironmentVariable("GAME_DATA", null); Directory.Delete(data, true); }
-			Assert.Contains("Error: Briefing Objects numerbs dont match messages", Engine.Log);
 		}
 	}
 }
