@@ -150,7 +150,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { "crm", "erp" }, c1.Apps.Select(a => a.Id));
 			Assert.Same(c3, net.GetCabinetById("c3"));
 
-			App crm = c1.Apps[0], erp = c1.Apps[1];
+			App crm = c1.Apps[0], erp = c1.Apps[1], mail = net.OffsiteServices.Single();
 			net.VirtualizeApps(v, erp);
 			Assert.Same(v, erp.Cabinet);
 			Assert.Single(c1.Apps);
@@ -160,7 +160,7 @@ namespace Game.Tests
 			Assert.Same(v, erp.Cabinet);
 			Assert.Equal(NetworkModel.SendOffsiteResult.Success, net.SendServicesOffsite(portfolio, erp));
 			Assert.Null(erp.Cabinet);
-			Assert.Same(erp, net.OffsiteServices.Last());
+			Assert.Equal(new[] { mail, erp }, net.OffsiteServices);
 
 			Assert.False(net.AllServicesCollected("crm"));
 			crm.Collected = true;
