@@ -123,9 +123,9 @@ namespace InteractiveNotebook {
         public void AddTextAfter(string sectionId, string insertAfterId, bool append, params string[] text) {
             if (GetSectionById(sectionId) == null) {
                 NotebookSection section = new NotebookSection(sectionId, true);
-                int index_of_chapter = sections.IndexOf(GetSectionById(insertAfterId));
-                if (index_of_chapter >= 0) {
-                    sections.Insert(index_of_chapter + 1, section);
+                int index_of_section = sections.IndexOf(GetSectionById(insertAfterId));
+                if (index_of_section >= 0) {
+                    sections.Insert(index_of_section + 1, section);
                 }
                 else {
                     sections.Add(section);
