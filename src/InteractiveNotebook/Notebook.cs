@@ -181,8 +181,7 @@ namespace InteractiveNotebook {
 							tmp_line = tmp_line.Substring(notebook.MaxCharsPerLine);
 							continue;
 						}
-						string tmp_sub_string = tmp_line.Substring(0, last_space);
-						new_text.Add(tmp_sub_string);
+						new_text.Add(tmp_line.Substring(0, last_space));
 						// The space at the break is dropped rather than carried to either piece. A
 						// space at index 0 yields an empty line.
 						tmp_line = tmp_line.Substring(last_space + 1);
@@ -297,7 +296,7 @@ namespace InteractiveNotebook {
             Utils.Xml.AddAttribute(root, "chars_per_line", this.maxCharsPerLine);
             Utils.Xml.AddAttribute(root, "lines_per_page", this.linesPerPage);
             // The value is widened to double for writing, and the reader narrows it back to float.
-            Utils.Xml.AddAttribute(root, "line_height", (double)this.lineHeight);
+            Utils.Xml.AddAttribute(root, "line_height", this.lineHeight);
             foreach (NotebookChapter chapter in chapters) {
                 chapter.InsertAsXml(root);
             }
