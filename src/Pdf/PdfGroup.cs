@@ -174,7 +174,6 @@ namespace Pdf
         public List<PdfInfo> TopXViewed(int number)
         {
             Dictionary<int, List<PdfInfo>> byViews = new Dictionary<int, List<PdfInfo>>();
-            Dictionary<string, int> temp = TagsNumbers();
 
             // Every distinct view count of the group gets a bucket, so the lookup in the second
             // loop always finds its key.
@@ -217,7 +216,6 @@ namespace Pdf
         public List<PdfInfo> TopXViewed(int number, params PdfInfo[] pdfsToOrder)
         {
             Dictionary<int, List<PdfInfo>> byViews = new Dictionary<int, List<PdfInfo>>();
-            Dictionary<string, int> temp = TagsNumbers();
 
             // Buckets come from the view counts of pdfsToOrder, so every passed document is kept.
             foreach (int i in ViewNumbers(pdfsToOrder))
