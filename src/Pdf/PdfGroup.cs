@@ -86,40 +86,40 @@ namespace Pdf
         {
             // Buckets tags by their count, e.g. a:3, b:1, c:3 gives 3 -> [a, c] and 1 -> [b].
             Dictionary<int, List<string>> tags = new Dictionary<int, List<string>>();
-            Dictionary<string, int> temp = TagsNumbers();
-            foreach (string t in temp.Keys)
+            Dictionary<string, int> tagCounts = TagsNumbers();
+            foreach (string t in tagCounts.Keys)
             {
-                if (!tags.ContainsKey(temp[t]))
+                if (!tags.ContainsKey(tagCounts[t]))
                 {
-                    tags.Add(temp[t], new List<string>());
+                    tags.Add(tagCounts[t], new List<string>());
                 }
 
-                tags[temp[t]].Add(t);
+                tags[tagCounts[t]].Add(t);
             }
 
             int[] arr = new int[tags.Keys.Count];
             tags.Keys.CopyTo(arr, 0);
-            List<int> defaultNumbers = new List<int>(arr);
+            List<int> counts = new List<int>(arr);
             // Sort then Reverse gives counts highest first, so the example yields a and c before
             // b. The order of tied tags follows dictionary enumeration.
-            defaultNumbers.Sort();
-            defaultNumbers.Reverse();
+            counts.Sort();
+            counts.Reverse();
 
-            List<string> topTen = new List<string>();
-            foreach (int a in defaultNumbers)
+            List<string> sortedTags = new List<string>();
+            foreach (int a in counts)
             {
                 foreach (string s in tags[a])
                 {
-                    topTen.Add(s);
+                    sortedTags.Add(s);
                 }
             }
             // Fewer tags than asked returns all of them. A negative number makes GetRange throw
             // ArgumentOutOfRangeException.
-            if (topTen.Count < number)
+            if (sortedTags.Count < number)
             {
-                return topTen;
+                return sortedTags;
             }
-            return topTen.GetRange(0, number);
+            return sortedTags.GetRange(0, number);
         }
 
         /// <summary>
@@ -135,13 +135,13 @@ namespace Pdf
                     all.Add(p.IbmViews, 0);
             }
             
-            List<int> rtrn = new List<int>();
+            List<int> views = new List<int>();
             foreach (int d in all.Keys)
-                rtrn.Add(d);
+                views.Add(d);
             
-            rtrn.Sort();
-            rtrn.Reverse();
-            return rtrn;
+            views.Sort();
+            views.Reverse();
+            return views;
         }
 
         /// <summary>
@@ -158,13 +158,13 @@ namespace Pdf
                     all.Add(p.IbmViews, 0);
             }
 
-            List<int> rtrn = new List<int>();
+            List<int> views = new List<int>();
             foreach (int d in all.Keys)
-                rtrn.Add(d);
+                views.Add(d);
 
-            rtrn.Sort();
-            rtrn.Reverse();
-            return rtrn;
+            views.Sort();
+            views.Reverse();
+            return views;
         }
 
         /// <summary>
@@ -192,21 +192,21 @@ namespace Pdf
 				}
             }
 
-            List<PdfInfo> plistreturn = new List<PdfInfo>();
+            List<PdfInfo> sortedPdfs = new List<PdfInfo>();
             // Walks the buckets from the highest view count down, so the result is ordered by
             // views descending. Ties keep list order.
             foreach (int i in ViewNumbers())
 			{
 			    foreach (PdfInfo p in byViews[i])
 			    {
-			        plistreturn.Add(p);
+			        sortedPdfs.Add(p);
 			    }
 			}
             // As in TopXTags, a short list is returned whole and a negative number throws.
-            if (plistreturn.Count < number)
-                return plistreturn;
+            if (sortedPdfs.Count < number)
+                return sortedPdfs;
             else
-                return plistreturn.GetRange(0, number);
+                return sortedPdfs.GetRange(0, number);
         }
 
         /// <summary>
@@ -231,18 +231,18 @@ namespace Pdf
                 }
             }
 
-            List<PdfInfo> plistreturn = new List<PdfInfo>();
+            List<PdfInfo> sortedPdfs = new List<PdfInfo>();
             foreach (int i in ViewNumbers(pdfsToOrder))
             {
                 foreach (PdfInfo p in byViews[i])
                 {
-                    plistreturn.Add(p);
+                    sortedPdfs.Add(p);
                 }
             }
-            if (plistreturn.Count < number)
-                return plistreturn;
+            if (sortedPdfs.Count < number)
+                return sortedPdfs;
             else
-                return plistreturn.GetRange(0, number);
+                return sortedPdfs.GetRange(0, number);
         }
 
         #endregion
