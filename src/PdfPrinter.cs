@@ -25,7 +25,7 @@ public class PdfPrinter
 		bool result = false;
 		if (Application.platform == RuntimePlatform.WindowsPlayer ||
 			Application.platform == RuntimePlatform.WindowsEditor) {
-			result = AdobePrinter.AbobeInstalled ();
+			result = AdobePrinter.AdobeInstalled ();
 		}
 		return result;
     }

@@ -10,7 +10,7 @@ namespace AdobePrinting
         private static string acrobatExe = "AcroRd32.exe";
 
         /// <summary>
-        /// Set only by AbobeInstalled, and only to a path whose executable exists. It stays null
+        /// Set only by AdobeInstalled, and only to a path whose executable exists. It stays null
         /// until then.
         /// </summary>
         private static string adobeReaderInstallPath;
@@ -20,7 +20,7 @@ namespace AdobePrinting
         /// Determines if Adobe is installed on the machine or not, as well as storing the install path of Adobe
         /// </summary>
         /// <returns>true if Adobe is installed on the machine, otherwise false</returns>
-        public static bool AbobeInstalled()
+        public static bool AdobeInstalled()
         {
             bool adobeInstalled = false;
             using (RegistryKey softwareKey = Registry.CurrentUser.OpenSubKey("Software"))
@@ -69,10 +69,10 @@ namespace AdobePrinting
         /// <param name="fileName">The file to be printed</param>
         public static void PrintWithAdobe(string fileName)
         {
-            // Order matters: a cached path skips the registry lookup, and otherwise AbobeInstalled
+            // Order matters: a cached path skips the registry lookup, and otherwise AdobeInstalled
             // fills adobeReaderInstallPath before it is used below. If no reader is found, nothing
             // is printed and no error is raised.
-            if (!string.IsNullOrEmpty(adobeReaderInstallPath) || AbobeInstalled())
+            if (!string.IsNullOrEmpty(adobeReaderInstallPath) || AdobeInstalled())
             {
                 PrinterSettings printerSettings = new PrinterSettings();
 
