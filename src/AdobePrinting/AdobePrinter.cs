@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using System.Drawing.Printing;
 using Microsoft.Win32;
 using System.IO;
 
@@ -74,8 +73,6 @@ namespace AdobePrinting
             // is printed and no error is raised.
             if (!string.IsNullOrEmpty(adobeReaderInstallPath) || AdobeInstalled())
             {
-                PrinterSettings printerSettings = new PrinterSettings();
-
                 // The file name is quoted so a path with spaces stays one argument to /p.
                 Process processToPrint = new Process();
 
