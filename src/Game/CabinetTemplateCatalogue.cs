@@ -33,9 +33,9 @@ namespace Game
     public XmlElement InsertAsXml(XmlElement root)
     {
       var element = Utils.Xml.CreateElement(root, "cabinet_types");
-      foreach (var templatePair in templates)
+      foreach (var template in templates)
       {
-        templatePair.InsertAsXml(element);
+        template.InsertAsXml(element);
       }
       return element;
     }
