@@ -132,9 +132,9 @@ namespace Game
      		Utils.Xml.AddAttribute(el_root, "location", location);
   			Utils.Xml.AddAttribute(el_root, "used_transactions_per_sec", usedTransactionsPerSec);
 					
-			foreach (App t in apps)
+			foreach (App app in apps)
 			{
-				t.InsertAsXml(el_root);
+				app.InsertAsXml(el_root);
 			}
 			
 			return el_root;
