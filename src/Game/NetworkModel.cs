@@ -18,14 +18,14 @@ namespace Game
 		{
 			get
 			{
-				double c = 0.0;
+				double totalPower = 0.0;
 				
 				foreach (ICabinet cabinet in cabinets)
 				{
-					c += cabinet.PowerConsumption;
+					totalPower += cabinet.PowerConsumption;
 				}
 				
-				return c;
+				return totalPower;
 			}
 		}
 		
@@ -33,14 +33,14 @@ namespace Game
 		{
 			get
 			{
-				int s = 0;
+				int totalServers = 0;
 				
 				foreach (ICabinet cabinet in cabinets)
 				{
-					s += cabinet.Servers;
+					totalServers += cabinet.Servers;
 				}
 				
-				return s;
+				return totalServers;
 			}
 		}
 		
@@ -48,14 +48,14 @@ namespace Game
 		{
 			get
 			{
-				double t = 0.0;
+				double totalTco = 0.0;
 				
 				foreach (ICabinet cabinet in cabinets)
 				{
-					t += cabinet.Tco;
+					totalTco += cabinet.Tco;
 				}
 				
-				return t;
+				return totalTco;
 			}
 		}
 		private List<App> offsiteServices = new List<App>();
