@@ -93,7 +93,7 @@ namespace Game
 			Utils.Xml.AddAttribute(root, "capacity_cabinets", maxCabinets);
 			foreach (ICabinet cabinet in cabinets)
 			{
-				((IXmlSerialisable) cabinet).InsertAsXml(root);
+				cabinet.InsertAsXml(root);
 			}
 			foreach (App service in offsiteServices)
 			{
