@@ -22,14 +22,14 @@ namespace Game
 				switch (element.Name)
 				{
 					case "demand" : 
-						int t = Xml.GetAttribute(element, "t", 0);
+						int time = Xml.GetAttribute(element, "t", 0);
 						
-						if (!demandChangesByTime.ContainsKey(t))
+						if (!demandChangesByTime.ContainsKey(time))
 						{
-							demandChangesByTime.Add(t, new List<ServiceDemand>());
+							demandChangesByTime.Add(time, new List<ServiceDemand>());
 						}
 						
-						demandChangesByTime[t].Add(new ServiceDemand(	Xml.GetAttribute(element, "t", 0), 
+						demandChangesByTime[time].Add(new ServiceDemand(	Xml.GetAttribute(element, "t", 0), 
 																		Xml.GetAttribute(element, "d", 1), 
 																		Xml.GetAttribute(element, "level", 0),
 																		services.GetServiceById(Xml.GetAttribute(element, "service"))) );
