@@ -31,13 +31,13 @@ namespace Game
 		{
 			id = Utils.Xml.GetAttribute(root, "id");
 			model = Utils.Xml.GetAttribute(root, "model");
-			// The int cast drops any fraction of the parsed value, so a capacity of 150.7 becomes
+			// The int overload drops any fraction of the parsed value, so a capacity of 150.7 becomes
 			// 150.
-			capacityTransactionsPerSec = (int) Utils.Xml.GetAttribute(root, "capacity_transactions_per_second", 0);
+			capacityTransactionsPerSec = Utils.Xml.GetAttribute(root, "capacity_transactions_per_second", 0);
 			platform = Utils.Xml.GetAttribute(root, "platform");
 			powerConsumption = Utils.Xml.GetAttribute(root, "power_consumption", 0d);
-			// The int cast truncates the server count in the same way.
-			servers = (int) Utils.Xml.GetAttribute(root, "servers", 0);
+			// The int overload truncates the server count in the same way.
+			servers = Utils.Xml.GetAttribute(root, "servers", 0);
 			tco = Utils.Xml.GetAttribute(root, "tco", 0d);
 			cost = Utils.Xml.GetAttribute(root, "cost", 0d);
 		}
