@@ -6,7 +6,7 @@ public class GameObjectTooltip : MonoBehaviour
 
 	public string text;
 	
-	private Texture tooltopTexture;
+	private Texture tooltipTexture;
 	private GUIStyle style;
 	private MapNavigation map;
 	
@@ -18,7 +18,7 @@ public class GameObjectTooltip : MonoBehaviour
 	private void Start()
 	{
 		HUDScript hud = (HUDScript)FindObjectOfType(typeof(HUDScript));
-		tooltopTexture = hud.tooltipTexture;
+		tooltipTexture = hud.tooltipTexture;
 		style = hud.style;
 		
 		map = (MapNavigation)FindObjectOfType(typeof(MapNavigation));
@@ -51,8 +51,8 @@ public class GameObjectTooltip : MonoBehaviour
 			// Puts the tooltip to the left of the cursor, with the mouse scaled to reference units and
 			// y flipped, because Input.mousePosition starts at the bottom and GUI coordinates start
 			// at the top.
-			Rect iconRect = new Rect(Input.mousePosition.x * 1024f / Screen.width - tooltopTexture.width, 768 - Input.mousePosition.y * 768f / Screen.height, tooltopTexture.width, tooltopTexture.height);
-			GUI.Label(iconRect, tooltopTexture, style);
+			Rect iconRect = new Rect(Input.mousePosition.x * 1024f / Screen.width - tooltipTexture.width, 768 - Input.mousePosition.y * 768f / Screen.height, tooltipTexture.width, tooltipTexture.height);
+			GUI.Label(iconRect, tooltipTexture, style);
 			
 			GUI.contentColor = Color.black;
 			style.alignment = TextAnchor.MiddleCenter;
