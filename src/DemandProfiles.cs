@@ -95,9 +95,9 @@ public class DemandProfiles : MonoBehaviour {
         this.optimalRevenue = catalogue.OptimalRevenue();
         this.optimalSpend = catalogue.OptimalInvestment();
 
-        XmlDocument xD = new XmlDocument();
-        xD.LoadXml(demandsXml.text);
-        this.demands = new Game.DemandProfile(xD.DocumentElement, this.catalogue);
+        XmlDocument demandsDoc = new XmlDocument();
+        demandsDoc.LoadXml(demandsXml.text);
+        this.demands = new Game.DemandProfile(demandsDoc.DocumentElement, this.catalogue);
     }
 
     void Start() {
@@ -167,12 +167,12 @@ public class DemandProfiles : MonoBehaviour {
     }
 
     void OnGUI() {
-        Vector3 scale = Vector3.zero;
+        Vector3 position = Vector3.zero;
         Quaternion rotate = Quaternion.identity;
         // Layout is written for 1024x768 and scaled to the screen, so every Rect below is in those
         // units.
-        Vector3 scaler = new Vector3((Screen.width / 1024.0f), (Screen.height / 768.0f), 1);
-        GUI.matrix = Matrix4x4.TRS(scale, rotate, scaler);
+        Vector3 scale = new Vector3((Screen.width / 1024.0f), (Screen.height / 768.0f), 1);
+        GUI.matrix = Matrix4x4.TRS(position, rotate, scale);
         GUIStyle myStyle = new GUIStyle();
         myStyle.normal.textColor = Color.black;
         GUIStyle errorStyle = new GUIStyle();
@@ -239,18 +239,18 @@ public class DemandProfiles : MonoBehaviour {
             if (!this.selectedService.GoneLive) {
                 bool selected = false;
                 GUILayout.BeginHorizontal();
-                string tmsg = string.Format("Private Cloud\nCost: {0} Time: {1}", Formatter.FormatCurrency(this.selectedService.Service.UpgradeCost(UpgradeType.PrivateCloud)), this.selectedService.Service.DeployTime(UpgradeType.PrivateCloud));
-                if (GUIManager.Instance.LayoutButton(tmsg)) {
+                string upgradeLabel = string.Format("Private Cloud\nCost: {0} Time: {1}", Formatter.FormatCurrency(this.selectedService.Service.UpgradeCost(UpgradeType.PrivateCloud)), this.selectedService.Service.DeployTime(UpgradeType.PrivateCloud));
+                if (GUIManager.Instance.LayoutButton(upgradeLabel)) {
                     applyUpgrade = UpgradeType.PrivateCloud;
                     selected = true;
                 }
-                tmsg = string.Format("Public Cloud\nCost: {0} Time: {1}", Formatter.FormatCurrency(this.selectedService.Service.UpgradeCost(UpgradeType.PublicCloud)), this.selectedService.Service.DeployTime(UpgradeType.PublicCloud));
-                if (GUIManager.Instance.LayoutButton(tmsg)) {
+                upgradeLabel = string.Format("Public Cloud\nCost: {0} Time: {1}", Formatter.FormatCurrency(this.selectedService.Service.UpgradeCost(UpgradeType.PublicCloud)), this.selectedService.Service.DeployTime(UpgradeType.PublicCloud));
+                if (GUIManager.Instance.LayoutButton(upgradeLabel)) {
                     applyUpgrade = UpgradeType.PublicCloud;
                     selected = true;
                 }
-                tmsg = string.Format("Infrastructure\nCost: {0} Time: {1}", Formatter.FormatCurrency(this.selectedService.Service.UpgradeCost(UpgradeType.Infrastructure)), this.selectedService.Service.DeployTime(UpgradeType.Infrastructure));
-                if (GUIManager.Instance.LayoutButton(tmsg)) {
+                upgradeLabel = string.Format("Infrastructure\nCost: {0} Time: {1}", Formatter.FormatCurrency(this.selectedService.Service.UpgradeCost(UpgradeType.Infrastructure)), this.selectedService.Service.DeployTime(UpgradeType.Infrastructure));
+                if (GUIManager.Instance.LayoutButton(upgradeLabel)) {
                     applyUpgrade = UpgradeType.Infrastructure;
                     selected = true;
                 }
