@@ -337,12 +337,12 @@ public class DatacenterGUIManager : GUIManager {
 
                 if(Application.platform != RuntimePlatform.OSXWebPlayer &&
                    Application.platform != RuntimePlatform.WindowsWebPlayer) {
-                    string buttonLabel2 = "Turn On";
+                    string fullScreenLabel = "Turn On";
                     if(Screen.fullScreen) {
-                        buttonLabel2 = "Exit";
+                        fullScreenLabel = "Exit";
                     }
 
-                    if(GUILayout.Button(buttonLabel2)) {
+                    if(GUILayout.Button(fullScreenLabel)) {
                         Screen.fullScreen = !Screen.fullScreen;
                     }
                 } else {
