@@ -60,22 +60,22 @@ public class AwakeDisplay : MonoBehaviour
         if (glow)
         {
             glow.gameObject.active= true;
-            float time = 0;
+            float travelled = 0;
             // The glow uses the renderer height as a distance, moving at twice the reveal speed up
             // and then back down.
-            float moveTime = renderer.bounds.size.y;
-            while (time < moveTime)
+            float moveHeight = renderer.bounds.size.y;
+            while (travelled < moveHeight)
             {
                 float moveDist = awakeSpeed * 2 * Time.deltaTime;
-                time += moveDist;
+                travelled += moveDist;
                 glow.Translate(Vector3.up * moveDist);
                 yield return 0;
             }
 
-            while (time > 0)
+            while (travelled > 0)
             {
                 float moveDist = awakeSpeed * 2 * Time.deltaTime;
-                time -= moveDist;
+                travelled -= moveDist;
                 glow.Translate(-Vector3.up * moveDist);
                 yield return 0;
             }
