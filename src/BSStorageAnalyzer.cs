@@ -58,9 +58,9 @@ public class BSStorageAnalyzer : MonoBehaviour
             GUILayout.Space(80);
             // The previous choice is kept so the graphs are altered only when the toolbar
             // selection really changes, not on every GUI event.
-            int opt = selectedOption;
+            int previousOption = selectedOption;
             selectedOption = GUILayout.Toolbar(selectedOption, optionChoices);
-            if (opt != selectedOption)
+            if (previousOption != selectedOption)
             {
                 tcosGraph.AlterGraphPoints();
                 performanceGraph.AlterGraphPoints();
