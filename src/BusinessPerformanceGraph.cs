@@ -8,7 +8,7 @@ public class BusinessPerformanceGraph : Graph {
         if (camera.enabled) {
             // Half the line width expressed as a fraction of screen width, so a width of 2 on an
             // 800-pixel screen gives 0.00125 in viewport units.
-            float z = 1.0f / (Screen.width) * lineWidth * 0.5f;
+            float halfWidth = 1.0f / (Screen.width) * lineWidth * 0.5f;
             lineMaterial.SetPass(0);
             GL.Begin(GL.LINES);
             GL.Color(Color.black);
@@ -48,7 +48,7 @@ public class BusinessPerformanceGraph : Graph {
 
                 for(int i = 0; i < points.Length - 1; i++) {
                     Vector3 dir = (new Vector3(points[i + 1].y, points[i].x, camera.nearClipPlane) -
-                                    new Vector3(points[i].y, points[i + 1].x, camera.nearClipPlane)).normalized * z;
+                                    new Vector3(points[i].y, points[i + 1].x, camera.nearClipPlane)).normalized * halfWidth;
                     Vector3 p0 = new Vector3(points[i].x, points[i].y, camera.nearClipPlane);
                     Vector3 p1 = new Vector3(points[i + 1].x, points[i + 1].y, camera.nearClipPlane);
                     GL.Vertex(camera.ViewportToWorldPoint(p0 - dir));
