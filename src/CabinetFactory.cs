@@ -85,8 +85,8 @@ public class CabinetFactory : UnityEngine.MonoBehaviour {
             gameState = ((SmarterBuildingMissionStatus)MissionStatus.Instance).GameState;
         }
 
-        UnityEngine.GameObject MapChart = UnityEngine.GameObject.Find("TheServerRoom");
-        UnityEngine.Transform parent = MapChart.transform;
+        UnityEngine.GameObject serverRoom = UnityEngine.GameObject.Find("TheServerRoom");
+        UnityEngine.Transform parent = serverRoom.transform;
 
         foreach (ICabinet cabinet in gameState.Network.Cabinets) {
             if(MissionStatus.Instance is ServerRoomMissionStatus){
