@@ -126,26 +126,26 @@ public class CabinetFactory : UnityEngine.MonoBehaviour {
     /// The temporary object only carries the mount point's pose and is destroyed inside
     /// InstantiateCabinet.
     /// </summary>
-    public UnityEngine.Transform InstantiateCabinetOnMount(ICabinet c, UnityEngine.GameObject mountPoint, UnityEngine.Transform parent){
+    public UnityEngine.Transform InstantiateCabinetOnMount(ICabinet cabinet, UnityEngine.GameObject mountPoint, UnityEngine.Transform parent){
         tempGameObject = new UnityEngine.GameObject();
         tempGameObject.transform.position = mountPoint.transform.position;
         tempGameObject.transform.rotation = mountPoint.transform.rotation;
         // Keeps the cabinet's Location in step with the mount point it is actually placed on.
-        c.Location = mountPoint.name;
-        return InstantiateCabinet(c,mountPoint,tempGameObject.transform,parent);
+        cabinet.Location = mountPoint.name;
+        return InstantiateCabinet(cabinet,mountPoint,tempGameObject.transform,parent);
     }
 
     // Creates a cabinet at the given location on the mount point in the loaded level.
-    public UnityEngine.Transform InstantiateCabinet(ICabinet c, UnityEngine.GameObject mountPoint, UnityEngine.Transform location, UnityEngine.Transform parent) {
-        if (c == null)
+    public UnityEngine.Transform InstantiateCabinet(ICabinet cabinet, UnityEngine.GameObject mountPoint, UnityEngine.Transform location, UnityEngine.Transform parent) {
+        if (cabinet == null)
         {
             UnityEngine.Debug.LogError("InstantiateCabinet cabinet is null!!!");
         }
-        // Throws if c.Model is not one of the three registered model keys; a null c is logged but
+        // Throws if cabinet.Model is not one of the three registered model keys; a null cabinet is logged but
         // still dereferenced here.
-        UnityEngine.Transform cabinetModel =  (UnityEngine.Transform)UnityEngine.Object.Instantiate(cabinetModels[c.Model],location.position,location.rotation);
+        UnityEngine.Transform cabinetModel =  (UnityEngine.Transform)UnityEngine.Object.Instantiate(cabinetModels[cabinet.Model],location.position,location.rotation);
         CabinetInfo cabinetInfo = cabinetModel.GetComponent<CabinetInfo>();
-        cabinetInfo.Cabinet = c;
+        cabinetInfo.Cabinet = cabinet;
         
         if (mountPoint){
             cabinetInfo.MountPoint = mountPoint;
@@ -158,7 +158,7 @@ public class CabinetFactory : UnityEngine.MonoBehaviour {
             cabinetModel.Translate(mountPoint.renderer.bounds.extents.y*mountPoint.transform.up*parent.lossyScale.y);
         }
         cabinetModel.localScale = parent.lossyScale;
-        cabinetModel.name = c.Id;
+        cabinetModel.name = cabinet.Id;
         cabinetModel.parent = parent;
 
         if(MissionStatus.Instance is ServerRoomMissionStatus && ((ServerRoomMissionStatus)MissionStatus.Instance).round == ServerRoomLevel.Virtualization){
@@ -169,18 +169,18 @@ public class CabinetFactory : UnityEngine.MonoBehaviour {
 
             // Virtualised cabinets lay apps out on a grid taken from each app's X and Y; others
             // stack apps in a column.
-            if(c is Game.VirtualisedCabinet){
+            if(cabinet is Game.VirtualisedCabinet){
                 proportionalInstantiation = true;
             }
 
-            for(int i = 0; i < c.Apps.Count;++i){
-                Game.App app = c.Apps[i];
+            for(int i = 0; i < cabinet.Apps.Count;++i){
+                Game.App app = cabinet.Apps[i];
                 UnityEngine.Vector3 translation = UnityEngine.Vector3.zero;
                 
                 if(proportionalInstantiation){
                     // Each grid cell is gapWidth (0.1) apart, so an app at X=2, Y=3 moves 0.3 up
                     // and 0.2 to the left.
-                    translation = UnityEngine.Vector3.up * gapWidth * c.Apps[i].Y - UnityEngine.Vector3.right * gapWidth * c.Apps[i].X;
+                    translation = UnityEngine.Vector3.up * gapWidth * cabinet.Apps[i].Y - UnityEngine.Vector3.right * gapWidth * cabinet.Apps[i].X;
                 }else{
                     // Stacked apps are 0.5 apart (width 0.4 plus 0.1), so the third app (i=2) sits
                     // 1.0 up.
@@ -219,19 +219,19 @@ public class CabinetFactory : UnityEngine.MonoBehaviour {
     /// The flip and coordinates are set before the fixed rotations, and the resulting pose is
     /// recorded last as the piece's home position.
     /// </summary>
-    public UnityEngine.Transform InstantiateApp(Game.App a, UnityEngine.Vector3 position,UnityEngine.Quaternion rotation,UnityEngine.Vector3 scale,UnityEngine.Vector3 translate, bool addBackground){
-        UnityEngine.Transform shape = (UnityEngine.Transform)UnityEngine.Object.Instantiate(tetrisShapes[a.Shape],position,rotation);
+    public UnityEngine.Transform InstantiateApp(Game.App app, UnityEngine.Vector3 position,UnityEngine.Quaternion rotation,UnityEngine.Vector3 scale,UnityEngine.Vector3 translate, bool addBackground){
+        UnityEngine.Transform shape = (UnityEngine.Transform)UnityEngine.Object.Instantiate(tetrisShapes[app.Shape],position,rotation);
         shape.localScale = scale;
         shape.Translate(translate);
         DraggablePiece piece = shape.GetComponent<DraggablePiece>();
-        piece.App = a;
-        if(a.Flipped){
+        piece.App = app;
+        if(app.Flipped){
             piece.FlipPiece();
         }
         if(addBackground){
-            piece.DisplayBackground(a.Cabinet.AppCapacity,a.Flipped);
+            piece.DisplayBackground(app.Cabinet.AppCapacity,app.Flipped);
         }
-        piece.Coordinates = new DraggablePiece.Coords(a.X,a.Y);
+        piece.Coordinates = new DraggablePiece.Coords(app.X,app.Y);
         shape.Rotate(UnityEngine.Vector3.up,180);
         shape.Rotate(UnityEngine.Vector3.right,-90);
         piece.RecordPosition();
