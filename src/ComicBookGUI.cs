@@ -150,9 +150,9 @@ public class ComicBookGUI : MonoBehaviour
 		}
 	}
 	
-	private GUIStyle GetStyle(Comic.FrameText f) {
+	private GUIStyle GetStyle(Comic.FrameText frameText) {
 		// Unknown or missing font names fall back to the normal style.
-		switch(f.Font) {
+		switch(frameText.Font) {
 		case "large":
 			return largeStyle;
 		case "m_large":
@@ -201,13 +201,13 @@ public class ComicBookGUI : MonoBehaviour
 	
 	void OnLevelWasLoaded() {
 		// Swaps whatever plays on the object named Music for the comic track, played quietly once.
-		GameObject g = GameObject.Find("Music");
-		if(g) {
-			g.audio.Stop();
-			g.audio.clip = comicMusic;
-			g.audio.maxVolume = 0.1f;
-			g.audio.loop = false;
-			g.audio.Play();
+		GameObject music = GameObject.Find("Music");
+		if(music) {
+			music.audio.Stop();
+			music.audio.clip = comicMusic;
+			music.audio.maxVolume = 0.1f;
+			music.audio.loop = false;
+			music.audio.Play();
 		}
 	}
 }
