@@ -56,15 +56,13 @@ public class DataCenterResultsGUI : MonoBehaviour
 			GUILayout.BeginHorizontal();
 			GUILayout.FlexibleSpace();
 			GUILayout.Label("Operational Cabinets:", GUILayout.Width(200f));
-			float operationalCabinets = level1Result.OperationalCabinets;
-			GUILayout.Label(operationalCabinets.ToString(), GUILayout.Width(100f));
+			GUILayout.Label(level1Result.OperationalCabinets.ToString(), GUILayout.Width(100f));
 			GUILayout.FlexibleSpace();
 			GUILayout.EndHorizontal();
 			GUILayout.BeginHorizontal();
 			GUILayout.FlexibleSpace();
 			GUILayout.Label("Level Score:", GUILayout.Width(200f));
-			int score = level1Result.Score;
-			GUILayout.Label(score.ToString(), GUILayout.Width(100f));
+			GUILayout.Label(level1Result.Score.ToString(), GUILayout.Width(100f));
 			GUILayout.FlexibleSpace();
 			GUILayout.EndHorizontal();
 		}
@@ -90,8 +88,7 @@ public class DataCenterResultsGUI : MonoBehaviour
 			GUILayout.BeginHorizontal();
 			GUILayout.FlexibleSpace();
 			GUILayout.Label("Level Score:", GUILayout.Width(200f));
-			int score2 = level2Result.Score;
-			GUILayout.Label(score2.ToString(), GUILayout.Width(100f));
+			GUILayout.Label(level2Result.Score.ToString(), GUILayout.Width(100f));
 			GUILayout.FlexibleSpace();
 			GUILayout.EndHorizontal();
 		}
@@ -117,8 +114,7 @@ public class DataCenterResultsGUI : MonoBehaviour
 			GUILayout.BeginHorizontal();
 			GUILayout.FlexibleSpace();
 			GUILayout.Label("Level Score:", GUILayout.Width(200f));
-			int score3 = level3Result.Score;
-			GUILayout.Label(score3.ToString(), GUILayout.Width(100f));
+			GUILayout.Label(level3Result.Score.ToString(), GUILayout.Width(100f));
 			GUILayout.FlexibleSpace();
 			GUILayout.EndHorizontal();
 		}
