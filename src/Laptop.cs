@@ -49,12 +49,12 @@ public class Laptop : MonoBehaviour {
 	
 	protected virtual void OnGUI()
 	{
-		Vector3 s = Vector3.zero;
-		Quaternion r = Quaternion.identity;
+		Vector3 translation = Vector3.zero;
+		Quaternion rotation = Quaternion.identity;
 		// Every coordinate below is in a 1024x768 virtual screen; this matrix scales it to the
 		// real one, e.g. at 2048x1536 a 512 x lands at 1024.
-		Vector3 s1 = new Vector3((float)Screen.width / 1024.0f, (float)Screen.height / 768.0f, 1.0f);	
-		GUI.matrix = Matrix4x4.TRS(s, r, s1);
+		Vector3 scaling = new Vector3((float)Screen.width / 1024.0f, (float)Screen.height / 768.0f, 1.0f);	
+		GUI.matrix = Matrix4x4.TRS(translation, rotation, scaling);
 		
 		if(windowOpen){
 			if((MissionStatus.Instance as ServerRoomMissionStatus).round != ServerRoomLevel.PrivateCloud){
