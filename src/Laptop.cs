@@ -134,20 +134,20 @@ public class Laptop : MonoBehaviour {
 
 		if (GUIManager.Instance.CurrentView == GameView.LaptopView)
 		{
-			Rect rect1 = new Rect(xOffset, xOffset + 10, windowRect.width - 2 * xOffset, 20);
+			Rect rect = new Rect(xOffset, xOffset + 10, windowRect.width - 2 * xOffset, 20);
 			if ((MissionStatus.Instance as ServerRoomMissionStatus).round == ServerRoomLevel.Consolidation) {
-				GUILayout.BeginArea (rect1);
+				GUILayout.BeginArea (rect);
 				GUILayout.Label ("Collected Cabinets");
 				GUILayout.EndArea ();
 				
 				// This is always true, so the consolidate and discard-all area shows even with no
 				// collected cabinets.
 				bool haveCabinet = true;
-				float thisX = rect1.xMin, thisY = 70f;
+				float thisX = rect.xMin, thisY = 70f;
 				// Two cabinet blocks per row; once the next block would pass the right edge,
 				// layout wraps to a new row 70 units lower.
 				int cabinetsPerRow = 2;
-				float blockWidth = rect1.width / cabinetsPerRow;
+				float blockWidth = rect.width / cabinetsPerRow;
 				float blockHeight = 70f;
 				
 				foreach (ICabinet cabinet in (MissionStatus.Instance as ServerRoomMissionStatus).CollectedCabinets) {
@@ -179,15 +179,15 @@ public class Laptop : MonoBehaviour {
 						GUILayout.EndArea ();
 						
 						thisX += blockWidth;
-						if (thisX + blockWidth > rect1.xMax) {
-							thisX = rect1.xMin;
+						if (thisX + blockWidth > rect.xMax) {
+							thisX = rect.xMin;
 							thisY += blockHeight;
 						}
 					}
 				}
 				
 				if (haveCabinet) {
-					Rect buttonRect = new Rect (rect1.xMin, 325, rect1.width, 100);
+					Rect buttonRect = new Rect (rect.xMin, 325, rect.width, 100);
 					GUILayout.BeginArea (buttonRect);
 					GUILayout.Label ("Collect up to 6 cabinets in this view. Select the optimum number of cabinets to achieve 100% utilisation on the new cabinet.");
 					if ((MissionStatus.Instance as ServerRoomMissionStatus).HaveEnoughCabinetsToConsolidate ()) {
@@ -229,11 +229,11 @@ public class Laptop : MonoBehaviour {
 				// The grid is found in Start only for the Virtualization round, so this branch
 				// relies on that lookup having succeeded.
 				int numPieces = grid.Pieces.Count;
-				GUILayout.BeginArea (rect1);
+				GUILayout.BeginArea (rect);
 				GUILayout.Label (string.Format("You have collected {0} apps", numPieces));
 				GUILayout.EndArea ();
 				if (numPieces > 0) {
-					Rect buttonRect = new Rect (rect1.xMin, 390, rect1.width, 50);
+					Rect buttonRect = new Rect (rect.xMin, 390, rect.width, 50);
 					GUILayout.BeginArea (buttonRect);
 					// Virtualizing needs at least two apps; with one app only the prompt and the
 					// clear button show.
