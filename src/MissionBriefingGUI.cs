@@ -147,8 +147,7 @@ public class MissionBriefingGUI : MonoBehaviour
 		// label.
 		string[] lines = briefingText.Split('\n');
 		for (int i = 0; i < lines.Length; i++) {
-			string lineBreaker = lines[i];
-			yield return StartCoroutine(TypeLine(lineBreaker));
+			yield return StartCoroutine(TypeLine(lines[i]));
 		}
 		showButtons = true;	
 	}
@@ -157,9 +156,9 @@ public class MissionBriefingGUI : MonoBehaviour
 	/// Characters build up in typingMessage, which is shown live; once complete the line moves into
 	/// briefingLines, where only the last maxLinesDisplayed (2) lines are kept.
 	/// </summary>
-	IEnumerator TypeLine(string word) {
-		for(int charCounter = 0; charCounter < word.Length; charCounter++) {
-			typingMessage += word[charCounter];
+	IEnumerator TypeLine(string line) {
+		for(int charCounter = 0; charCounter < line.Length; charCounter++) {
+			typingMessage += line[charCounter];
 			yield return new WaitForSeconds(typingPause);
 		}
 		briefingLines.Add(typingMessage);
