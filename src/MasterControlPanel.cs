@@ -60,14 +60,14 @@ public class MasterControlPanel : MonoBehaviour
 	}
 
 	//Sets the active server
-	public void SetActiveCabinet(global::Game.ICabinet c) {
+	public void SetActiveCabinet(global::Game.ICabinet cabinet) {
 		DestroyActiveCabinet();		
-		currentActiveCabinet = factory.InstantiateCabinet(c, 
-												GameObject.Find(c.Location), 
+		currentActiveCabinet = factory.InstantiateCabinet(cabinet, 
+												GameObject.Find(cabinet.Location), 
 												activeCabinetLocation, 
 												this.transform);
 		// the copy is named apart, so a lookup by Id finds the room cabinet, never the panel's copy
-		currentActiveCabinet.name = "Panel " + c.Id;
+		currentActiveCabinet.name = "Panel " + cabinet.Id;
 		//Analysis trigger needed for cabinet on scale
 		Destroy(currentActiveCabinet.GetComponentInChildren<AnalysisTrigger>().gameObject);
 	}
