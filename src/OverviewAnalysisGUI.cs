@@ -74,9 +74,9 @@ public partial class OverviewAnalysisGUI : MonoBehaviour
 								
 				// Cabinet objects are found by a scene name equal to the cabinet Id; unmatched
 				// cabinets are skipped.
-				GameObject doneCabinet = GameObject.Find (cabinet.Id);
-				if (doneCabinet) {
-					AnimatedGlow glow = doneCabinet.GetComponentInChildren<AnimatedGlow> ();
+				GameObject cabinetObject = GameObject.Find (cabinet.Id);
+				if (cabinetObject) {
+					AnimatedGlow glow = cabinetObject.GetComponentInChildren<AnimatedGlow> ();
 					if (glow) {
 						// Cabinets already collected keep the custom purple glow whatever the
 						// analysis mode.
