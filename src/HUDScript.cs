@@ -319,7 +319,7 @@ public class HUDScript : MonoBehaviour {
             bottomDockLocation.yMin + 34, 
             iconSize, 
             horzIconLoc);
-        Rect mapLocation1 = new Rect(
+        Rect toggleLocation = new Rect(
                 bottomDockLocation.xMin + 360,
                 bottomDockLocation.yMin + 20,                
                 76,
@@ -394,7 +394,7 @@ public class HUDScript : MonoBehaviour {
 
         if (CameraSwitcher.Instance.IsInOverview()) {
             
-            if (Lozenge(mapLocation1, null, "Normal view", TooltipLocation.Above, "")) {
+            if (Lozenge(toggleLocation, null, "Normal view", TooltipLocation.Above, "")) {
                 if (isInitialized && !paused) {
                     GUIAudio.Instance.PlayTransitionClip();
                     GUIManager.Instance.ChangeView(GameView.ExploreView);
@@ -406,7 +406,7 @@ public class HUDScript : MonoBehaviour {
                 toolText = "Utilization Report";
             }
             
-            if (Lozenge(mapLocation1, null, toolText, TooltipLocation.Above, "")) {
+            if (Lozenge(toggleLocation, null, toolText, TooltipLocation.Above, "")) {
                 if (isInitialized && !paused && ((ServerRoomMissionStatus)MissionStatus.Instance).round != ServerRoomLevel.PrivateCloud) {
                     GUIAudio.Instance.PlayTransitionClip();
                     GUIManager.Instance.ChangeView(GameView.Overview);
