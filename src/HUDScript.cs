@@ -273,8 +273,8 @@ public class HUDScript : MonoBehaviour {
         float goalsWidth = 100;
         int iconSize = 55;
         int horzIconLoc = 50;
-        int rightDockSize = 96;
-        int bottomDockWidth = 96;
+        int goalWidth = 96;
+        int goalHeight = 96;
         
         Rect mapLocation = new Rect(712, 610.5f, 307, 153.5f);
         mapLocation.xMin -= 4;
@@ -285,10 +285,10 @@ public class HUDScript : MonoBehaviour {
         Rect mapGoalsLocation = new Rect(-20, 14, 233, 722);
         Rect poweredByLocation = new Rect(0, 768 - poweredByG2G3Texture.height, poweredByG2G3Texture.width, poweredByG2G3Texture.height);
         
-        int bottomDockWidth1 = 455;
-        int bottomDockHeight1 = 128;
+        int bottomDockWidth = 455;
+        int bottomDockHeight = 128;
         
-        Rect bottomDockLocation = new Rect(mapGoalsLocation.xMax + (mapLocation.xMin -  mapGoalsLocation.xMax - bottomDockWidth1) / 2, 768 - bottomDockHeight1 + 8, bottomDockWidth1, bottomDockHeight1);
+        Rect bottomDockLocation = new Rect(mapGoalsLocation.xMax + (mapLocation.xMin -  mapGoalsLocation.xMax - bottomDockWidth) / 2, 768 - bottomDockHeight + 8, bottomDockWidth, bottomDockHeight);
         // Refreshed every frame, so InIgnoreRect always uses the dock position from the most
         // recent OnGUI.
         ignoreRect = bottomDockLocation; // HUD is going to be somewhat non-standard and this rect will be used to prevent clicks in blank areas in the main loop
@@ -367,7 +367,7 @@ public class HUDScript : MonoBehaviour {
             90);
         Rect levelLocation = new Rect(
             mapGoalsLocation.xMin + 135, mapGoalsLocation.yMin + 660, 90, 25);
-        Rect goalLocation = new Rect(mapGoalsLocation.xMin + 30, mapGoalsLocation.yMin + 620 - 80 + 80, rightDockSize, bottomDockWidth);
+        Rect goalLocation = new Rect(mapGoalsLocation.xMin + 30, mapGoalsLocation.yMin + 620 - 80 + 80, goalWidth, goalHeight);
         
         Texture(mapGoalsLocation, sideDockTexture);
         Texture(bottomDockLocation, bottomDockTexture);
