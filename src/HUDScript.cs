@@ -269,8 +269,8 @@ public class HUDScript : MonoBehaviour {
         // and Repaint events.
         controlIndex = 0;
         
-        float mapSize = 75;
-        float goalsWidth = 100;
+        float timerWidth = 75;
+        float timerHeight = 100;
         int iconSize = 55;
         int horzIconLoc = 50;
         int goalWidth = 96;
@@ -293,11 +293,11 @@ public class HUDScript : MonoBehaviour {
         // recent OnGUI.
         ignoreRect = bottomDockLocation; // HUD is going to be somewhat non-standard and this rect will be used to prevent clicks in blank areas in the main loop
         
-        Rect mapSizeLocation = new Rect(
-            995 - mapSize,
+        Rect timerLocation = new Rect(
+            995 - timerWidth,
             14, 
-            mapSize, 
-            goalsWidth);
+            timerWidth, 
+            timerHeight);
         
         Rect helpLocation = new Rect(
             bottomDockLocation.xMin + 34, 
@@ -386,7 +386,7 @@ public class HUDScript : MonoBehaviour {
 
         // gauge
         Lozenge(
-            mapSizeLocation, 
+            timerLocation, 
             timerTexture, 
             "Remaining time",
             TooltipLocation.Left,
