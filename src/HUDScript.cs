@@ -272,7 +272,7 @@ public class HUDScript : MonoBehaviour {
         float timerWidth = 75;
         float timerHeight = 100;
         int iconSize = 55;
-        int horzIconLoc = 50;
+        int iconHeight = 50;
         int goalWidth = 96;
         int goalHeight = 96;
         
@@ -303,22 +303,22 @@ public class HUDScript : MonoBehaviour {
             bottomDockLocation.xMin + 34, 
             bottomDockLocation.yMin + 34, 
             iconSize, 
-            horzIconLoc);
+            iconHeight);
         Rect chatLocation = new Rect(
             bottomDockLocation.xMin + 103, 
             bottomDockLocation.yMin + 34, 
             iconSize, 
-            horzIconLoc);
+            iconHeight);
         Rect twitterLocation = new Rect(
             bottomDockLocation.xMin + 173, 
             bottomDockLocation.yMin + 34, 
             iconSize, 
-            horzIconLoc);
+            iconHeight);
         Rect laptopLocation = new Rect(
             bottomDockLocation.xMin + 113 + 130, 
             bottomDockLocation.yMin + 34, 
             iconSize, 
-            horzIconLoc);
+            iconHeight);
         Rect toggleLocation = new Rect(
                 bottomDockLocation.xMin + 360,
                 bottomDockLocation.yMin + 20,                
