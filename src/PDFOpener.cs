@@ -260,9 +260,9 @@ public class PDFOpener : MonoBehaviour
 						scrollPos = Vector2.zero;
 					}
 					
-					Rect nextButtonRect = new Rect(512-scrollRect.width/2+10, scrollRect.height+10-30, 70, 30);
+					Rect downloadButtonRect = new Rect(512-scrollRect.width/2+10, scrollRect.height+10-30, 70, 30);
 					
-					if(GUI.Button(nextButtonRect, "[Download]", new GUIStyle()))
+					if(GUI.Button(downloadButtonRect, "[Download]", new GUIStyle()))
 					{
 						if(Application.platform == RuntimePlatform.WindowsWebPlayer ||
 							Application.platform == RuntimePlatform.OSXWebPlayer)
