@@ -118,8 +118,8 @@ public class PlanetGUI : MonoBehaviour {
 		}
 		
 		if (buttonsClickable) {
-			Rect creditsPos = new Rect(512, 738, 70, 30);
-			if (GUI.Button(creditsPos, "[Options]", smallStyle)) {
+			Rect optionsButton = new Rect(512, 738, 70, 30);
+			if (GUI.Button(optionsButton, "[Options]", smallStyle)) {
 				showOptions = !showOptions;
 				showMissionList = false;
 				
