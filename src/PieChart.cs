@@ -48,7 +48,7 @@ public class PieChart: MonoBehaviour {
         float fwdAmt = 0;
         for(int i = 0; i < pcs.Length; i++) {
             pieSegments[i].active = true;
-            Transform parentPos = pieSegments[i].transform.parent;
+            Transform parent = pieSegments[i].transform.parent;
             // Detached while sizing so scale and translation work in world terms, then reattached.
             pieSegments[i].transform.parent = null;
 
@@ -63,7 +63,7 @@ public class PieChart: MonoBehaviour {
 
             // Each following segment starts after this one's depth plus a 0.03 gap.
             fwdAmt += pieSegments[i].renderer.bounds.size.z + segmentGap;
-            pieSegments[i].transform.parent = parentPos;
+            pieSegments[i].transform.parent = parent;
         }
     }
 
