@@ -44,23 +44,23 @@ public class ServiceDemandCube : MonoBehaviour {
     }
 
     private void UpgradeResultToColor(Game.UpgradeResult result) {
-        Color c;
+        Color resultColor;
         switch (result) {
             case UpgradeResult.Success:
-                c = this.bestOutcomeColor;
+                resultColor = this.bestOutcomeColor;
                 break;
             case UpgradeResult.PartialSuccess:
-                c = this.otherOutcomeColor;
+                resultColor = this.otherOutcomeColor;
                 break;
             default:
-                c = this.actionRequiredColor;
+                resultColor = this.actionRequiredColor;
                 break;
         }
         // A selected, not-yet-live cube keeps its highlight. The result colour is kept to be
         // restored when the highlight is removed.
         if (this.goneLive || !this.selected)
-            this.renderer.material.color = c;
-        this.previousColor = c;
+            this.renderer.material.color = resultColor;
+        this.previousColor = resultColor;
     }
 
     /// <summary>
