@@ -1150,7 +1150,7 @@ public class ServerRoomMissionStatus : MissionStatus
                     // This part is not clamped, so going past the power target gives more than 1
                     // and can make up for weaker TCO or DCU parts. Only the final clamp to 100
                     // caps it. If initialPower equals the target the divisor is zero.
-                    powerScore = ((float)this.initialPower - (float)this.gameState.Network.PowerConsumption) / (this.initialPower - this.TargetPower());
+                    powerScore = (this.initialPower - (float)this.gameState.Network.PowerConsumption) / (this.initialPower - this.TargetPower());
                     // Scores how far utilisation is from full against the target gap.
                     // UtilisationFraction is a 0..1 fraction while TargetDCU is a percentage,
                     // hence the division by 100. With target 52 the divisor is 0.48.
@@ -1172,7 +1172,7 @@ public class ServerRoomMissionStatus : MissionStatus
                     }
                     if (this.gameState.Network.PowerConsumption <= this.TargetPower(ServerRoomLevel.Consolidation))
                     {
-                        powerScore = ((float)this.initialPower - (float)this.gameState.Network.PowerConsumption) / (this.initialPower - this.TargetPower());
+                        powerScore = (this.initialPower - (float)this.gameState.Network.PowerConsumption) / (this.initialPower - this.TargetPower());
                     }
                     // UtilisationFraction is a 0..1 fraction and TargetDCU a percentage, hence the
                     // division by 100.
