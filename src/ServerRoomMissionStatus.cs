@@ -391,15 +391,15 @@ public class ServerRoomMissionStatus : MissionStatus
 
     public int GetNumberOfCollectedCabinets()
     {
-        int n = 0;
+        int count = 0;
         foreach (ICabinet c in collectedCabinets)
         {
             if (c != null)
             {
-                n++;
+                count++;
             }
         }
-        return n;
+        return count;
     }
 
     public Game.NetworkModel.ConsolidationResult ConsolidateCabinets()
