@@ -57,13 +57,13 @@ public class PdfManager : MonoBehaviour
 	void Start ()
 	{
 		var topViewedPdfs = pdfGroup.TopXViewed (10);
-		int number = 0;
+		int displayNumber = 0;
 		string topViewedString = "";
 		foreach (PdfInfo p in topViewedPdfs) {
-			number ++;
+			displayNumber ++;
 			// Builds an item line per top-viewed PDF, numbered from 1 to match display names such
 			// as PdfDisplay1.
-			topViewedString += string.Format ("<item title=\"{0}\" location=\"PdfDisplay{2}\" content_type=\"Pdf\" url=\"{1}\" />\n", p.Title, p.Url, number);
+			topViewedString += string.Format ("<item title=\"{0}\" location=\"PdfDisplay{2}\" content_type=\"Pdf\" url=\"{1}\" />\n", p.Title, p.Url, displayNumber);
 		}
 		print (topViewedString);
 	}
