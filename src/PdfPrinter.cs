@@ -11,7 +11,7 @@ public class PdfPrinter
 	/// Points to the PNG folder under the data path, with forward slashes turned into backslashes
 	/// for Windows.
 	/// </summary>
-	static string DataPath ()
+	static string PngFolderPath ()
 	{
 		string fullPath = Application.dataPath + "\\PNG\\";
 		return Regex.Replace (fullPath, "/", "\\\\");
@@ -51,7 +51,7 @@ public class PdfPrinter
 			// With the title "Guide", three pages become Guide-0.png, Guide-1.png and Guide-2.png.
 			string pngName = string.Format ("{0}-{1}.png", title, pageNumber);
 			LocalPNGSave (pageAsPNG, pngName);
-			arguments += "\"" + DataPath () + pngName + "\" ";
+			arguments += "\"" + PngFolderPath () + pngName + "\" ";
 			pageNumber++;
 		}
 		
@@ -71,8 +71,8 @@ public class PdfPrinter
 	
 	static void LocalPNGSave (byte[] bytes, string pngName)
 	{
-		string path = DataPath () + pngName;
-		Directory.CreateDirectory (DataPath ());
+		string path = PngFolderPath () + pngName;
+		Directory.CreateDirectory (PngFolderPath ());
 		File.WriteAllBytes (path, bytes);
 	}
 	
