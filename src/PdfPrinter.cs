@@ -59,11 +59,11 @@ public class PdfPrinter
 		if ((Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.WindowsPlayer) &&
 			File.Exists(Application.dataPath + "\\Print\\Print.exe")) {
 			//start print.exe with these command line args
-			Process p = new Process ();
-			p.StartInfo.FileName = Application.dataPath + "\\Print\\Print.exe";
-			p.StartInfo.Arguments = arguments;
-			p.Start ();
-			p.Dispose ();
+			Process printProcess = new Process ();
+			printProcess.StartInfo.FileName = Application.dataPath + "\\Print\\Print.exe";
+			printProcess.StartInfo.Arguments = arguments;
+			printProcess.Start ();
+			printProcess.Dispose ();
 		}else{
 			UnityEngine.Debug.LogError("No Print.exe Found");
 		}
