@@ -63,14 +63,14 @@ public class SmarterBuildingHUD : HUDScript {
 		// Help button
 		Rect helpButton		= new Rect(bottomDock.xMin + 34, bottomDock.yMin + 34, smallButtonDim, largeButtonDim);
 
-		// Laptop button
-		Rect laptopButton	= new Rect(bottomDock.xMin + 103, bottomDock.yMin + 34, smallButtonDim, largeButtonDim);
+		// Chat button
+		Rect chatButton		= new Rect(bottomDock.xMin + 103, bottomDock.yMin + 34, smallButtonDim, largeButtonDim);
 
 		// Twitter button
 		Rect twitterButton	= new Rect(bottomDock.xMin + 173, bottomDock.yMin + 34, smallButtonDim, largeButtonDim);
 
-		// Chat button
-		Rect chatButton		= new Rect(bottomDock.xMin + 243, bottomDock.yMin + 34, smallButtonDim, largeButtonDim);
+		// Laptop button
+		Rect laptopButton	= new Rect(bottomDock.xMin + 243, bottomDock.yMin + 34, smallButtonDim, largeButtonDim);
 
 		// Toggle button
 		Rect toggleRect = new Rect(bottomDock.xMin + 360, bottomDock.yMin + 20, 76, 76);
@@ -135,7 +135,7 @@ public class SmarterBuildingHUD : HUDScript {
 		}
 
 		// Laptop button
-		if (Lozenge(chatButton, null, "Laptop", HUDScript.TooltipLocation.Above)) {
+		if (Lozenge(laptopButton, null, "Laptop", HUDScript.TooltipLocation.Above)) {
 			if (roundStarted && !paused) {
 				if (GUIManager.Instance.CurrentView == GameView.LaptopView) {
 					GUIManager.Instance.ChangeView(GameView.ExploreView);
@@ -166,7 +166,7 @@ public class SmarterBuildingHUD : HUDScript {
 		}
 
 		// Chat button
-		if (Lozenge(laptopButton, null, "Chat", HUDScript.TooltipLocation.Above)) {
+		if (Lozenge(chatButton, null, "Chat", HUDScript.TooltipLocation.Above)) {
 			if (roundStarted && !paused) {
 				if (GUIManager.Instance.CurrentView == GameView.ChatView) {
 					GUIManager.Instance.ChangeView(GameView.ExploreView);
@@ -215,7 +215,7 @@ public class SmarterBuildingHUD : HUDScript {
 		}
 		
 		if (flashLaptopVisible) {
-			Rect flashLaptopArea = new Rect(chatButton.x - 12, chatButton.y - 8, flashingLaptopTexture.width - 12, flashingLaptopTexture.height - 12);
+			Rect flashLaptopArea = new Rect(laptopButton.x - 12, laptopButton.y - 8, flashingLaptopTexture.width - 12, flashingLaptopTexture.height - 12);
 			Texture(flashLaptopArea, flashingLaptopTexture);
 		}
 
