@@ -25,8 +25,8 @@ public class SmarterBuildingHUD : HUDScript {
 		float markerSize = 75.0f;
 		float columnHeight = 100.0f;
 
-		int smallButtonDim = 55;
-		int largeButtonDim = 50;
+		int buttonWidth = 55;
+		int buttonHeight = 50;
 
 		int watchWidth = 96;
 		int watchHeight = 96;
@@ -58,19 +58,19 @@ public class SmarterBuildingHUD : HUDScript {
 
 		
 		// Round timer
-		Rect avgPower	= new Rect(995.0f - markerSize, 14, markerSize, columnHeight);
+		Rect roundTimer	= new Rect(995.0f - markerSize, 14, markerSize, columnHeight);
 
 		// Help button
-		Rect helpButton		= new Rect(bottomDock.xMin + 34, bottomDock.yMin + 34, smallButtonDim, largeButtonDim);
+		Rect helpButton		= new Rect(bottomDock.xMin + 34, bottomDock.yMin + 34, buttonWidth, buttonHeight);
 
 		// Chat button
-		Rect chatButton		= new Rect(bottomDock.xMin + 103, bottomDock.yMin + 34, smallButtonDim, largeButtonDim);
+		Rect chatButton		= new Rect(bottomDock.xMin + 103, bottomDock.yMin + 34, buttonWidth, buttonHeight);
 
 		// Twitter button
-		Rect twitterButton	= new Rect(bottomDock.xMin + 173, bottomDock.yMin + 34, smallButtonDim, largeButtonDim);
+		Rect twitterButton	= new Rect(bottomDock.xMin + 173, bottomDock.yMin + 34, buttonWidth, buttonHeight);
 
 		// Laptop button
-		Rect laptopButton	= new Rect(bottomDock.xMin + 243, bottomDock.yMin + 34, smallButtonDim, largeButtonDim);
+		Rect laptopButton	= new Rect(bottomDock.xMin + 243, bottomDock.yMin + 34, buttonWidth, buttonHeight);
 
 		// Toggle button
 		Rect toggleRect = new Rect(bottomDock.xMin + 360, bottomDock.yMin + 20, 76, 76);
@@ -101,7 +101,7 @@ public class SmarterBuildingHUD : HUDScript {
 
 		// Round Timer
 
-		if (Lozenge (avgPower, timerTexture, "Remaining time", HUDScript.TooltipLocation.Left, timer.TimeLeft)) {
+		if (Lozenge (roundTimer, timerTexture, "Remaining time", HUDScript.TooltipLocation.Left, timer.TimeLeft)) {
 		}
 
 		// The toggle label names the view it switches to, and the switch is ignored before the
@@ -202,8 +202,8 @@ public class SmarterBuildingHUD : HUDScript {
 		}
 
 		// Power consumption
-		float powerCap0 = ((SmarterBuildingMissionStatus)MissionStatus.Instance).TargetPower;
-		if (TargetedLozenge(powerCap, null, ((SmarterBuildingMissionStatus)MissionStatus.Instance).PowerUsage, ((SmarterBuildingMissionStatus)MissionStatus.Instance).InitialPower, powerCap0, string.Format("Power Consumption (target {0})", Formatter.FormatWattage(powerCap0 * 1000.0f)), HUDScript.TooltipLocation.Right, Formatter.FormatWattage(((SmarterBuildingMissionStatus)MissionStatus.Instance).PowerUsage * 1000.0f))) {
+		float targetPower = ((SmarterBuildingMissionStatus)MissionStatus.Instance).TargetPower;
+		if (TargetedLozenge(powerCap, null, ((SmarterBuildingMissionStatus)MissionStatus.Instance).PowerUsage, ((SmarterBuildingMissionStatus)MissionStatus.Instance).InitialPower, targetPower, string.Format("Power Consumption (target {0})", Formatter.FormatWattage(targetPower * 1000.0f)), HUDScript.TooltipLocation.Right, Formatter.FormatWattage(((SmarterBuildingMissionStatus)MissionStatus.Instance).PowerUsage * 1000.0f))) {
 
 		}
 
