@@ -82,7 +82,7 @@ public class SmarterBuildingHUD : HUDScript {
 		Rect pauseButton = new Rect(bottomDock.xMin + 309, bottomDock.yMin + 70, 35, 30);		
 		
 		// Power Section (widget + other stuff)
-		Rect powerCap = new Rect(sideDock.xMin + 46, sideDock.yMin + 215, 68, (int)90);
+		Rect powerCap = new Rect(sideDock.xMin + 46, sideDock.yMin + 215, 68, 90);
 
 		Rect watch = new Rect(sideDock.xMin + 30, sideDock.yMin + 620, watchWidth, watchHeight);
 		
