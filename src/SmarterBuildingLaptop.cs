@@ -29,23 +29,23 @@ public class SmarterBuildingLaptop : Laptop {
 			
 			// Pieces of the logo frame stack vertically, centred on x = 512, the middle of the
 			// 1024-wide canvas.
-			Rect pos1 = new Rect(512 - tivoliTopTexture.width / 2, yTop, tivoliTopTexture.width, tivoliTopTexture.height);
-			GUI.Label (pos1, tivoliTopTexture, new GUIStyle());
+			Rect tivoliTopRect = new Rect(512 - tivoliTopTexture.width / 2, yTop, tivoliTopTexture.width, tivoliTopTexture.height);
+			GUI.Label (tivoliTopRect, tivoliTopTexture, new GUIStyle());
 			
 			yTop += tivoliTopTexture.height;
 			
-			Rect pos2 = new Rect(512 - tivoliTopTexture.width / 2, yTop, tivoliLeftTexture.width, tivoliLeftTexture.height);
-			GUI.Label (pos2, tivoliLeftTexture, new GUIStyle());
+			Rect tivoliLeftRect = new Rect(512 - tivoliTopTexture.width / 2, yTop, tivoliLeftTexture.width, tivoliLeftTexture.height);
+			GUI.Label (tivoliLeftRect, tivoliLeftTexture, new GUIStyle());
 			
 			// The right piece is aligned to the right edge of the top piece, with one unit of
 			// overlap to close the seam.
-			Rect pos3 = new Rect(512 + tivoliTopTexture.width / 2 - tivoliRightTexture.width + 1, yTop, tivoliRightTexture.width, tivoliRightTexture.height);
-			GUI.Label (pos3, tivoliRightTexture, new GUIStyle());
+			Rect tivoliRightRect = new Rect(512 + tivoliTopTexture.width / 2 - tivoliRightTexture.width + 1, yTop, tivoliRightTexture.width, tivoliRightTexture.height);
+			GUI.Label (tivoliRightRect, tivoliRightTexture, new GUIStyle());
 			
 			yTop += tivoliRightTexture.height;
 			
-			Rect pos4 = new Rect(512 - tivoliBottomTexture.width / 2, yTop, tivoliBottomTexture.width, tivoliBottomTexture.height);
-			GUI.Label (pos4, tivoliBottomTexture, new GUIStyle());
+			Rect tivoliBottomRect = new Rect(512 - tivoliBottomTexture.width / 2, yTop, tivoliBottomTexture.width, tivoliBottomTexture.height);
+			GUI.Label (tivoliBottomRect, tivoliBottomTexture, new GUIStyle());
 			
 			if (GUIManager.Instance.Button(closeButtonRectangle, closeButtonTexture, new GUIStyle())) {
 				GUIManager.Instance.ChangeView(GameView.ExploreView);
