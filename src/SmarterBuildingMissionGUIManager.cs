@@ -9,10 +9,10 @@ public class BuildingAnalysisGUI : MonoBehaviour
 
   private void OnGUI()
   {
-    Vector3 s = Vector3.zero;
-    Quaternion r = Quaternion.identity;
-    Vector3 s1 = new Vector3((float) Screen.width/1024.0f, (float) Screen.height/768.0f, 1.0f);
-    GUI.matrix = Matrix4x4.TRS(s, r, s1);
+    Vector3 pos = Vector3.zero;
+    Quaternion rot = Quaternion.identity;
+    Vector3 scale = new Vector3((float) Screen.width/1024.0f, (float) Screen.height/768.0f, 1.0f);
+    GUI.matrix = Matrix4x4.TRS(pos, rot, scale);
 
     // The open/close button is hidden while paused and during the Setup phase.
     bool paused = MissionStatus.Instance.IsPaused;
