@@ -11,7 +11,7 @@ public class BuildingAnalysisGUI : MonoBehaviour
   {
     Vector3 pos = Vector3.zero;
     Quaternion rot = Quaternion.identity;
-    Vector3 scale = new Vector3((float) Screen.width/1024.0f, (float) Screen.height/768.0f, 1.0f);
+    Vector3 scale = new Vector3(Screen.width/1024.0f, Screen.height/768.0f, 1.0f);
     GUI.matrix = Matrix4x4.TRS(pos, rot, scale);
 
     // The open/close button is hidden while paused and during the Setup phase.
