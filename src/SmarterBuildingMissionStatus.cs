@@ -29,11 +29,11 @@ public class SmarterBuildingMissionStatus : MissionStatus {
 		base.Awake();
 		// Singleton pattern: make sure that we're the one and only instance.
 		if (MissionStatus.instance == this) {
-			XmlDocument doc = new XmlDocument();
-			doc.LoadXml(networkXml.text);
-			XmlDocument cat = new XmlDocument();
-			cat.LoadXml(catalogueXml.text);
-			this.gameState = new GameState(doc.DocumentElement, cat.DocumentElement, 0);
+			XmlDocument network = new XmlDocument();
+			network.LoadXml(networkXml.text);
+			XmlDocument catalogue = new XmlDocument();
+			catalogue.LoadXml(catalogueXml.text);
+			this.gameState = new GameState(network.DocumentElement, catalogue.DocumentElement, 0);
 			XmlDocument services = new XmlDocument();
 			services.LoadXml(servicesXml.text);
 			this.servicePortfolio = new ServicePortfolio(services.DocumentElement);
