@@ -48,11 +48,11 @@ public class StorageBuildingGUI : MonoBehaviour {
 
     void OnGUI() {
 
-        Vector3 scale = Vector3.zero;
+        Vector3 pos = Vector3.zero;
         Quaternion rot = Quaternion.identity;
         //Scaling based on a ratio to a 1024x768 screen
         Vector3 screenRatio = new Vector3(Screen.width / 1024.0f, Screen.height / 768f, 1.0f);
-        GUI.matrix = Matrix4x4.TRS(scale, rot, screenRatio);
+        GUI.matrix = Matrix4x4.TRS(pos, rot, screenRatio);
               
 
         GUIStyle style = new GUIStyle();
