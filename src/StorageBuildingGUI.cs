@@ -97,17 +97,17 @@ public class StorageBuildingGUI : MonoBehaviour {
 
                 Debug.Log("Over Building");
 
-                float fly = 768f - Input.mousePosition.y * 768f / Screen.height;
-                Debug.Log(fly.ToString());
+                float mouseY = 768f - Input.mousePosition.y * 768f / Screen.height;
+                Debug.Log(mouseY.ToString());
 
-                float flx= Input.mousePosition.x * 1024f / Screen.width;
+                float mouseX= Input.mousePosition.x * 1024f / Screen.width;
 
                 
                 for (int i = 0; i < numFloors;i++) {
 
                     // Only a floor still in place can be picked; picking one returns all other
                     // floors.
-                    if (drawFloors[i] && fly <= startY+buildingFloorTexture.height-i*buildingFloorHeight && fly > startY+buildingFloorTexture.height-(i+1)*buildingFloorHeight )
+                    if (drawFloors[i] && mouseY <= startY+buildingFloorTexture.height-i*buildingFloorHeight && mouseY > startY+buildingFloorTexture.height-(i+1)*buildingFloorHeight )
                     {
                         for (int j = 0; j < drawFloors.Length; j++) {
                             if (j == i)
