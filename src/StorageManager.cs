@@ -34,7 +34,7 @@ public class StorageManager : MonoBehaviour {
         }
     }
 
-    public double SecondaryGrowthAjustment
+    public double SecondaryGrowthAdjustment
     {
         set
         {
