@@ -318,8 +318,8 @@ public class StorageScreenManager : MonoBehaviour
 		{
 			yield return new WaitForSeconds(Random.Range(0.2f, 0.6f));
 			
-			int colourRandom = Random.Range(0, screenLeftCubes.Length);
-			screenLeftCubes[colourRandom].renderer.material.color = screenLeftCubesColors[Random.Range(0, screenLeftCubesColors.Length)];
+			int cubeIndex = Random.Range(0, screenLeftCubes.Length);
+			screenLeftCubes[cubeIndex].renderer.material.color = screenLeftCubesColors[Random.Range(0, screenLeftCubesColors.Length)];
 		}
 	}
 	
@@ -331,8 +331,8 @@ public class StorageScreenManager : MonoBehaviour
 		{
 			yield return new WaitForSeconds(Random.Range(0.2f, 0.6f));
 			
-			int colourRandom = Random.Range(0, screenMidCubes.Length);
-			screenMidCubes[colourRandom].renderer.material.color = screenMidCubesColors[Random.Range(0, screenMidCubesColors.Length)];
+			int cubeIndex = Random.Range(0, screenMidCubes.Length);
+			screenMidCubes[cubeIndex].renderer.material.color = screenMidCubesColors[Random.Range(0, screenMidCubesColors.Length)];
 		}
 	}
 	
@@ -344,8 +344,8 @@ public class StorageScreenManager : MonoBehaviour
 		{
 			yield return new WaitForSeconds(Random.Range(0.2f, 0.6f));
 			
-			int colourRandom = Random.Range(0, screenUnderGraphsCubes.Length);
-			screenUnderGraphsCubes[colourRandom].renderer.material.color = screenMidCubesColors[Random.Range(0, screenMidCubesColors.Length)];
+			int cubeIndex = Random.Range(0, screenUnderGraphsCubes.Length);
+			screenUnderGraphsCubes[cubeIndex].renderer.material.color = screenMidCubesColors[Random.Range(0, screenMidCubesColors.Length)];
 		}
 	}
 	
@@ -357,8 +357,8 @@ public class StorageScreenManager : MonoBehaviour
 		{
 			yield return new WaitForSeconds(Random.Range(0.2f, 0.6f));
 			
-			int colourRandom = Random.Range(0, primaryBracketCubes.Length);
-			primaryBracketCubes[colourRandom].renderer.material.color = primaryBracketCubesColors[Random.Range(0, primaryBracketCubesColors.Length)];
+			int cubeIndex = Random.Range(0, primaryBracketCubes.Length);
+			primaryBracketCubes[cubeIndex].renderer.material.color = primaryBracketCubesColors[Random.Range(0, primaryBracketCubesColors.Length)];
 		}
 	}
 	
@@ -370,8 +370,8 @@ public class StorageScreenManager : MonoBehaviour
 		{
 			yield return new WaitForSeconds(Random.Range(0.2f, 0.6f));
 			
-			int colourRandom = Random.Range(0, archiveBracketCubes.Length);
-			archiveBracketCubes[colourRandom].renderer.material.color = archiveBracketCubesColors[Random.Range(0, archiveBracketCubesColors.Length)];
+			int cubeIndex = Random.Range(0, archiveBracketCubes.Length);
+			archiveBracketCubes[cubeIndex].renderer.material.color = archiveBracketCubesColors[Random.Range(0, archiveBracketCubesColors.Length)];
 		}
 	}
 	
