@@ -17,8 +17,8 @@ public class StorageTimer : MonoBehaviour
 			// Each slice is one minute; at 130 s left slice 2 shows 10/60 ≈ 0.17 progress.
 			int currentSliceLoaded = Mathf.FloorToInt(timeRemaining/60);
 			
-			float issa = (timeRemaining - (currentSliceLoaded * 60));
-			float remainingOfCurentSlice = issa/60f;
+			float secondsLeftInSlice = (timeRemaining - (currentSliceLoaded * 60));
+			float remainingOfCurentSlice = secondsLeftInSlice/60f;
 			
 			timerSlices[currentSliceLoaded].material.SetFloat("_Progress", remainingOfCurentSlice );
 		}
