@@ -13,7 +13,7 @@ public class TotalCostOfStorageGraph : Graph
 		{
 			// Converts half the line width from pixels to viewport units, using screen width only;
 			// lineWidth 4 on a 1000-pixel screen gives 0.002.
-			float lineOfffset = (1.0f / Screen.width) * this.lineWidth * 0.5f;
+			float lineOffset = (1.0f / Screen.width) * this.lineWidth * 0.5f;
 			this.lineMaterial.SetPass(0);
 			GL.Begin(GL.LINES);
 			GL.Color(Color.black);
@@ -67,7 +67,7 @@ public class TotalCostOfStorageGraph : Graph
 				for( int i = 0; i < points.Length - 1; i++ )
 				{
 					var segment = (new Vector3(points[i + 1].y, points[i].x ,camera.nearClipPlane) - 
-						new Vector3(points[i].y, points[ i + 1].x , camera.nearClipPlane)).normalized * lineOfffset;
+						new Vector3(points[i].y, points[ i + 1].x , camera.nearClipPlane)).normalized * lineOffset;
 				
 					var start = new Vector3(points[i].x, points[ i].y, camera.nearClipPlane);	
 					var end = new Vector3(points[i + 1].x, points[i + 1].y, camera.nearClipPlane);
