@@ -19,9 +19,9 @@ public class TwitterTest : MonoBehaviour {
     }
 
     void OnGUI() {
-        UnityEngine.Rect r = new Rect(20, 20, 500, 200);
+        UnityEngine.Rect formArea = new Rect(20, 20, 500, 200);
 
-        GUILayout.BeginArea(r);
+        GUILayout.BeginArea(formArea);
         
         GUILayout.BeginHorizontal();
         GUILayout.Label("User name: ");
@@ -43,9 +43,9 @@ public class TwitterTest : MonoBehaviour {
         GUILayout.EndArea();
 
         // The response area starts at y 320, below the form area that ends at 20 + 200 = 220.
-        var r2 = new Rect(20, 320, 500, 200);
+        var responseArea = new Rect(20, 320, 500, 200);
 
-        GUILayout.BeginArea(r2);
+        GUILayout.BeginArea(responseArea);
         GUILayout.Label(response);
         GUILayout.EndArea();
     }
