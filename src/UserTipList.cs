@@ -20,11 +20,11 @@ public class UserTipList : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         //find the gameObjects with userTip that this script will populate
-	    GameObject[] temp = GameObject.FindGameObjectsWithTag("UserTip");
-        userTips = new UserTip[temp.Length];
-        for (int i = 0; i < temp.Length; i++)
+	    GameObject[] tipObjects = GameObject.FindGameObjectsWithTag("UserTip");
+        userTips = new UserTip[tipObjects.Length];
+        for (int i = 0; i < tipObjects.Length; i++)
         {
-            userTips[i] = temp[i].GetComponent<UserTip>();
+            userTips[i] = tipObjects[i].GetComponent<UserTip>();
             Debug.Log(userTips[i].name);
         }
         StartCoroutine(AddEvents());
