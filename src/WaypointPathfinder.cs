@@ -48,8 +48,7 @@ public class WaypointPathfinder : MonoBehaviour {
 
 		//find if any waypoint can see any other waypoint
 		for(int i=0; i<waypoints.Length; i++) {
-			Waypoint w1 = waypoints[i];
-			FindChildren(w1);
+			FindChildren(waypoints[i]);
 		}
 	}
 
