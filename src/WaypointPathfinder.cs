@@ -111,18 +111,18 @@ public class WaypointPathfinder : MonoBehaviour {
 				// The node just moved to the closed list is the current node.
 				foreach(Waypoint child in closedList[closedList.Count - 1].children) {
 					//we want childs that are closes to start
-					bool childIsInClosedList = false;
+					bool childAlreadyListed = false;
 					foreach(Waypoint w in closedList) {
 						if(child.id == w.id) {
-							childIsInClosedList = true;
+							childAlreadyListed = true;
 							break;
 						}
 					}
 
-					if(!childIsInClosedList) {
+					if(!childAlreadyListed) {
 						foreach(Waypoint w in opendList) {
 							if(child.id == w.id) {
-								childIsInClosedList = true;
+								childAlreadyListed = true;
 								float distance = Vector3.Distance(closedList[closedList.Count - 1].position, child.position);
 								if(closedList[closedList.Count - 1].gScore + distance < child.gScore) {
 									child.parent = closedList[closedList.Count - 1]; //new parent becomes current node
@@ -135,7 +135,7 @@ public class WaypointPathfinder : MonoBehaviour {
 
 						// The flag is also set when the child is already open, so only unseen
 						// waypoints are added here.
-						if(!childIsInClosedList) {
+						if(!childAlreadyListed) {
 							child.parent = closedList[closedList.Count - 1]; //parent is the closed node
 							child.gScore = closedList[closedList.Count - 1].gScore + Vector3.Distance(closedList[closedList.Count - 1].position, child.position);
 							child.hScore = Vector3.Distance(child.position, dest);
