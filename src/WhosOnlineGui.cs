@@ -110,13 +110,13 @@ public class WhosOnlineGUI : MonoBehaviour {
             foreach (User user in users.Values) {
                 // Dont show current user in the who's online list
                 if(user.GetName().Equals(SmartFox.Instance.LoginName)) continue;
-				String t = "";	
+				String selectedMark = "";	
 				// Reference comparison; after a user table refresh the stored object may differ,
 				// hiding the mark.
 				if(selectedUser == user) {
-					t = " x";
+					selectedMark = " x";
 				}
-				if(GUIManager.Instance.LayoutButton("  " + user.GetName() + t, "label")) {
+				if(GUIManager.Instance.LayoutButton("  " + user.GetName() + selectedMark, "label")) {
 					selectedUser = user;
 				}
 			}
